@@ -1,0 +1,69 @@
+public enum AAMode
+{
+    None = 0,
+    x2 = 2,
+    x4 = 4
+}
+
+public class AntiAliasingSettings
+{
+    private static AAMode currentAAmode = AAMode.None;
+    /// <summary>
+    /// Статическое свойство возвращает текущий режим сглаживания.
+    /// </summary>
+    public static AAMode CurrentAntialiasingMode 
+    {  
+        get
+        {
+            return currentAAmode;
+        }
+        set
+        {
+            currentAAmode = value;
+        }
+    }
+
+    public static float SliderValue
+    {
+        get
+        {
+            switch (CurrentAntialiasingMode)
+            {
+                case AAMode.None:
+                    return 0;
+                case AAMode.x2:
+                    return 0.5f;
+                case AAMode.x4:
+                    return 1;
+                default:
+                    return 0;
+            }
+        }
+    }
+
+    public static string LocalizeKey 
+    { 
+        get
+        {
+            switch (CurrentAntialiasingMode)
+            {
+                case AAMode.None:
+                    return "AA_none";
+                case AAMode.x2:
+                    return "AA_x2";
+                case AAMode.x4:
+                    return "AA_x4";
+                default:
+                    return "AA_none";
+            }
+        }
+    }
+
+    public static int AAValue
+    {
+        get
+        {
+            return (int)currentAAmode;
+        }
+    }
+}

@@ -1,0 +1,20 @@
+using UnityEngine;
+
+namespace Assets.Scripts
+{
+	using Assets.Scripts.Model;
+
+	using ModelSharp;
+
+	/// <summary>
+	/// Debug button that adds one Apache helicopter to the mission on each click.
+	/// </summary>
+	[AddComponentMenu("GuiBehaviour/Debug/ButtonAddHelicopter")]
+	public class ButtonAddHelicopter : MonoBehaviour
+	{
+		private void OnClick()
+		{
+			MissionManager.AddHelicopter(UnitName.Apache);
+		}
+	}
+}

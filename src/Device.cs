@@ -1,0 +1,17 @@
+using UnityEngine;
+
+public enum Device
+{
+    IPad,
+    IPad2,
+    IPadNew,
+    IPhone3GS,
+    IPhone4,
+    IPhone4S,
+    Android,
+    KindleFire,
+    AndroidSamsung,
+    Pc,
+    Mac,
+    Unsupported
+}

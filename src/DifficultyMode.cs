@@ -1,0 +1,9 @@
+using UnityEngine;
+
+public enum DifficultyMode
+{
+    Dumbass,
+    Schoolboy,
+    Realman,
+    Manwithnolife
+}

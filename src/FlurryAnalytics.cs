@@ -1,0 +1,10 @@
+using UnityEngine;
+
+public interface FlurryAnalytics
+{
+    void Init();
+
+    void LogEvent(string category, string action, string label);
+
+    void Stop();
+}

@@ -1,0 +1,42 @@
+public class GroundunitWeaponInfo
+{
+    public float WeaponDamage;
+    public float ShootingRate;
+    public float MaxShootingDistance;
+    public float MinShootingDistance;
+    public bool NeedCheckLineOfSight;
+    public float AccuracyNear;
+    public float AccuracyMiddle;
+    public float AccuracyFar;
+    /// <summary>
+    /// -1 marks "not computed yet". The square is cached on first read, so changing
+    /// MaxShootingDistance afterwards has no effect.
+    /// </summary>
+    private float sqrMaxShootingDistance = -1;
+    public float SqrMaxShootingDistance
+    {
+        get
+        {
+            if (sqrMaxShootingDistance == -1)
+            {
+                sqrMaxShootingDistance = MaxShootingDistance*MaxShootingDistance;
+            }
+            
+            return sqrMaxShootingDistance;
+        }
+    }
+
+    private float sqrMinShootingDistance = -1;
+    public float SqrMinShootingDistance
+    {
+        get
+        {
+            if (sqrMinShootingDistance == -1)
+            {
+                sqrMinShootingDistance = MinShootingDistance*MinShootingDistance;
+            }
+            
+            return sqrMinShootingDistance;
+        }
+    }
+}

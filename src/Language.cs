@@ -1,0 +1,12 @@
+using UnityEngine;
+
+public enum Language
+{
+    English,
+    Russian,
+    German,
+    French,
+    Spanish,
+    Chinese,
+    Korean,
+}

@@ -1,0 +1,18 @@
+using UnityEngine;
+
+public enum ModifierEffect
+{
+    none,
+    BulletPlusOne,
+    BulletPlusTwo,
+    BulletSlowing,
+    ShellTenPercent,
+    ShellUranimThirtyPercent,
+    ShellEMP,
+    FShellFiftyPercent,
+    FShellEmp,
+    RocketFurious,
+    RocketEmp,
+    RayPlusOne,
+    RayExpandFiftyPercent
+}

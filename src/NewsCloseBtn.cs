@@ -1,0 +1,16 @@
+using UnityEngine;
+
+using Assets.Standart_Assets.Scripts;
+
+using ExtensionMethods;
+
+public class NewsCloseBtn : UnityBehaviour
+{
+	/// <summary>
+	/// Closes the news dialog through the GUI manager.
+	/// </summary>
+	void OnClick()
+	{
+		GuiManager.HideNews();
+	}
+}

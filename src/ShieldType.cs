@@ -1,0 +1,6 @@
+using UnityEngine;
+
+public enum ShieldType                    // \brief Тип энергетического поля.
+{
+    Energy,
+}
