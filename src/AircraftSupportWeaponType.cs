@@ -1,0 +1,9 @@
+public enum AircraftSupportWeaponType
+{
+    Artillery,
+    Rockets,
+    LaserBeam,
+    EMP,
+    Mine,
+    TurretSupport,
+}

@@ -1,0 +1,10 @@
+public enum Bonus
+{
+    Shield,
+    Sturdy,
+    First,
+    FirstAtAll,
+    Friend,
+    Spitfire,
+    Careerist,
+}

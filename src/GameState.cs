@@ -1,0 +1,14 @@
+public enum GameState
+{
+    Menu,
+    LevelStartingLoad,
+    StageLoading,
+    LoadingLevelInProgress,
+    WaitingUserForStartLevel,
+    InGame,
+    OnPause,
+    SwitchingWeapons,
+    AircraftTargetingMode,
+    StageComplete,
+    UnknownState,
+}
