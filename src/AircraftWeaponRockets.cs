@@ -167,12 +167,12 @@ public class AircraftWeaponRockets : AircraftSupportWeapon
             GroundUnitBase gUnit = hit.GetComponent<GroundUnitBase>();
             // Add alive targetable units to resultList
             // Alive untargetable units go to tempList
-            if (gUnit != null && gUnit.Health > 0 && gUnit.UnitType != ObjectType.AircraftUnit
+            if (gUnit != null && gUnit.Health > 0 && gUnit.UnitType != UnitName.Apache
                 && (!rocketsTargets.ContainsValue(gUnit)))
             {
                 resultList.Add(gUnit);
             }
-            else if (gUnit != null && gUnit.Health > 0 && gUnit.UnitType == ObjectType.AircraftUnit
+            else if (gUnit != null && gUnit.Health > 0 && gUnit.UnitType == UnitName.Apache
                 && (!rocketsTargets.ContainsValue(gUnit)))
             {
                 tempList.Add(gUnit);

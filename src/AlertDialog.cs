@@ -1,6 +1,5 @@
 using System;
 
-using Assets.Scripts.AlertDialogExt;
 
 using UnityEngine;
 

@@ -39,7 +39,7 @@ public class Analytics
         }
     }
 
-    public static void LogEvent(string category, string action, string label, long opt_value)
+    public static void LogEvent(string category, string action, string label, long opt_value = 0)
     {
         if (googleAnalytics != null)
         {

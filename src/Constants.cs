@@ -17,4 +17,5 @@ public enum TabElementType
     settingsLocale,
     settingsGame,
     settingsGraphics,
+    StrikeSelect,
 }

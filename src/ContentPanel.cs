@@ -83,6 +83,12 @@ public class ContentPanel : UnityBehaviour
 				Instance.HeaderLabelLocalize.Key = "Profiles";
 				break;
 
+			case ContainerElementType.Profiles:
+				Instance.ContainerGrid.SetInfo(UIGrid.Arrangement.Horizontal, 110, 120, 1, 4, new Vector3(0, 0.3f, 0));
+				Instance.FillProfiles();
+				Instance.HeaderLabelLocalize.Key = "Profiles";
+				break;
+
 			case ContainerElementType.ProfileEdit:
 				Instance.ContainerGrid.SetInfo(UIGrid.Arrangement.Horizontal, 110, 200, 1, 1, new Vector3(0, 0.3f, 0));
 				Instance.FillProfileForEdit();
@@ -175,6 +181,31 @@ public class ContentPanel : UnityBehaviour
 
 
 		ContainerGrid.SetViewElements(Items, screenIndex);
+	}
+
+	/// <summary>
+	/// One row per saved profile, the current one highlighted, and the new-profile element after them.
+	/// </summary>
+	void FillProfiles()
+	{
+		Items = new List<ContainerElementBase>();
+		ProfileContainer current = null;
+		foreach (var profile in ProfileManager.Profiles)
+		{
+			var row = InstantiateAttach<ProfileContainer>(Transform, ProfileContainerPrefab, Vector3.zero, Quaternion.identity, false);
+			row.SetProfile(profile);
+			Items.Add(row);
+			Active(row.Transform, false);
+			if (profile == Profile.Current)
+			{
+				current = row;
+			}
+		}
+		FillCreateProfiles();
+		if (current != null)
+		{
+			current.SetActive(true);
+		}
 	}
 
 	void FillProfileForEdit()

@@ -9,6 +9,7 @@ public class DailyBonus : UnityBehaviour
     public static ModifierEffect Effect;
     private static bool run;
 
+    public static string ServerUrl = System.Environment.GetEnvironmentVariable("GAME_SERVER_URL") ?? "http://localhost:8780";
     private WWW www;
 
     public void Awake()
@@ -18,7 +19,7 @@ public class DailyBonus : UnityBehaviour
         if (!DailyBonus.run)
         {
             DailyBonus.run = true;
-            this.www = new WWW("http://server.example/TournamentService.svc/Tournament/GetServerUtcDateTimeTicks");
+            this.www = new WWW(ServerUrl + "/TournamentService.svc/Tournament/GetServerUtcDateTimeTicks");
         }
         else
         {

@@ -21,13 +21,13 @@ public class DailyBonusContainer : ContainerElementBase
                 bgs[i].color = DoneColor;
             }
         }
-        if (days == 5 && (DailyBonus.Effect != Modifier.None))
+        if (days == 5 && (DailyBonus.Effect != ModifierEffect.none))
         {
             text.text = "+" + Localization.instance.Get(Modifier.GetModifierName(DailyBonus.Effect) + "_name")
                 + "\n+" + Localization.instance.Get(AircraftSupportWeaponType.TurretSupport.ToString());
             icons[days - 1].spriteName = ModifiersHelper.GetModifierSpriteName(DailyBonus.Effect);
         }
-        else
+        else if (days > 0)
             text.text = "+" + DailyBonus.BonusSL[days - 1] + " SL\n+" + Localization.instance.Get(AircraftSupportWeaponType.Mine.ToString());
     }
 

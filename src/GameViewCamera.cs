@@ -543,6 +543,11 @@ public class GameViewCamera : UnityBehaviour
         Init();
     }
 
+    private void OnDestroy()
+    {
+        GameStateManager.OnGameStateChanged -= GameStateManager_OnGameStateChanged;
+    }
+
     private void Update()
     {
         if (GameStateManager.CurrentState == GameState.InGame)

@@ -127,7 +127,7 @@ public class GroundUnitBase : UnitBase
 		PlayersWeapons curWeapon = PlayersWeapons.RPK;
 		// Damage from a non-player weapon is treated as RPK, so only player Gauss shots bypass
 		// shields.
-		if (owner != null && owner.Fraction == Fraction.player1)
+		if (owner != null && owner.Fraction == WeaponsFraction.Player)
 			curWeapon = owner.GetPlayerWeaponType();
 
 		if (curWeapon == PlayersWeapons.GaussianGun)
@@ -150,7 +150,7 @@ public class GroundUnitBase : UnitBase
 			}
 		}
 
-		if (pr.Owner != null && pr.Owner.Fraction == Fraction.player1) 
+		if (pr.Owner != null && pr.Owner.Fraction == WeaponsFraction.Player) 
 		{
 			// Assumes every player-owned weapon is a Weapon; the cast throws otherwise.
 			AffectModifier(((Weapon)owner).CurrentModifier, pr.Damage);

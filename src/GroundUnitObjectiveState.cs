@@ -8,4 +8,5 @@ public enum GroundUnitObjectiveState      // \brief Задачи для назе
     Crafting,                             // \brief Ожидание создания отряда.
     NewUnitCreation,                      // \brief Создание отряда и запуск их к следующему указателю.
     SectorEngage,                         // \brief Атака сектора.
+    None,
 }

@@ -1,11 +1,9 @@
 using System;
-using Tacticsoft;
 using UnityEngine;
 using System.Collections.Generic;
 using Assets;
 using Assets.Scripts.Audio;
 using ExtensionMethods;
-using UnityEngine.SocialPlatforms;
 
 public class GuiManager : UnityBehaviour
 {
@@ -44,7 +42,7 @@ public class GuiManager : UnityBehaviour
 		// never on. Other rendering modes pass the value through.
 		set
 		{
-			if (LifebarSettings.CurrentLifeBarsRendering != LifebarSettings.APIType.GUI)
+			if (LifebarSettings.CurrentLifeBarsRendering != LifeBarRenderingType.GUI)
 			{
 				if (Instance != null && Instance.LifeBarCamera != null)
 				{
@@ -491,7 +489,7 @@ public class GuiManager : UnityBehaviour
 			// and the middle one is left empty.
 			if (btnKeys.Length == 1)
 			{
-				alertDialog.InitData(captionKey, messageKey, null, btnKeys[0], null, null, actions[0], null, skipHide[0]);
+				alertDialog.InitData(captionKey, messageKey, null, btnKeys[0], null, null, actions[0], null, false, skipHide[0], false);
 			}
 			else if (btnKeys.Length == 2)
 			{
@@ -622,7 +620,7 @@ public class GuiManager : UnityBehaviour
 	/// </summary>
 	public static void ShowRiffleAim()
 	{
-		if (InputManager.CurrentZoomState != InputManager.ZoomStates.Normal && !Turret.IsSwitchingWeaponNow && TurretHelper.SelectedTurret != null
+		if (InputManager.CurrentZoomState != ZoomState.None && !Turret.IsSwitchingWeaponNow && TurretHelper.SelectedTurret != null
 			 && TurretHelper.SelectedTurret.CurrentWeapon != null && TurretHelper.SelectedTurret.CurrentWeapon.WeaponType == PlayersWeapons.IWS2000)
 		{
 			ShowRiffleAim(true);
@@ -1025,7 +1023,7 @@ public class GuiManager : UnityBehaviour
 		{
 			// The lifebar setting is checked first because the setter ignores turning the camera
 			// on in GUI mode.
-			if (LifebarSettings.CurrentLifeBarsRendering != LifebarSettings.APIType.GUI)
+			if (LifebarSettings.CurrentLifeBarsRendering != LifeBarRenderingType.GUI)
 			{
 				LifeBarCameraEnabled = true;
 			}

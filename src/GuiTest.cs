@@ -152,7 +152,7 @@ public class GuiTest: UnityBehaviour
 						else 
 						{
 							if(GUILayout.Button("On",GUILayout.Width(25)))
-								Active(pair.Key);
+								Active(pair.Key, true);
 						}					
 						GUILayout.Space(5);
 						GUILayout.Button(pair.Value.vertexCount.ToString(),GUILayout.Width(50));

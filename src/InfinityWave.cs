@@ -151,7 +151,7 @@ public class InfinityWave : WaveBase
 		{
 			// Engineers are left out of the loop and rolled last, so they come at the end of the
 			// activation queue.
-			if(unitName == UnitName.Engineer)
+			if(unitName == UnitName.Engineer || unitName == UnitName.None)
 				continue;
 			
 			if(UnityEngine.Random.value < unitChance[unitName])

@@ -2,7 +2,8 @@ public enum LifeBarRenderingType
 {
     None,
     Hitted,
-    All
+    All,
+    GUI
 }
 
 public class LifebarSettings

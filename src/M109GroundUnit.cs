@@ -173,7 +173,7 @@ public class M109GroundUnit : GroundUnitBase
         }
         // When moving or without an objective, both parts return to identity and navigation is
         // paused for the full time of both animations (5 + 3.3 s at defaults).
-        if (Objective == null || Objective.ObjectiveState == GroundUnitObjectiveState.Move)
+        if (Objective == null || Objective.ObjectiveState == GroundUnitObjectiveState.MovingToNextTriggerZone)
         {
             startAnimationTower = true;
             movenetsAI.enabled = false;

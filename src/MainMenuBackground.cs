@@ -1,4 +1,3 @@
-using Assets.Scripts.SwfCutscenesSubtitles;
 using UnityEngine;
 
 [AddComponentMenu("Gui/Background/Main menu ")]

@@ -1263,7 +1263,6 @@ public class MissionManager : UnityBehaviour
                 // Init runs again here after the scene load, which rebuilds the spawn points and
                 // level info before the delayed stage starts.
                 Instance.Init();
-                InitStage(DelayLoadStageInfo);
                 DelayLoadStageInfo = null;
             }
         }

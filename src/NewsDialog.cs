@@ -1,6 +1,5 @@
 using UnityEngine;
 
-using Assets.Standart_Assets.Scripts;
 
 using ExtensionMethods;
 

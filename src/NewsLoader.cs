@@ -14,7 +14,7 @@ public class NewsLoader : UnityBehaviour
 
     public void Awake()
     {
-        www = new WWW("http://updates.example/news.xml");
+        www = new WWW(PackageCostUpdate.UpdatesUrl + "/news.xml");
     }
     public void Update()
     {

@@ -8,11 +8,12 @@ using UnityEngine;
 /// </summary>
 public class PackageCostUpdate : UnityBehaviour
 {
+    public static string UpdatesUrl = Environment.GetEnvironmentVariable("GAME_UPDATES_URL") ?? "http://localhost:8780";
     private WWW www;
 
     public void Awake()
     {
-        www = new WWW("http://updates.example/packs.xml");
+        www = new WWW(UpdatesUrl + "/packs.xml");
     }
     public void Update()
     {

@@ -1,7 +1,5 @@
 using UnityEngine;
 using System.Collections.Generic;
-using Xml;
-using Assets.Scripts.GUIManaged;
 using Secure;
 
 /// <summary>

@@ -31,7 +31,7 @@ public class ProfileEditContainer : ContainerElementBase
 		strBuilder.Append(loc.Get("Rank_" + ((int)profile.Rank))).Append("\n");
 		// Below Master, XP is shown against the next rank's threshold. At Master there is no next
 		// rank, so only the total is shown.
-		if((int)pr.Rank < (int)Rank.Master)
+		if((int)pr.Rank < (int)Rank.Overlord)
 		{
 			var rank = (Rank) (int)(pr.Rank + 1);
 			strBuilder.AppendFormat("{0}/{1}", pr.Experience, RankHelper.GetRankXp(rank)).Append(loc.Get("XP")).Append("\n");

@@ -76,7 +76,7 @@ public class ProjectileBase : UnityBehaviour
         if (owner is Weapon)
         {
             Weapon w = (Weapon)owner;
-            if (w.CurrentModifier != ModifierEffect.None)
+            if (w.CurrentModifier != ModifierEffect.none)
             {
                 Profile.Current.ShootModifyier(ProjectileType, w.CurrentModifier, MissionManager.IsCampaign);
             }

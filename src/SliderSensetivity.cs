@@ -29,7 +29,7 @@ public class SliderSensetivity : UnityBehaviour
     private void Start()
     {
         this.slider = this.gameObject.GetComponent<UISlider>();
-        if (this.Direction == SliderDir.Horisontal)
+        if (this.Direction == SliderDir.X)
         {
             // The sign of the stored sensitivity holds the inversion flag and its size holds the
             // slider value.
@@ -54,7 +54,7 @@ public class SliderSensetivity : UnityBehaviour
             this.slider = this.gameObject.GetComponent<UISlider>();
         }
 
-        if (this.Direction == SliderDir.Horisontal)
+        if (this.Direction == SliderDir.X)
         {
             this.Inverted = Mathf.Sign(InputManager.Sensetivity.x) < 0f;
             this.slider.sliderValue = Mathf.Abs(InputManager.Sensetivity.x);
@@ -77,7 +77,7 @@ public class SliderSensetivity : UnityBehaviour
             this.slider = this.gameObject.GetComponent<UISlider>();
         }
 
-        if (this.Direction == SliderDir.Horisontal)
+        if (this.Direction == SliderDir.X)
         {
             // Size is held to 0.1..3 and the sign comes from Inverted; slider 0.05 with inversion
             // stores -0.1. Only this axis changes.
@@ -98,7 +98,7 @@ public class SliderSensetivity : UnityBehaviour
         // Rewrites the sensitivity with the new sign. It uses the slider without a null check, so
         // it expects Start or OnEnable to have run first.
         this.Inverted = isActive;
-        if (this.Direction == SliderDir.Horisontal)
+        if (this.Direction == SliderDir.X)
         {
             InputManager.Sensetivity = new Vector3(Mathf.Clamp(this.slider.sliderValue, 0.1f, 3f) * (this.Inverted ? -1 : 1), InputManager.Sensetivity.y);
         }

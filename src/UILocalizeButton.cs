@@ -1,6 +1,5 @@
 using System;
 
-using Assets.Scripts.Controller;
 
 public class UILocalizeButton : UnityBehaviour
 {

@@ -3,5 +3,7 @@ namespace UnityEngine
 {
     public class AudioListener : Behaviour
     {
+        public static float volume = 1;
+        public static bool pause;
     }
 }

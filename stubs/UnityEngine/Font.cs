@@ -3,5 +3,9 @@ namespace UnityEngine
 {
     public class Font : Object
     {
+        public Font()
+        {
+            name = "";
+        }
     }
 }

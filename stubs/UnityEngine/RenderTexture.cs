@@ -1,7 +1,34 @@
-// Stand-in for Unity 4's UnityEngine API (not the engine): RenderTexture.
+// Stand-in for Unity 4's UnityEngine API (not the engine): RenderTexture, RenderTextureFormat.
 namespace UnityEngine
 {
+    public enum RenderTextureFormat
+    {
+        ARGB32 = 0,
+        Depth = 1,
+        ARGBHalf = 2,
+        Default = 7
+    }
+
     public class RenderTexture : Texture
     {
+        public int depth;
+        public RenderTextureFormat format;
+        public bool useMipMap;
+
+        public RenderTexture(int width, int height, int depth) : this(width, height, depth, RenderTextureFormat.Default) { }
+
+        public RenderTexture(int width, int height, int depth, RenderTextureFormat format)
+        {
+            this.width = width;
+            this.height = height;
+            this.depth = depth;
+            this.format = format;
+            name = "";
+        }
+
+        public bool Create()
+        {
+            return true;
+        }
     }
 }

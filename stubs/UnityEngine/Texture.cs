@@ -1,7 +1,34 @@
-// Stand-in for Unity 4's UnityEngine API (not the engine): Texture.
+// Stand-in for Unity 4's UnityEngine API (not the engine): Texture, TextureFormat, FilterMode,
+// TextureWrapMode.
 namespace UnityEngine
 {
+    public enum TextureFormat
+    {
+        Alpha8 = 1,
+        RGB24 = 3,
+        RGBA32 = 4,
+        ARGB32 = 5
+    }
+
+    public enum FilterMode
+    {
+        Point,
+        Bilinear,
+        Trilinear
+    }
+
+    public enum TextureWrapMode
+    {
+        Repeat,
+        Clamp
+    }
+
     public class Texture : Object
     {
+        public virtual int width { get; set; }
+        public virtual int height { get; set; }
+        public FilterMode filterMode = FilterMode.Bilinear;
+        public TextureWrapMode wrapMode;
+        public int anisoLevel = 1;
     }
 }

@@ -1,7 +1,60 @@
-// Stand-in for Unity 4's UnityEngine API (not the engine): Texture2D.
+// Stand-in for Unity 4's UnityEngine API (not the engine): Texture2D with a real pixel buffer.
 namespace UnityEngine
 {
     public class Texture2D : Texture
     {
+        private Color32[] pixels;
+        public TextureFormat format { get; private set; }
+
+        private Texture2D() : this(1, 1) { }
+
+        public Texture2D(int width, int height) : this(width, height, TextureFormat.ARGB32, true) { }
+
+        public Texture2D(int width, int height, TextureFormat format, bool mipmap) : this(width, height, format, mipmap, false) { }
+
+        public Texture2D(int width, int height, TextureFormat format, bool mipmap, bool linear)
+        {
+            this.width = width;
+            this.height = height;
+            this.format = format;
+            pixels = new Color32[width * height];
+            name = "";
+        }
+
+        public void SetPixel(int x, int y, Color color)
+        {
+            if (x >= 0 && y >= 0 && x < width && y < height)
+                pixels[y * width + x] = color;
+        }
+
+        public Color GetPixel(int x, int y)
+        {
+            bool repeat = wrapMode == TextureWrapMode.Repeat;
+            x = repeat ? ((x % width) + width) % width : System.Math.Clamp(x, 0, width - 1);
+            y = repeat ? ((y % height) + height) % height : System.Math.Clamp(y, 0, height - 1);
+            return pixels[y * width + x];
+        }
+
+        public void SetPixels32(Color32[] colors)
+        {
+            if (colors.Length != pixels.Length)
+                throw new System.ArgumentException("Array size must be at least width*height");
+            colors.CopyTo(pixels, 0);
+        }
+
+        public Color32[] GetPixels32()
+        {
+            return (Color32[])pixels.Clone();
+        }
+
+        public void SetPixels(Color[] colors)
+        {
+            if (colors.Length != pixels.Length)
+                throw new System.ArgumentException("Array size must be at least width*height");
+            for (int i = 0; i < colors.Length; i++)
+                pixels[i] = colors[i];
+        }
+
+        public void Apply(bool updateMipmaps = true, bool makeNoLongerReadable = false) { }
     }
 }

@@ -3,5 +3,6 @@ namespace UnityEngine
 {
     public class TrailRenderer : Renderer
     {
+        public float time = 5;
     }
 }

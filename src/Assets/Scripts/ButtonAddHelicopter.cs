@@ -2,9 +2,7 @@ using UnityEngine;
 
 namespace Assets.Scripts
 {
-	using Assets.Scripts.Model;
 
-	using ModelSharp;
 
 	/// <summary>
 	/// Debug button that adds one Apache helicopter to the mission on each click.

@@ -1,0 +1,83 @@
+// The start: a level scene (Level0, Level1) as the editor held it: the turret places, the player's
+// weapons, the ground and the camera; then the units' part (LevelWorld).
+using System.Collections.Generic;
+using UnityEngine;
+
+public static class LevelScene
+{
+    // Turret places per level: sector 0 is the front one, the next sectors fall back behind it.
+    static readonly Dictionary<Level, Vector3[]> Places = new Dictionary<Level, Vector3[]>
+    {
+        { Level.Level0, new[] { new Vector3(0, 0, 0), new Vector3(-40, 0, -80), new Vector3(40, 0, -160) } },
+        { Level.Level1, new[] { new Vector3(0, 0, 0), new Vector3(0, 0, -100) } },
+    };
+
+    public static void Build(Level level)
+    {
+        var ground = new GameObject("Terrain");
+        ground.layer = (int)Assets.Scripts.Utils.Layer.Ground;
+        ground.transform.position = new Vector3(0, -0.5f, 0);
+        ground.AddComponent<BoxCollider>().size = new Vector3(4000, 1, 4000);
+
+        var places = new GameObject("places");
+        Vector3[] points = Places[level];
+        for (int i = 0; i < points.Length; i++)
+        {
+            TurretPlace(places.transform, i, points[i]);
+        }
+
+        var weapons = new GameObject("WeaponManager").AddComponent<WeaponManager>();
+        foreach (PlayersWeapons w in System.Enum.GetValues(typeof(PlayersWeapons)))
+        {
+            weapons.WeaponsPrefabs.Add(EngineHost.Prefab("Weapons/" + w));
+        }
+
+        var cam = new GameObject("Main Camera");
+        cam.tag = "MainCamera";
+        Camera camera = cam.AddComponent<Camera>();
+        camera.fov = 55;
+        camera.far = 2000;
+        camera.cullingMask = ~(int)Assets.Scripts.Utils.LayerBitMask.Turret;
+        cam.AddComponent<AudioListener>();
+        cam.AddComponent<GameViewCamera>();
+        var turretCam = Child(cam, "TurretCamera");
+        Camera tc = turretCam.AddComponent<Camera>();
+        tc.depth = 1;
+        tc.clearFlags = CameraClearFlags.Depth;
+        tc.cullingMask = (int)Assets.Scripts.Utils.LayerBitMask.Turret;
+        turretCam.AddComponent<TurretCamera>();
+
+        LevelWorld.Build(level);
+    }
+
+    static void TurretPlace(Transform places, int sector, Vector3 position)
+    {
+        var go = Child(places.gameObject, "Turret" + sector);
+        go.transform.position = position;
+        var turret = go.AddComponent<Turret>();
+        turret.sector = sector;
+        turret.horizontalRotation = Child(go, "HorizontalRotation").transform;
+        turret.horizontalRotation.localPosition = new Vector3(0, 2, 0);
+        turret.verticalRotation = Child(turret.horizontalRotation.gameObject, "VerticalRotation").transform;
+        turret.cameraPoint = Child(turret.verticalRotation.gameObject, "CameraPoint").transform;
+        turret.cameraPoint.localPosition = new Vector3(0, 0.5f, -1.2f);
+        turret.weaponPoint = Child(turret.verticalRotation.gameObject, "WeaponPoint").transform;
+        turret.weaponPoint.localPosition = new Vector3(0, 0, 0.5f);
+        var model = Child(turret.horizontalRotation.gameObject, "TurretModel");
+        model.layer = 8;
+        model.AddComponent<Renderer>();
+
+        var objective = go.AddComponent<ObjectiveForEnemy>();
+        objective.OffsetFromTransformAimPoint = new Vector3(0, 2, 0);
+        objective.DestroyObjectAfterExlode = true;
+        objective.DieEffect = EngineHost.Prefab("Prefabs/Effects/TurretExplosion");
+    }
+
+    static GameObject Child(GameObject parent, string name)
+    {
+        var go = new GameObject(name);
+        go.transform.parent = parent.transform;
+        go.transform.localPosition = Vector3.zero;
+        return go;
+    }
+}

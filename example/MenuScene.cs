@@ -1,0 +1,39 @@
+// The start: scene 0 ("Menu") as the editor held it: the game's start object and its managers.
+using UnityEngine;
+
+public static class MenuScene
+{
+    public static void Build()
+    {
+        new GameObject("GameContent").AddComponent<GameContent>();
+
+        var gui = new GameObject("UI Root").AddComponent<GuiManager>();
+        var root = gui.gameObject;
+        gui.UiCamera = Child(root, "Camera").AddComponent<Camera>();
+        gui.LifeBarCamera = Child(root, "LifeBarCamera").AddComponent<Camera>();
+        foreach (var field in typeof(GuiManager).GetFields())
+        {
+            if (field.FieldType == typeof(GameObject))
+            {
+                field.SetValue(gui, EngineHost.Prefab("UI/" + field.Name));
+            }
+        }
+
+        new GameObject("InputManager").AddComponent<InputManager>();
+        new GameObject("WeaponManager").AddComponent<WeaponManager>();
+        new GameObject("AudioManager").AddComponent<AudioManager>();
+        new GameObject("MainMenuGraphicsSettingsApplier").AddComponent<MainMenuGraphicsSettingsApplier>();
+        new GameObject("InApp").AddComponent<InApp>();
+        var updates = new GameObject("Updates");
+        updates.AddComponent<PackageCostUpdate>();
+        updates.AddComponent<DailyBonus>();
+        LevelWorld.AddMissionManager(Level.Level0);
+    }
+
+    static GameObject Child(GameObject parent, string name)
+    {
+        var go = new GameObject(name);
+        go.transform.parent = parent.transform;
+        return go;
+    }
+}

@@ -1,0 +1,226 @@
+// The start's UI and input commands: what a player's finger, keys and eyes do (see DESIGN.md "The start").
+using System;
+using System.Collections.Generic;
+using System.Globalization;
+using UnityEngine;
+
+public static class UiCommands
+{
+    private static readonly Dictionary<string, int> ArgCounts = new Dictionary<string, int>
+    {
+        { "click", 1 }, { "key", 1 }, { "hold", 2 }, { "mouse", 2 }, { "axis", 3 }, { "touch", 3 },
+        { "slider", 2 }, { "check", 2 }, { "select", 2 }, { "type", 2 }, { "screen", 0 }, { "scene", 0 },
+    };
+
+    public static bool Run(string[] words)
+    {
+        int count;
+        if (words.Length == 0 || !ArgCounts.TryGetValue(words[0], out count) || words.Length <= count)
+        {
+            return false;
+        }
+        KeyCode key;
+        int n, b;
+        float v, x, y;
+        string rest = words.Length > 2 ? string.Join(" ", words, 2, words.Length - 2) : "";
+        switch (words[0])
+        {
+            case "click":
+                GameObject go = Find<Transform>(words[1]);
+                if (go != null)
+                {
+                    go.SendMessage("OnPress", true, SendMessageOptions.DontRequireReceiver);
+                    go.SendMessage("OnPress", false, SendMessageOptions.DontRequireReceiver);
+                    go.SendMessage("OnClick", SendMessageOptions.DontRequireReceiver);
+                    EngineHost.RunFrames(1);
+                }
+                return true;
+            case "key":
+            case "hold":
+                n = 1;
+                if (!Enum.TryParse(words[1], true, out key) || (words[0] == "hold" && !int.TryParse(words[2], out n)))
+                {
+                    return false;
+                }
+                EngineHost.SetKey(key, true);
+                EngineHost.RunFrames(n);
+                EngineHost.SetKey(key, false);
+                return true;
+            case "mouse":
+                if (!int.TryParse(words[1], out b) || !int.TryParse(words[2], out n))
+                {
+                    return false;
+                }
+                EngineHost.SetMouseButton(b, true);
+                EngineHost.RunFrames(n);
+                EngineHost.SetMouseButton(b, false);
+                return true;
+            case "axis":
+                if (!Num(words[2], out v) || !int.TryParse(words[3], out n))
+                {
+                    return false;
+                }
+                EngineHost.SetAxis(words[1], v);
+                EngineHost.RunFrames(n);
+                EngineHost.SetAxis(words[1], 0f);
+                return true;
+            case "touch":
+                if (!Num(words[1], out x) || !Num(words[2], out y) || !int.TryParse(words[3], out n))
+                {
+                    return false;
+                }
+                Touch(new Vector2(x, y), n);
+                return true;
+            case "slider":
+                if (!Num(words[2], out v))
+                {
+                    return false;
+                }
+                UISlider slider = Control<UISlider>(words[1]);
+                if (slider != null)
+                {
+                    slider.sliderValue = v;
+                    EngineHost.RunFrames(1);
+                }
+                return true;
+            case "check":
+                if (words[2] != "on" && words[2] != "off")
+                {
+                    return false;
+                }
+                UICheckbox box = Control<UICheckbox>(words[1]);
+                if (box != null)
+                {
+                    box.isChecked = words[2] == "on";
+                    EngineHost.RunFrames(1);
+                }
+                return true;
+            case "select":
+                UIPopupList list = Control<UIPopupList>(words[1]);
+                if (list != null && !list.items.Contains(rest))
+                {
+                    Console.WriteLine("no such item: " + rest);
+                }
+                else if (list != null)
+                {
+                    list.selection = rest;
+                    EngineHost.RunFrames(1);
+                }
+                return true;
+            case "type":
+                UIInput input = Control<UIInput>(words[1]);
+                if (input != null)
+                {
+                    input.text = rest;
+                    EngineHost.RunFrames(1);
+                }
+                return true;
+            case "screen":
+                foreach (Transform t in Roots())
+                {
+                    PrintUi(t);
+                }
+                return true;
+            default:
+                foreach (Transform t in Roots())
+                {
+                    if (t.GetComponentsInChildren<UIWidget>(true).Length == 0)
+                    {
+                        Console.WriteLine(t.name + " " + t.position);
+                    }
+                }
+                return true;
+        }
+    }
+
+    private static bool Num(string s, out float v)
+    {
+        return float.TryParse(s, NumberStyles.Float, CultureInfo.InvariantCulture, out v);
+    }
+
+    // Began on the first frame, Stationary after it, then one more frame with Ended.
+    private static void Touch(Vector2 pos, int frames)
+    {
+        for (int i = 0; i <= frames; i++)
+        {
+            TouchPhase phase = i == frames ? TouchPhase.Ended : i == 0 ? TouchPhase.Began : TouchPhase.Stationary;
+            EngineHost.SetTouches(new Touch { position = pos, phase = phase, tapCount = 1, deltaTime = Time.deltaTime });
+            EngineHost.RunFrames(1);
+        }
+        EngineHost.SetTouches();
+    }
+
+    private static string PathOf(Transform t)
+    {
+        return t.parent == null ? t.name : PathOf(t.parent) + "/" + t.name;
+    }
+
+    private static List<Transform> Roots()
+    {
+        List<Transform> roots = new List<Transform>();
+        foreach (Transform t in UnityEngine.Object.FindObjectsOfType(typeof(Transform)))
+        {
+            if (t.parent == null)
+            {
+                roots.Add(t);
+            }
+        }
+        return roots;
+    }
+
+    // The first active object whose path is PATH or ends with "/PATH" and that has a T; as with
+    // NGUI's raycast, a disabled collider takes no touch.
+    private static GameObject Find<T>(string path) where T : Component
+    {
+        bool blocked = false;
+        foreach (Transform t in UnityEngine.Object.FindObjectsOfType(typeof(Transform)))
+        {
+            string p = PathOf(t);
+            if ((p == path || p.EndsWith("/" + path)) && t.GetComponent<T>() != null)
+            {
+                if (t.collider == null || t.collider.enabled)
+                {
+                    return t.gameObject;
+                }
+                blocked = true;
+            }
+        }
+        Console.WriteLine((blocked ? "not clickable: " : "no such object: ") + path);
+        return null;
+    }
+
+    private static T Control<T>(string path) where T : Component
+    {
+        GameObject go = Find<T>(path);
+        return go != null ? go.GetComponent<T>() : null;
+    }
+
+    private static void PrintUi(Transform t)
+    {
+        string path = PathOf(t);
+        foreach (Component c in t.GetComponents<Component>())
+        {
+            string shown = c is UILabel ? "\"" + (((UILabel)c).text ?? "").Replace("\n", "\\n") + "\""
+                : c is UIFilledSprite ? "[" + ((UISprite)c).spriteName + "] fill " + ((UIFilledSprite)c).fillAmount.ToString("0.00", CultureInfo.InvariantCulture)
+                : c is UISprite ? "[" + ((UISprite)c).spriteName + "]"
+                : c is UITexture ? "(texture)"
+                : c is UISlider ? "slider " + ((UISlider)c).sliderValue.ToString("0.00", CultureInfo.InvariantCulture)
+                : c is UICheckbox ? "checkbox " + (((UICheckbox)c).isChecked ? "on" : "off")
+                : c is UIPopupList ? "popup \"" + ((UIPopupList)c).selection + "\""
+                : c is UIInput ? "input \"" + ((UIInput)c).text + "\""
+                : null;
+            if (shown != null && (!(c is Behaviour) || ((Behaviour)c).enabled))
+            {
+                Console.WriteLine(path + "  " + shown);
+            }
+        }
+        for (int i = 0; i < t.childCount; i++)
+        {
+            Transform child = t.GetChild(i);
+            if (child.gameObject.activeSelf)
+            {
+                PrintUi(child);
+            }
+        }
+    }
+}

@@ -1,0 +1,263 @@
+using System.Linq;
+using UnityEngine;
+using Xunit;
+
+public class MenuTests
+{
+    // A line of the example's commands, as a player types it.
+    private static void Ui(string line)
+    {
+        UiCommands.Run(line.Split(' '));
+    }
+
+    private static T[] Shown<T>() where T : Component
+    {
+        return Object.FindObjectsOfType<T>();
+    }
+
+    private static string Alert()
+    {
+        return GameObject.Find("AlertUi(Clone)").GetComponent<AlertDialog>().message.GetComponent<UILabel>().text;
+    }
+
+    [Fact]
+    public void ANewProfileBecomesCurrentAndItsRowSelectsAnother()
+    {
+        TestGame.Start();
+        Ui("click Profiles");
+        Ui("type NameInput Alice");
+        Ui("click Create");
+        Assert.Equal("Alice", Profile.Current.ProfileName);
+        var rows = Shown<ProfileContainer>();
+        Assert.Equal(new[] { "Player", "Alice" }, rows.Select(r => r.ProfileNameLabel.text));
+        Assert.Equal(new[] { true, false }, rows.Select(r => r.ButtonSelect.gameObject.activeSelf));
+
+        Ui("click Select");
+        Assert.Equal("Player", Profile.Current.ProfileName);
+        Assert.Equal(new[] { false, true }, rows.Select(r => r.ButtonSelect.gameObject.activeSelf));
+
+        TestGame.Start(true);
+        Assert.Equal(new[] { "Player", "Alice" }, ProfileManager.Profiles.Select(p => p.ProfileName));
+        Assert.Equal("Player", Profile.Current.ProfileName);
+    }
+
+    [Fact]
+    public void TheAvatarPickedFromTheProfileScreenIsSaved()
+    {
+        TestGame.Start();
+        Ui("click Profile");
+        Ui("click ProfileEdit(Clone)/Avatar");
+        Assert.Equal(GUIScreen.Avatars, GuiManager.CurrentScreen);
+        var avatars = Shown<AvatarContainer>();
+        Assert.Equal(AvatarHelper.AvatarsCount, avatars.Length);
+
+        avatars.Single(a => a.GetAvatar() == "avatar_3").SendMessage("OnClick");
+        EngineHost.RunFrames(1);
+        Assert.Equal(3, Profile.Current.Avatar);
+        Assert.Equal(GUIScreen.ProfileEditScreen, GuiManager.CurrentScreen);
+        Assert.Equal("avatar_3", Shown<ProfileEditContainer>().Single().avatarContainer.GetAvatar());
+
+        TestGame.Start(true);
+        Assert.Equal(3, Profile.Current.Avatar);
+    }
+
+    [Fact]
+    public void EachSettingsControlChangesItsSettingAndTheProfileKeepsIt()
+    {
+        TestGame.Start();
+        InputManager.Sensetivity = new Vector2(0.2f, 0.2f);
+        Ui("click Options");
+        Ui("slider SensitivityX 0.5");
+        Ui("check SensitivityY on");
+        Ui("check Accelerometer on");
+        Assert.Equal(new Vector2(0.5f, -0.2f), InputManager.Sensetivity);
+        Assert.True(InputManager.IsAccelerometrInput);
+        Ui("click Game");
+        Ui("slider Difficulty 0");
+        Assert.Equal("Easy", GameObject.Find("Mode").GetComponent<UILabel>().text);
+        Ui("click Graphics");
+        Ui("check Grass off");
+        Ui("slider LifeBars 0.5");
+        Ui("slider Models 0");
+        Assert.False(Profile.Current.GraphicsSettings.GrassRendering);
+        Assert.Equal(LifeBarRenderingType.Hitted, LifebarSettings.CurrentLifeBarsRendering);
+        Assert.Equal(ModelQuality.Low, LodSettings.CurrentModelQuality);
+        Ui("click Language");
+        Ui("select LanguagePanel(Clone) German");
+        Assert.Equal(Language.German, Profile.Current.Language);
+        Assert.Equal("Optionen", GameObject.Find("Header").GetComponent<UILabel>().text);
+
+        LifebarSettings.CurrentLifeBarsRendering = LifeBarRenderingType.All;
+        LodSettings.CurrentModelQuality = ModelQuality.High;
+        TestGame.Start(true);
+        Assert.Equal(Language.German, Profile.Current.Language);
+        Assert.False(Profile.Current.GraphicsSettings.GrassRendering);
+        Assert.Equal(LifeBarRenderingType.Hitted, LifebarSettings.CurrentLifeBarsRendering);
+        Assert.Equal(ModelQuality.Low, LodSettings.CurrentModelQuality);
+    }
+
+    [Fact]
+    public void AWeaponIsBoughtUpgradedAndSoldOnlyWithTheMoney()
+    {
+        TestGame.Start();
+        Ui("click Store");
+        Ui("click Weapons");
+        Ui("click M2");
+        Assert.Equal(GUIScreen.ShopDetailedWeaponInfo, GuiManager.CurrentScreen);
+        Ui("click Upgrade");
+        Assert.False(Profile.Current.HasWeapon(PlayersWeapons.M2, false));
+        Assert.Equal("Not enough money", Alert());
+
+        Profile.Current.AddMoney(9000);
+        Ui("click Upgrade");
+        Ui("click Upgrade");
+        Assert.Equal(1, Profile.Current.WeaponUpgradeLevel(PlayersWeapons.M2, false));
+        Assert.Equal(10000 - 6000 - 2000, Profile.Current.Money);
+        Ui("click Upgrade");
+        Assert.Equal(1, Profile.Current.WeaponUpgradeLevel(PlayersWeapons.M2, false));
+
+        Ui("click Sell");
+        Assert.False(Profile.Current.HasWeapon(PlayersWeapons.M2, false));
+        Assert.Equal(2000 + (6000 + 2000) / 2, Profile.Current.Money);
+        Ui("click Center");
+        Ui("click Back");
+        Assert.Equal(GUIScreen.ShopScreen, GuiManager.CurrentScreen);
+        Assert.Equal("6000", GameObject.Find("M2").GetComponent<TabGridElement>().CostLabel.text);
+    }
+
+    [Fact]
+    public void AShieldIsBoughtAndInstalledOnlyWithTheMoney()
+    {
+        TestGame.Start();
+        Ui("click Store");
+        Ui("click Armor");
+        Ui("click Energy");
+        Ui("click Upgrade");
+        Assert.DoesNotContain("<shield", Profile.Current.Serialize());
+
+        Profile.Current.AddMoney(4000);
+        Ui("click Upgrade");
+        Assert.Equal(0, Profile.Current.GetShieldLvl(ShieldType.Energy));
+        Assert.Contains("<shield smh=\"500\"", Profile.Current.Serialize());
+        Assert.Equal(0, Profile.Current.Money);
+    }
+
+    [Fact]
+    public void ASupportStrikeAndAModifierPackAreBoughtOnlyWithTheMoney()
+    {
+        TestGame.Start();
+        Ui("click Store");
+        Ui("click Support");
+        Ui("click TurretSupport");
+        Ui("click Mine");
+        Assert.Equal(0, Profile.Current.Money);
+        Assert.Contains("<support t=\"Mine\" n=\"5\"/>", Profile.Current.Serialize());
+        Assert.DoesNotContain("TurretSupport", Profile.Current.Serialize());
+
+        Ui("click Modifiers");
+        Ui("click RayPlusOne");
+        Assert.Equal(0, Profile.Current.GetModifiersCount(ProjectileType.Ray, ModifierEffect.RayPlusOne));
+        Profile.Current.AddMoney(1000);
+        Ui("click RayPlusOne");
+        Assert.Equal(500, Profile.Current.GetModifiersCount(ProjectileType.Ray, ModifierEffect.RayPlusOne));
+        Assert.Equal(200, Profile.Current.Money);
+        Assert.Equal("Not enough money", GameObject.Find("Left").GetComponentInChildren<UILabel>().text);
+    }
+
+    [Fact]
+    public void TheCampaignListShowsOpenedAndLockedStagesAndTheBriefingStartsOne()
+    {
+        TestGame.Start();
+        Ui("click Campaign");
+        var stages = Shown<StageSmallContainer>();
+        Assert.Equal(new[] { "1", "2", "1" }, stages.Select(s => s.StageIndexText.text));
+        Assert.Equal(new[] { false, true, false }, stages.Select(s => s.StageIndexText.color == Color.gray));
+
+        stages[1].SendMessage("OnClick");
+        EngineHost.RunFrames(1);
+        Assert.Equal(GUIScreen.CampaignScreen, GuiManager.CurrentScreen);
+        stages[0].SendMessage("OnClick");
+        EngineHost.RunFrames(1);
+        Assert.Equal(GUIScreen.StageDetailedInfo, GuiManager.CurrentScreen);
+        Assert.Equal("Outpost", GameObject.Find("Header").GetComponent<UILabel>().text);
+
+        Ui("click Play");
+        EngineHost.RunFrames(3);
+        Assert.Equal(1, Application.loadedLevel);
+        Assert.Equal("MissionInfo_l0_c0_name", MissionManager.CurrentStageInfo.stageName);
+    }
+
+    [Fact]
+    public void TheAchievementsScreenMarksTheEarnedOnesAndShowsTheirInfo()
+    {
+        TestGame.Start();
+        Profile.Current.AddAchievement(AchievementName.Beginner, 0);
+        Ui("click Achievements");
+        var marked = Shown<AchivementButton>().Where(b => b.Icon.color == AchivementButton.DoneColor);
+        Assert.Equal(new[] { "achievement_beginner_name" }, marked.Select(b => b.name));
+
+        Ui("click achievement_beginner_name");
+        Assert.Equal("Beginner", GameObject.Find("AchievementInfo(Clone)").GetComponent<AchievementInfo>().labelName.GetComponent<UILabel>().text);
+        Ui("click AchievementInfo(Clone)/Close");
+        Assert.Null(GameObject.Find("AchievementInfo(Clone)"));
+    }
+
+    [Fact]
+    public void TheDailyBonusScreenMarksTheDaysPaid()
+    {
+        TestGame.Start();
+        DailyBonus.Days = 2;
+        Ui("click DailyBonus");
+        var bonus = Shown<DailyBonusContainer>().Single();
+        Assert.Equal("+600 SL\n+Mine", bonus.text.text);
+        Assert.Equal(new[] { true, true, false, false, false }, bonus.icons.Select(i => i.color == DailyBonusContainer.DoneColor));
+
+        DailyBonus.Days = 0;
+        Ui("click Back");
+        Ui("click DailyBonus");
+        Assert.Equal(GUIScreen.DailyBonusScreen, GuiManager.CurrentScreen);
+        Assert.DoesNotContain(Shown<DailyBonusContainer>().Single().icons, i => i.color == DailyBonusContainer.DoneColor);
+    }
+
+    [Fact]
+    public void AnEmptyNameMakesNoProfileAndTheLastWeaponIsNotSold()
+    {
+        TestGame.Start();
+        Ui("click Profiles");
+        Ui("click Create");
+        Assert.Single(ProfileManager.Profiles);
+        Ui("click Back");
+        Ui("click Store");
+        Ui("click Weapons");
+        Ui("click RPK");
+        Ui("click Sell");
+        Assert.True(Profile.Current.HasWeapon(PlayersWeapons.RPK, false));
+        Assert.Equal("You cannot sell your last weapon", Alert());
+    }
+
+    [Fact]
+    public void TheGridTurnsPagesByDragAndAViewReopensOnItsLastPage()
+    {
+        TestGame.Start();
+        Ui("click Achievements");
+        Assert.Equal(15, Shown<AchivementButton>().Length);
+        GameObject.Find("Grid").SendMessage("OnDrag", new Vector2(-150, 0));
+        Assert.Equal(AchievementHelper.GetAchievement(AchievementName.Welcome).Name, Shown<AchivementButton>()[2].name);
+        Assert.Equal(8, Shown<AchivementButton>().Length);
+
+        Ui("click Back");
+        Ui("click Achievements");
+        Assert.Equal(8, Shown<AchivementButton>().Length);
+    }
+
+    [Fact]
+    public void TheStoreReopensOnTheTabLastShown()
+    {
+        TestGame.Start();
+        Ui("click Store");
+        Ui("click Armor");
+        Ui("click Back");
+        Ui("click Store");
+        Assert.Equal(new[] { "Energy" }, Shown<TabGridElement>().Select(e => e.name));
+    }
+}

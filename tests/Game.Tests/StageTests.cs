@@ -1,0 +1,286 @@
+using System.Collections.Generic;
+using System.Linq;
+using System.Xml;
+using Scoreloop;
+using UnityEngine;
+using Xunit;
+
+public class StageTests
+{
+    private static StageInformation Stage(bool campaign, int index, Level level = Level.Level0)
+    {
+        var info = MissionManager.ReadMissionInformation(((int)level).ToString(), "Missions/Missions");
+        return (campaign ? info.CampaignStages : info.SurvivalStages)[index];
+    }
+
+    // Starts the game, loads the stage as its briefing's Play button does, and starts play with a key.
+    private static void Play(StageInformation stage)
+    {
+        TestGame.Start();
+        MissionManager.LoadStage(stage);
+        EngineHost.RunFrames(2);
+        EngineHost.SetKey(KeyCode.Space, true);
+        EngineHost.RunFrames(1);
+        EngineHost.SetKey(KeyCode.Space, false);
+        EngineHost.RunFrames(2);
+    }
+
+    private static List<GroundUnitBase> Units()
+    {
+        return MissionManager.CurrentWave.AliveUnits.OfType<GroundUnitBase>().Where(u => u.IsActive).ToList();
+    }
+
+    private static GroundUnitBase Spawn(UnitName type, Vector3 position)
+    {
+        return MissionManager.AddGroundUnit(type, position, StageRank.Rank1).GetComponent<GroundUnitBase>();
+    }
+
+    private static bool RunUntil(System.Func<bool> done, int maxFrames = 900)
+    {
+        for (int i = 0; i < maxFrames && !done(); i++)
+        {
+            EngineHost.RunFrames(1);
+        }
+        return done();
+    }
+
+    private static void KillWaves()
+    {
+        RunUntil(() =>
+        {
+            foreach (UnitBase unit in MissionManager.CurrentWave.AliveUnits.Where(u => u.IsActive).ToList())
+            {
+                unit.Health = -1;
+            }
+            return GameStateManager.CurrentState == GameState.StageComplete;
+        }, 300);
+    }
+
+    [Fact]
+    public void AStageStartsAndItsFirstWaveDrivesAlongItsRoutes()
+    {
+        Play(Stage(false, 0));
+        Assert.Equal(GameState.InGame, GameStateManager.CurrentState);
+        Assert.Equal(0, MissionManager.CurrentWaveIndex);
+        // Four units: the stage was started once after the scene load, not twice.
+        Assert.Equal(4, MissionManager.CurrentWave.TotalUnitsInWave);
+
+        GroundUnitBase hummer = Units().First(u => u.UnitType == UnitName.Hummer);
+        Vector3 start = hummer.Transform.position;
+        EngineHost.RunFrames(60);
+        // Two seconds at 40 a second toward the turrets, heading for a point of the fast route.
+        Assert.InRange((hummer.Transform.position - start).magnitude, 79f, 81f);
+        Vector3 position = hummer.Transform.position;
+        Assert.Contains(MissionManager.GetRouteOfType(RouteType.Fast).path, p => Vector3.Angle(hummer.Transform.forward, p.WsCenter - position) < 1f);
+    }
+
+    [Fact]
+    public void AUnitReachingItsTriggerTakesItsObjectiveAndDamagesATurret()
+    {
+        Play(Stage(false, 0));
+        GroundUnitBase hummer = Units().First(u => u.UnitType == UnitName.Hummer);
+        Assert.True(RunUntil(() => hummer.Objective != null));
+        Assert.Equal(GroundUnitObjectiveState.DestroyingTurretTarget, hummer.Objective.ObjectiveState);
+        Assert.Equal("Assault0", hummer.CurrentTriggerObject.Info.Name);
+
+        ObjectiveForEnemy turret = TurretHelper.GetTurretOfSector(0).ThisObjectiveObject;
+        Assert.Same(turret, hummer.Target);
+        Assert.True(RunUntil(() => turret.HitPoints01 < 1f));
+    }
+
+    [Fact]
+    public void KillingTheLastWaveCompletesTheStageWithItsBonusesMoneyAndExperienceSaved()
+    {
+        Play(Stage(false, 0));
+        int money = Profile.Current.Money, exp = Profile.Current.Experience;
+        ScoreController.Submitted.Clear();
+        KillWaves();
+
+        Assert.Equal(GameState.StageComplete, GameStateManager.CurrentState);
+        Assert.NotNull(Object.FindObjectOfType(typeof(StageComplete)));
+        Assert.True(Profile.Current.HasBonus(0, Bonus.Shield));
+        // Survival pays money for kills and for the stage; both grow the experience.
+        Assert.True(Profile.Current.Money > money);
+        Assert.True(Profile.Current.Experience > exp);
+        // The stage's experience goes to the main board, its three stars to the stage's board.
+        Assert.Contains(ScoreController.Submitted, s => s.Mode == 0 && s.Result == ScoreloopHelper.StageExp);
+        Assert.Contains(ScoreController.Submitted, s => s.Mode == 2 && s.Result == 3);
+
+        money = Profile.Current.Money;
+        exp = Profile.Current.Experience;
+        TestGame.Start(true);
+        Assert.Equal(money, Profile.Current.Money);
+        Assert.Equal(exp, Profile.Current.Experience);
+        Assert.True(Profile.Current.HasBonus(0, Bonus.Shield));
+    }
+
+    [Fact]
+    public void LosingEveryTurretFailsTheStage()
+    {
+        Play(Stage(false, 0));
+        foreach (Turret turret in TurretHelper.GetLoadedTurrets().OrderBy(t => t.Sector).ToList())
+        {
+            Assert.Equal(GameState.InGame, GameStateManager.CurrentState);
+            turret.ThisObjectiveObject.Hit(1e6f);
+            EngineHost.RunFrames(1);
+        }
+        Assert.Equal(GameState.StageComplete, GameStateManager.CurrentState);
+        Assert.NotNull(Object.FindObjectOfType(typeof(StageFailed)));
+        Assert.Null(Object.FindObjectOfType(typeof(StageComplete)));
+    }
+
+    [Fact]
+    public void ASurvivalStageKeepsSendingGroups()
+    {
+        Play(WaveAutoGenerator.GetTimeKillerStageInformation(Level.Level0));
+        var wave = (InfinityWave)MissionManager.CurrentWave;
+        Assert.Equal(1, wave.currentGroup);
+        Assert.True(wave.TotalUnitsInWave > 0);
+        foreach (UnitBase unit in wave.AliveUnits.ToList())
+        {
+            unit.Health = -1;
+        }
+        Assert.True(RunUntil(() => wave.currentGroup == 2));
+        Assert.True(wave.TotalUnitsInWave > 0);
+        Assert.DoesNotContain(EngineHost.Exceptions, e => e.StackTrace.Contains("InfinityWave"));
+    }
+
+    [Theory]
+    [InlineData(AircraftSupportWeaponType.Artillery)]
+    [InlineData(AircraftSupportWeaponType.Rockets)]
+    [InlineData(AircraftSupportWeaponType.LaserBeam)]
+    [InlineData(AircraftSupportWeaponType.EMP)]
+    [InlineData(AircraftSupportWeaponType.Mine)]
+    [InlineData(AircraftSupportWeaponType.TurretSupport)]
+    public void EachSupportStrikeHitsTheUnitsInItsAreaAndGoesOnCooldown(AircraftSupportWeaponType type)
+    {
+        Play(Stage(false, 0));
+        GameViewCamera.BeginFlyMode();
+        EngineHost.RunFrames(90);
+        Vector3 point = GameViewCamera.ViewVectorHitGround.point;
+        // A column of units through the point the strike aims at (the shells scatter along it);
+        // the support turret blows up when anything touches it, so for it they stand off a little.
+        var units = new List<GroundUnitBase>();
+        for (int i = -3; i <= 3; i++)
+        {
+            GroundUnitBase unit = Spawn(UnitName.Abrams, point);
+            unit.Transform.position = point + new Vector3(type == AircraftSupportWeaponType.TurretSupport ? 20 : 0, 0, 20 * i);
+            unit.GetComponent<GroundUnitMovement>().SetNavigationAllowed(false);
+            units.Add(unit);
+        }
+        float health = units[0].Health;
+
+        CooldownControl button = AircraftSelectContainer.Instance.Buttons[(int)type];
+        button.SendMessage("OnClick");
+        Assert.Equal(GameState.InGame, GameStateManager.CurrentState);
+        Assert.False(button.EnabledForClick);
+        if (type == AircraftSupportWeaponType.EMP)
+        {
+            EngineHost.RunFrames(2);
+            Assert.All(units, u => Assert.False(u.GetComponent<GroundUnitMovement>().enabled));
+        }
+        else
+        {
+            Assert.True(RunUntil(() => units.Any(u => u.Health < health)));
+        }
+        Assert.False(button.EnabledForClick);
+    }
+
+    [Fact]
+    public void TheMissionXmlThatSerealizeWritesReadsBackTheSame()
+    {
+        TestGame.Start();
+        var levels = new[] { MissionManager.ReadMissionInformation("1", "Missions/Missions"), null };
+        var docs = new XmlDocument[2];
+        for (int i = 0; i < 2; i++)
+        {
+            docs[i] = new XmlDocument();
+            XmlElement root = docs[i].CreateElement("Missions");
+            docs[i].AppendChild(root);
+            LevelMissionInformation.Serealize(ref docs[i], ref root, levels[i] ?? levels[0]);
+            levels[1] = LevelMissionInformation.Deserialize((XmlElement)root.FirstChild);
+        }
+        Assert.Equal(docs[0].OuterXml, docs[1].OuterXml);
+
+        TriggerInformation engineers = levels[1].GlobalLevelTriggers[0][1];
+        Assert.Equal(UnitName.Engineer, engineers.AffectUnits);
+        Assert.Equal("Prefabs/Jammer", engineers.Objectives[0].CrafingGameObjectPrefabPath);
+        Assert.Equal(new Vector3(60, 0, 380), engineers.Objectives[0].CraftPostion);
+        Assert.Equal(3, levels[1].GlobalLevelTriggers.Count);
+        Assert.Equal(new[] { AircraftSupportWeaponType.Artillery, AircraftSupportWeaponType.Mine }, levels[1].CampaignStages[1].StageSupport);
+    }
+
+    [Fact]
+    public void WhenItsTurretFallsAUnitGoesBackToItsRouteAndTakesTheNextSector()
+    {
+        Play(Stage(false, 0));
+        GroundUnitBase hummer = Units().First(u => u.UnitType == UnitName.Hummer);
+        Assert.True(RunUntil(() => hummer.Objective != null));
+        TurretHelper.GetTurretOfSector(0).ThisObjectiveObject.Hit(1e6f);
+        Assert.Null(hummer.Objective);
+        Assert.True(RunUntil(() => hummer.Objective != null));
+        Assert.Equal("Assault1", hummer.CurrentTriggerObject.Info.Name);
+        Assert.Same(TurretHelper.GetTurretOfSector(1).ThisObjectiveObject, hummer.Target);
+    }
+
+    [Fact]
+    public void EngineersBuildAJammerThatEngagesTheSector()
+    {
+        Play(Stage(false, 0));
+        GroundUnitBase engineer = Spawn(UnitName.Engineer, new Vector3(0, 0, 430));
+        Assert.True(RunUntil(() => engineer.Objective != null));
+        Assert.Equal(GroundUnitObjectiveState.Crafting, engineer.Objective.ObjectiveState);
+        Assert.True(RunUntil(() => Jammer.EngagedSectors.Contains(0)));
+        // The objective done, the engineer drives on.
+        Assert.Null(engineer.Objective);
+    }
+
+    [Fact]
+    public void ACarrierDropsSoldiersAtItsZone()
+    {
+        Play(Stage(false, 0));
+        int soldiers = Units().Count(u => u.UnitType == UnitName.Soldier);
+        Spawn(UnitName.LPTV7, new Vector3(0, 0, 470));
+        Assert.True(RunUntil(() => Units().Count(u => u.UnitType == UnitName.Soldier) == soldiers + 3));
+    }
+
+    [Fact]
+    public void ACampaignStageAllowsOnlyItsStrikesAndPaysExperienceButNoMoney()
+    {
+        Play(Stage(true, 1));
+        CooldownControl[] buttons = AircraftSelectContainer.Instance.Buttons;
+        Assert.True(buttons[(int)AircraftSupportWeaponType.Artillery].EnabledForClick);
+        Assert.False(buttons[(int)AircraftSupportWeaponType.Rockets].EnabledForClick);
+        GameViewCamera.BeginFlyMode();
+        EngineHost.RunFrames(2);
+        buttons[(int)AircraftSupportWeaponType.Rockets].SendMessage("OnClick");
+        Assert.Equal(GameState.AircraftTargetingMode, GameStateManager.CurrentState);
+
+        int money = Profile.Current.Money, exp = Profile.Current.Experience;
+        Units().First().Health = -1;
+        Assert.Equal(money, Profile.Current.Money);
+        Assert.True(Profile.Current.Experience > exp);
+    }
+
+    [Fact]
+    public void LosingTheLastSectorFailsTheStageAtOnce()
+    {
+        Play(Stage(false, 0));
+        TurretHelper.GetLoadedTurrets().OrderBy(t => t.Sector).Last().ThisObjectiveObject.Hit(1e6f);
+        Assert.Equal(GameState.StageComplete, GameStateManager.CurrentState);
+    }
+
+    [Fact]
+    public void StarsFollowTheTurretsHealth()
+    {
+        Play(Stage(false, 0));
+        Assert.Equal(3, ScoreloopHelper.FinishStage());
+        foreach (Turret turret in TurretHelper.GetLoadedTurrets())
+        {
+            turret.ThisObjectiveObject.Hit(turret.ThisObjectiveObject.MaxHp * 0.4f);
+        }
+        Assert.Equal(2, ScoreloopHelper.FinishStage());
+        TurretHelper.GetTurretOfSector(0).ThisObjectiveObject.Hit(1e6f);
+        Assert.Equal(1, ScoreloopHelper.FinishStage());
+    }
+}
