@@ -253,7 +253,9 @@ public static class LevelWorld
         bonus.nameStarSpriteEmpty.gameObject.SetActive(false);
         bonus.Description = Child(bonus.gameObject, "Description").AddComponent<UILabel>().gameObject.AddComponent<UILocalize>();
         screen.bonusesInfoPrefab = bonus.gameObject;
-        Button(Child(go, "Next"), go, "Next");
+        var next = Child(go, "Next");
+        Button(next, go, "Next");
+        Child(next, "Label").AddComponent<UILabel>().gameObject.AddComponent<UILocalize>().key = "Continue";
         return go;
     }
 

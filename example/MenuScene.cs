@@ -7,9 +7,10 @@ public static class MenuScene
     {
         new GameObject("GameContent").AddComponent<GameContent>();
 
-        var gui = new GameObject("UI Root").AddComponent<GuiManager>();
-        var root = gui.gameObject;
-        gui.UiCamera = Child(root, "Camera").AddComponent<Camera>();
+        var root = new GameObject("UI Root");
+        var camera = Child(root, "Camera");
+        var gui = Child(camera, "GuiManager").AddComponent<GuiManager>();
+        gui.UiCamera = camera.AddComponent<Camera>();
         gui.LifeBarCamera = Child(root, "LifeBarCamera").AddComponent<Camera>();
         foreach (var field in typeof(GuiManager).GetFields())
         {

@@ -128,8 +128,8 @@ public static class MenuUi
         panel.BriefingInfoPrefab = EngineHost.Prefab("UI/Menu/Briefing");
         panel.SettingsPanelPrefab = TabPanel("Settings", new[] { "Controls", "Language", "Game", "Graphics" },
             TabElementType.settingsContols, TabElementType.settingsLocale, TabElementType.settingsGame, TabElementType.settingsGraphics);
-        panel.TabContainerStorePanelPrefab = TabPanel("Store", new[] { "Weapons", "Armor", "Modifiers", "Support" },
-            TabElementType.weapon, TabElementType.armor, TabElementType.modif, TabElementType.StrikeSelect);
+        panel.TabContainerStorePanelPrefab = TabPanel("Store", new[] { "Weapons", "Armor", "Modifiers", "Support", "Packs" },
+            TabElementType.weapon, TabElementType.armor, TabElementType.modif, TabElementType.StrikeSelect, TabElementType.money);
         panel.WeaponDetailedPanelPrefab = EngineHost.Prefab("UI/Menu/WeaponDetailed");
         panel.ShiledDetailedPanelPrefab = EngineHost.Prefab("UI/Menu/ShieldDetailed");
         panel.AvatarPrefab = EngineHost.Prefab("UI/Menu/Avatar");
@@ -158,6 +158,7 @@ public static class MenuUi
             var element = Node("NewProfile", null);
             var container = Add<NewProfileContainerElement>(element);
             Label("Title", element, "NewProfile");
+            Label("Hint", element, "EnterName");
             container.NameInput = Add<UIInput>(Node("NameInput", element));
             container.NameInput.label = Label("Text", container.NameInput.gameObject, null);
             Button("Create", element, element, "Create", "Create");
@@ -327,6 +328,13 @@ public static class MenuUi
             var difficulty = Add<SliderDifficulty>(go);
             difficulty.DifficultyNameLabel = Label("Mode", go, "");
             difficulty.DifficultyName = difficulty.DifficultyNameLabel.GetComponent<UILocalize>();
+            foreach (var volume in new[] { VolumeOf.Music, VolumeOf.Sounds })
+            {
+                go = Node(volume.ToString(), panel);
+                Label("Label", go, volume == VolumeOf.Music ? "MusicVolume" : "SoundVolume");
+                Add<UISlider>(go);
+                Add<SliderVolume>(go).Vol = volume;
+            }
             return panel;
         });
         Prefab("UI/Menu/GraphicsPanel", () =>

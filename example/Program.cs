@@ -23,6 +23,7 @@ public static class Program
             if (words[0] == "frames" && words.Length == 2 && int.TryParse(words[1], out n)) EngineHost.RunFrames(n);
             else if (!UiCommands.Run(words)) Console.WriteLine("unknown command: " + line.Trim());
         }
+        EngineHost.QuitApplication();
         return 0;
     }
 }

@@ -14,10 +14,15 @@ public static class AircraftSupportManager
     /// </summary>
     public static float TargetingRadius = 600f;
 
+    /// <summary>
+    /// How fast the artillery's shells fall; the other strikes keep their own speeds.
+    /// </summary>
+    public static float StrikeSpeed = 700f;
+
     private static readonly Dictionary<AircraftSupportWeaponType, AircraftSupportWeaponInfo> Infos = new Dictionary<AircraftSupportWeaponType, AircraftSupportWeaponInfo>()
     {
         // damage, radius, duration, cooldown
-        {AircraftSupportWeaponType.Artillery, new AircraftSupportWeaponInfo(40, 30, 10, 60)},
+        {AircraftSupportWeaponType.Artillery, new AircraftSupportWeaponInfo(40, 10, 10, 60)},
         {AircraftSupportWeaponType.Rockets, new AircraftSupportWeaponInfo(60, 40, 10, 45)},
         {AircraftSupportWeaponType.LaserBeam, new AircraftSupportWeaponInfo(100, 10, 5, 90)},
         {AircraftSupportWeaponType.EMP, new AircraftSupportWeaponInfo(0, 0, 8, 120)},
@@ -109,8 +114,7 @@ public static class AircraftSupportManager
             Pools[type].Add(strike);
         }
 
-        strike.Init(null, GameViewCamera.MainCameraTransform.position, GameViewCamera.ViewVectorHitGround.point,
-            ProjectileHelper.GetProjectileSpeed(strike.ProjectileType), 0);
+        strike.Init(null, GameViewCamera.MainCameraTransform.position, GameViewCamera.ViewVectorHitGround.point, StrikeSpeed, 0);
         button.timeout = Infos[type].CoolDown;
         button.StartCD();
         GameViewCamera.ChangeToGroundMode();

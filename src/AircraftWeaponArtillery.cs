@@ -31,7 +31,7 @@ public class AircraftWeaponArtillery : AircraftSupportWeapon
             child.forward = Transform.forward;
             // Staggers shells along the flight line by up to 100 units either way so they land one
             // after another.
-            child.Translate(Transform.forward * Random.Range(-100, 100));
+            child.Translate(Transform.forward * Random.Range(-100, 100), Space.World);
             // Runs once per child, so the fall sound plays as many times as there are shells.
             AudioManager.PlayAudioClipAtPosition(AudioEvent.Bombfall, Transform.position);
             
@@ -55,7 +55,7 @@ public class AircraftWeaponArtillery : AircraftSupportWeapon
                 continue;
             }
             Vector3 velocity = child.forward * speed * Time.deltaTime;
-            child.Translate(velocity);
+            child.Translate(velocity, Space.World);
 
             RaycastHit hit;
             // The ray length equals this frame's travel, so a hit is found only inside the step

@@ -123,9 +123,9 @@ public class GameContent : UnityBehaviour
             AudioManager.PlayAudioClipMusic(Assets.Scripts.Audio.AudioEvent.Menu, true);
             return;
         }
-        TurretHelper.Initialize(GameObject.Find("places").transform);
         WeaponManager.PreLoadWeapons();
         WeaponManager.InitAllWeapons();
+        TurretHelper.Initialize(GameObject.Find("places").transform);
         PerformanceTester.InitiateTest();
         if (OnGameContentInitialized != null)
         {

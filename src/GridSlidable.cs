@@ -23,7 +23,7 @@ public class GridSlidable : UnityBehaviour
 
 	public int ScreenIndex { get; private set; }
 
-	public int ScreensCount
+	private int ScreensCount
 	{
 		get { return Mathf.Max(1, (elements.Count + perScreen - 1) / perScreen); }
 	}

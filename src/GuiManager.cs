@@ -284,6 +284,10 @@ public class GuiManager : UnityBehaviour
 					HighRankUnitsMarks.Add(item);
 				}
 			}
+			else
+			{
+				item.Attach(unit);
+			}
 		}
 	}
 

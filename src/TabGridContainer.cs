@@ -3,7 +3,7 @@ using UnityEngine;
 
 /// <summary>
 /// A shop tab's grid of items for one TabElementType. A click on a weapon or a shield opens its
-/// detailed page; a click on an ammo modifier or a support strike buys it.
+/// detailed page; a click on an ammo modifier or a support strike buys it, on a pack asks the store.
 /// </summary>
 [AddComponentMenu("Gui/Container/Tab grid container")]
 public class TabGridContainer : ContainerElementBase
@@ -55,6 +55,15 @@ public class TabGridContainer : ContainerElementBase
 					}
 				}
 				break;
+			case TabElementType.money:
+				foreach (PackName pack in Enum.GetValues(typeof(PackName)))
+				{
+					Pack info = PackHelper.GetPackInfo(pack);
+					bool isMoney = info.Sl > 0 && info.PackModifiers == null && info.Weaponses == null;
+					NewElement(pack.ToString()).SetInfoConsumable(this, isMoney ? "money_pack" : "pack_icon_small", info.Name, PriceManager.GetPackCost(pack), (int)pack,
+						true, PriceManager.IsPackDiscount(pack));
+				}
+				break;
 			case TabElementType.StrikeSelect:
 				foreach (AircraftSupportWeaponType t in Enum.GetValues(typeof(AircraftSupportWeaponType)))
 				{
@@ -91,6 +100,9 @@ public class TabGridContainer : ContainerElementBase
 			case TabElementType.modif:
 				ModifiersHelper.toBuy = (ModifierEffect)tge.Enum2Int;
 				ModifiersHelper.BuyModifier();
+				break;
+			case TabElementType.money:
+				InApp.Purchase(Product.GetPackBundleId((PackName)tge.Enum2Int));
 				break;
 			case TabElementType.StrikeSelect:
 				clickedTabGridElement = tge;

@@ -15,13 +15,18 @@ public static class Tonnel
     private static Transform target;
     private static int travelId;
 
-    public static bool IsInTonnel { get; private set; }
+    /// <summary>
+    /// A tunnel whose target went with its level leads nowhere: the switch is over.
+    /// </summary>
+    public static bool IsInTonnel
+    {
+        get { return target != null; }
+    }
 
     public static void SwitchTurrets(Transform target)
     {
         InputManager.CurrentZoomState = ZoomState.None;
         Tonnel.target = target;
-        IsInTonnel = true;
 
         // The camera may sit under a turret that has just been destroyed and switched off.
         Transform cam = GameViewCamera.MainCameraTransform;
@@ -38,7 +43,6 @@ public static class Tonnel
             GameViewCamera.AttachToObject(target);
         }
         target = null;
-        IsInTonnel = false;
         travelId++;
         if (onDone != null)
         {

@@ -85,6 +85,12 @@ namespace UnityEngine
             return false;
         }
 
+        // The player quits: OnApplicationQuit goes to every live behaviour, as Unity sends it.
+        public static void QuitApplication()
+        {
+            foreach (var b in Behaviours()) if (b.live && !b.destroyed) Call(b, "OnApplicationQuit", null, false);
+        }
+
         public static void RunFrames(int n)
         {
             for (int i = 0; i < n && !quit; i++) Frame();

@@ -46,7 +46,8 @@ namespace UnityEngine
         public static void DontDestroyOnLoad(Object target)
         {
             var go = target as GameObject ?? (target is Component ? ((Component)target).go : null);
-            if (go != null) go.keepOnLoad = true;
+            // A child keeps the whole hierarchy it hangs in.
+            if (go != null) go.transform.root.gameObject.keepOnLoad = true;
         }
 
         public static Object[] FindObjectsOfType(Type type)

@@ -66,6 +66,25 @@ public class MenuTests
     {
         TestGame.Start();
         InputManager.Sensetivity = new Vector2(0.2f, 0.2f);
+        try
+        {
+            ChangeEachSetting();
+        }
+        finally
+        {
+            InputManager.Sensetivity = new Vector2(0.2f, 0.2f);
+            InputManager.IsAccelerometrInput = false;
+            LifebarSettings.CurrentLifeBarsRendering = LifeBarRenderingType.All;
+            LodSettings.CurrentModelQuality = ModelQuality.High;
+            AudioManager.MusicVolume = AudioManager.EffectVolume = 1f;
+            Ui("click Options");
+            Ui("click Game");
+            Ui("slider Difficulty 0.5");
+        }
+    }
+
+    private static void ChangeEachSetting()
+    {
         Ui("click Options");
         Ui("slider SensitivityX 0.5");
         Ui("check SensitivityY on");
@@ -75,6 +94,9 @@ public class MenuTests
         Ui("click Game");
         Ui("slider Difficulty 0");
         Assert.Equal("Easy", GameObject.Find("Mode").GetComponent<UILabel>().text);
+        Ui("slider Music 0.25");
+        Ui("slider Sounds 0.5");
+        Assert.Equal(new[] { 0.25f, 0.5f }, new[] { AudioManager.MusicVolume, AudioManager.EffectVolume });
         Ui("click Graphics");
         Ui("check Grass off");
         Ui("slider LifeBars 0.5");
@@ -119,7 +141,7 @@ public class MenuTests
         Ui("click Sell");
         Assert.False(Profile.Current.HasWeapon(PlayersWeapons.M2, false));
         Assert.Equal(2000 + (6000 + 2000) / 2, Profile.Current.Money);
-        Ui("click Center");
+        Ui("click AlertUi(Clone)/Center");
         Ui("click Back");
         Assert.Equal(GUIScreen.ShopScreen, GuiManager.CurrentScreen);
         Assert.Equal("6000", GameObject.Find("M2").GetComponent<TabGridElement>().CostLabel.text);
@@ -161,7 +183,7 @@ public class MenuTests
         Ui("click RayPlusOne");
         Assert.Equal(500, Profile.Current.GetModifiersCount(ProjectileType.Ray, ModifierEffect.RayPlusOne));
         Assert.Equal(200, Profile.Current.Money);
-        Assert.Equal("Not enough money", GameObject.Find("Left").GetComponentInChildren<UILabel>().text);
+        Assert.Equal("Not enough money", GameObject.Find("AlertUi(Clone)").GetComponent<AlertDialog>().buttonLeft.GetComponentInChildren<UILabel>().text);
     }
 
     [Fact]

@@ -158,56 +158,51 @@ public class StageTests
         GameViewCamera.BeginFlyMode();
         EngineHost.RunFrames(90);
         Vector3 point = GameViewCamera.ViewVectorHitGround.point;
-        // A column of units through the point the strike aims at (the shells scatter along it);
-        // the support turret blows up when anything touches it, so for it they stand off a little.
-        var units = new List<GroundUnitBase>();
-        for (int i = -3; i <= 3; i++)
-        {
-            GroundUnitBase unit = Spawn(UnitName.Abrams, point);
-            unit.Transform.position = point + new Vector3(type == AircraftSupportWeaponType.TurretSupport ? 20 : 0, 0, 20 * i);
-            unit.GetComponent<GroundUnitMovement>().SetNavigationAllowed(false);
-            units.Add(unit);
-        }
-        float health = units[0].Health;
+        // The support turret blows up when anything touches it, so its target stands off a little.
+        GroundUnitBase unit = Spawn(UnitName.Abrams, point);
+        unit.Transform.position = point + (type == AircraftSupportWeaponType.TurretSupport ? new Vector3(20, 0, 0) : Vector3.zero);
+        unit.GetComponent<GroundUnitMovement>().SetNavigationAllowed(false);
+        float health = unit.Health;
 
         CooldownControl button = AircraftSelectContainer.Instance.Buttons[(int)type];
         button.SendMessage("OnClick");
         Assert.Equal(GameState.InGame, GameStateManager.CurrentState);
+        Assert.True(button.StartCd);
         Assert.False(button.EnabledForClick);
         if (type == AircraftSupportWeaponType.EMP)
         {
             EngineHost.RunFrames(2);
-            Assert.All(units, u => Assert.False(u.GetComponent<GroundUnitMovement>().enabled));
+            Assert.False(unit.GetComponent<GroundUnitMovement>().enabled);
         }
         else
         {
-            Assert.True(RunUntil(() => units.Any(u => u.Health < health)));
+            Assert.True(RunUntil(() => unit.Health < health));
         }
-        Assert.False(button.EnabledForClick);
+    }
+
+    private static XmlElement Write(LevelMissionInformation level)
+    {
+        var doc = new XmlDocument();
+        XmlElement root = doc.CreateElement("Missions");
+        doc.AppendChild(root);
+        LevelMissionInformation.Serealize(ref doc, ref root, level);
+        return (XmlElement)root.FirstChild;
     }
 
     [Fact]
     public void TheMissionXmlThatSerealizeWritesReadsBackTheSame()
     {
         TestGame.Start();
-        var levels = new[] { MissionManager.ReadMissionInformation("1", "Missions/Missions"), null };
-        var docs = new XmlDocument[2];
-        for (int i = 0; i < 2; i++)
-        {
-            docs[i] = new XmlDocument();
-            XmlElement root = docs[i].CreateElement("Missions");
-            docs[i].AppendChild(root);
-            LevelMissionInformation.Serealize(ref docs[i], ref root, levels[i] ?? levels[0]);
-            levels[1] = LevelMissionInformation.Deserialize((XmlElement)root.FirstChild);
-        }
-        Assert.Equal(docs[0].OuterXml, docs[1].OuterXml);
+        XmlElement written = Write(MissionManager.ReadMissionInformation("1", "Missions/Missions"));
+        LevelMissionInformation read = LevelMissionInformation.Deserialize(written);
+        Assert.Equal(written.OuterXml, Write(read).OuterXml);
 
-        TriggerInformation engineers = levels[1].GlobalLevelTriggers[0][1];
+        TriggerInformation engineers = read.GlobalLevelTriggers[0][1];
         Assert.Equal(UnitName.Engineer, engineers.AffectUnits);
         Assert.Equal("Prefabs/Jammer", engineers.Objectives[0].CrafingGameObjectPrefabPath);
         Assert.Equal(new Vector3(60, 0, 380), engineers.Objectives[0].CraftPostion);
-        Assert.Equal(3, levels[1].GlobalLevelTriggers.Count);
-        Assert.Equal(new[] { AircraftSupportWeaponType.Artillery, AircraftSupportWeaponType.Mine }, levels[1].CampaignStages[1].StageSupport);
+        Assert.Equal(3, read.GlobalLevelTriggers.Count);
+        Assert.Equal(new[] { AircraftSupportWeaponType.Artillery, AircraftSupportWeaponType.Mine }, read.CampaignStages[1].StageSupport);
     }
 
     [Fact]

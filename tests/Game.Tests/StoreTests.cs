@@ -40,7 +40,7 @@ public class StoreTests
 
     private static NewsDialog News()
     {
-        return GameObject.Find("UI Root").transform.Find("NewsDialog(Clone)").GetComponent<NewsDialog>();
+        return GameObject.Find("GuiManager").transform.Find("NewsDialog(Clone)").GetComponent<NewsDialog>();
     }
 
     private static string Shown(NewsDialog news)
@@ -199,7 +199,7 @@ public class StoreTests
             Assert.Equal(GUIScreen.DailyBonusScreen, GuiManager.CurrentScreen);
             Assert.Equal(1, DailyBonus.Days);
             Assert.Equal(1500, Profile.Current.Money);
-            Profile.Current.Save();
+            Profile.Current.Save(); // the bonus itself leaves saving the profile to the game's next save
 
             server.Time = day.AddDays(1);
             Start(server.Url, true);

@@ -1,3 +1,4 @@
+using System.Linq;
 using UnityEngine;
 using Xunit;
 
@@ -119,6 +120,41 @@ public class TurretTests
     }
 
     [Fact]
+    public void TheSwitchScreenListsTheWeaponsAndInstallsTheClickedOne()
+    {
+        StartLevel(PlayersWeapons.M2);
+        GameStateManager.ChangeGameState(GameState.SwitchingWeapons);
+        Assert.Equal(GUIScreen.SwitchWeapon, GuiManager.CurrentScreen);
+        Assert.Equal(new[] { "RPK", "M2" }, Object.FindObjectsOfType<UIButtonMessage>().Select(b => b.name));
+        Click("M2");
+        Assert.Equal(GameState.InGame, GameStateManager.CurrentState);
+        EngineHost.RunFrames(60);
+        Assert.Equal(PlayersWeapons.M2, TurretHelper.SelectedTurret.CurrentWeapon.WeaponType);
+    }
+
+    [Fact]
+    public void LifeBarsShowAsTheLifeBarSettingSays()
+    {
+        StartLevel();
+        var units = MissionManager.CurrentWave.AliveUnits.Where(u => u.IsActive).ToList();
+        units[0].Health -= 1;
+        try
+        {
+            foreach (var mode in new[] { LifeBarRenderingType.All, LifeBarRenderingType.Hitted, LifeBarRenderingType.None })
+            {
+                LifebarSettings.CurrentLifeBarsRendering = mode;
+                EngineHost.RunFrames(1);
+                int shown = mode == LifeBarRenderingType.None ? 0 : units.Count(u => mode == LifeBarRenderingType.All || u.Health01 < 1);
+                Assert.Equal(shown, Object.FindObjectsOfType<UIFilledSprite>().Count(b => b.name.StartsWith("LifeBar")));
+            }
+        }
+        finally
+        {
+            LifebarSettings.CurrentLifeBarsRendering = LifeBarRenderingType.All;
+        }
+    }
+
+    [Fact]
     public void SwitchingTurretsGoesThroughTheTunnelWithTheWeapon()
     {
         Weapon weapon = StartLevel();
@@ -132,6 +168,20 @@ public class TurretTests
         EngineHost.RunFrames(200);
         Assert.False(Tonnel.IsInTonnel);
         Assert.Same(next.CameraPointTransform, GameViewCamera.MainCameraTransform.parent);
+        Fire(10);
+        Assert.True(weapon.BulletsCount < ammo);
+    }
+
+    [Fact]
+    public void ALevelLeftInTheTunnelLeavesNoTunnelBehind()
+    {
+        StartLevel();
+        TurretHelper.SelectTurretSector(1);
+        Application.LoadLevel(0);
+        EngineHost.RunFrames(2);
+        Weapon weapon = Enter();
+        Assert.False(Tonnel.IsInTonnel);
+        int ammo = weapon.BulletsCount;
         Fire(10);
         Assert.True(weapon.BulletsCount < ammo);
     }
