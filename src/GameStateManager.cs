@@ -1,4 +1,5 @@
 using System;
+using UnityEngine;
 
 /// <summary>
 /// The game's one state; every change is announced to the listeners.
@@ -12,6 +13,8 @@ public static class GameStateManager
     public static void ChangeGameState(GameState state)
     {
         CurrentState = state;
+        // The world stands still while the game is paused.
+        Time.timeScale = state == GameState.OnPause ? 0f : 1f;
         if (OnGameStateChanged != null)
         {
             OnGameStateChanged();

@@ -1,4 +1,4 @@
-// Stand-in for the iOS store kit plugin (prime31 StoreKit, not the plugin): StoreKitProduct.
+// Stand-in for the iOS store kit plugin (not the plugin): StoreKitProduct.
 public class StoreKitProduct
 {
     public string productIdentifier;

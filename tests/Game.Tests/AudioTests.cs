@@ -11,10 +11,10 @@ public class AudioTests
         return Object.FindObjectsOfType<AudioSource>().Where(s => s.isPlaying && s.gameObject.name == name).ToArray();
     }
 
-    private static void Play(int stage = 0)
+    private static void Play()
     {
         TestGame.Start();
-        MissionManager.LoadStage(MissionManager.ReadMissionInformation("1", "Missions/Missions").SurvivalStages[stage]);
+        MissionManager.LoadStage(MissionManager.ReadMissionInformation("1", "Missions/Missions").SurvivalStages[0]);
         EngineHost.RunFrames(2);
         EngineHost.SetKey(KeyCode.Space, true);
         EngineHost.RunFrames(1);

@@ -211,6 +211,7 @@ public class TurretTests
         StartLevel();
         Key(KeyCode.Escape);
         Assert.Equal(GameState.OnPause, GameStateManager.CurrentState);
+        Assert.Equal(0f, Time.deltaTime);
         Click("Menu");
         EngineHost.RunFrames(2);
         Assert.Equal(0, Application.loadedLevel);
