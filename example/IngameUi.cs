@@ -110,6 +110,7 @@ public static class IngameUi
         Add<Radar>(radar).radarMaterial = new Material(Shader.Find("Unlit/Transparent"));
         Button<ButtonFire>("ButtonFire", hud, null);
         Button<ButtonBack>("ButtonPause", hud, null);
+        Button<ButtonAircraftSupport>("ButtonSupport", hud, null);
 
         var debug = Node("Debug", hud);
         Button<ButtonAddHelicopter>("ButtonAddHelicopter", debug, null);

@@ -58,8 +58,8 @@ public static class AircraftSupportManager
     }
 
     /// <summary>
-    /// A new stage: strikes still flying are put away and every button is ready, except, in a
-    /// campaign stage, the strikes the stage does not allow.
+    /// A new stage: strikes still flying are put away and every button is ready, except the strikes
+    /// a campaign stage does not allow or, outside the campaign, the profile has none of.
     /// </summary>
     public static void Reset()
     {
@@ -80,7 +80,7 @@ public static class AircraftSupportManager
         foreach (CooldownControl button in AircraftSelectContainer.Instance.Buttons)
         {
             button.ResetCD();
-            if (MissionManager.IsCampaign && allowed != null && !allowed.Contains(button.WeaponType))
+            if (MissionManager.IsCampaign ? allowed != null && !allowed.Contains(button.WeaponType) : Profile.Current.GetSupportCount(button.WeaponType) == 0)
             {
                 button.DisableButton();
             }
@@ -93,11 +93,12 @@ public static class AircraftSupportManager
 
     /// <summary>
     /// Launches the button's strike at the ground point in the middle of the targeting view and
-    /// goes back to the turret.
+    /// goes back to the turret. Outside the campaign the strike must be owned, and a consumable one
+    /// is used up.
     /// </summary>
     public static void Launch(CooldownControl button)
     {
-        if (!button.EnabledForClick)
+        if (!button.EnabledForClick || !MissionManager.IsCampaign && Profile.Current.GetSupportCount(button.WeaponType) == 0)
         {
             return;
         }
@@ -117,6 +118,10 @@ public static class AircraftSupportManager
         strike.Init(null, GameViewCamera.MainCameraTransform.position, GameViewCamera.ViewVectorHitGround.point, StrikeSpeed, 0);
         button.timeout = Infos[type].CoolDown;
         button.StartCD();
+        if (!MissionManager.IsCampaign && IsConsumableSupport(type))
+        {
+            Profile.Current.UseSupport(type);
+        }
         GameViewCamera.ChangeToGroundMode();
     }
 }

@@ -12,5 +12,6 @@ public class FirstRunScreen : UnityBehaviour
     public void Close()
     {
         GuiManager.ShowFirstRunScreen(false);
+        GuiManager.ShowGUIScreen(GuiManager.CurrentScreen);
     }
 }

@@ -27,6 +27,8 @@ public class GameContent : UnityBehaviour
 
     public Level CurrentLevel { get; private set; }
 
+    private bool firstRun;
+
     public static void RegisterManager(UnityBehaviour manager)
     {
         Debug.Log("Manager registered: " + manager.GetType().Name);
@@ -84,7 +86,7 @@ public class GameContent : UnityBehaviour
         }
         Instance = this;
         DontDestroyOnLoad(gameObject);
-        ProfileManager.Load();
+        firstRun = !ProfileManager.Load();
         Analytics.Init();
     }
 
@@ -99,6 +101,10 @@ public class GameContent : UnityBehaviour
             GuiManager.ShowNotValidApkRun();
         }
         LevelLoaded(Application.loadedLevel);
+        if (firstRun)
+        {
+            GuiManager.ShowGUIScreen(GUIScreen.FirstRunScreen);
+        }
     }
 
     void OnLevelWasLoaded(int level)

@@ -366,6 +366,18 @@ public class Profile
         Add(isCampaign ? campaignSupports : supports, type, count);
     }
 
+    public int GetSupportCount(AircraftSupportWeaponType type)
+    {
+        int count;
+        supports.TryGetValue(type, out count);
+        return count;
+    }
+
+    public void UseSupport(AircraftSupportWeaponType type)
+    {
+        Add(supports, type, -1);
+    }
+
     public void AddModifier(ProjectileType projectile, ModifierEffect effect, int count, bool isCampaign)
     {
         var modifier = FindModifier(projectile, effect, isCampaign);

@@ -87,16 +87,10 @@ public class AudioTests
     {
         TestGame.Start();
         AudioManager.PlayAudioClip(AudioEvent.TimeSlow, true);
-        var sliders = new UISlider[2];
-        foreach (VolumeOf of in new[] { VolumeOf.Music, VolumeOf.Sounds })
+        foreach (string line in new[] { "click Options", "click Game", "slider Music 0.25", "slider Sounds 0.5" })
         {
-            sliders[(int)of] = new GameObject(of.ToString()).AddComponent<UISlider>();
-            sliders[(int)of].gameObject.AddComponent<SliderVolume>().Vol = of;
+            UiCommands.Run(line.Split(' '));
         }
-        EngineHost.RunFrames(1);
-        sliders[0].sliderValue = 0.25f;
-        sliders[1].sliderValue = 0.5f;
-        EngineHost.RunFrames(1);
         Assert.Equal(0.25f, Playing("Menu").Single().volume);
         Assert.Equal(0.5f, Playing("TimeSlow").Single().volume);
         AudioManager.EffectVolume = AudioManager.MusicVolume = 1;

@@ -18,6 +18,17 @@ public class ProfileTests
     }
 
     [Fact]
+    public void OnlyTheFirstStartShowsTheFirstRunScreenAndItsButtonGivesBackTheMenu()
+    {
+        Assert.True(TestGame.Start());
+        Assert.Null(Object.FindObjectOfType<FirstRunScreen>());
+        Assert.NotNull(GameObject.Find("MainMenuUI(Clone)"));
+        UiCommands.Run(new[] { "click", "Campaign" });
+        Assert.Equal(GUIScreen.CampaignScreen, GuiManager.CurrentScreen);
+        Assert.False(TestGame.Start(true));
+    }
+
+    [Fact]
     public void AProfileEarnsMoneyAndExperienceAndRanksUp()
     {
         TestGame.Start();

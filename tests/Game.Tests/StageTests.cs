@@ -13,10 +13,15 @@ public class StageTests
         return (campaign ? info.CampaignStages : info.SurvivalStages)[index];
     }
 
-    // Starts the game, loads the stage as its briefing's Play button does, and starts play with a key.
-    private static void Play(StageInformation stage)
+    // Starts the game with the strikes given to the profile, loads the stage as its briefing's Play
+    // button does, and starts play with a key.
+    private static void Play(StageInformation stage, params AircraftSupportWeaponType[] supports)
     {
         TestGame.Start();
+        foreach (var type in supports)
+        {
+            Profile.Current.AddSupport(type);
+        }
         MissionManager.LoadStage(stage);
         EngineHost.RunFrames(2);
         EngineHost.SetKey(KeyCode.Space, true);
@@ -154,7 +159,7 @@ public class StageTests
     [InlineData(AircraftSupportWeaponType.TurretSupport)]
     public void EachSupportStrikeHitsTheUnitsInItsAreaAndGoesOnCooldown(AircraftSupportWeaponType type)
     {
-        Play(Stage(false, 0));
+        Play(Stage(false, 0), type);
         GameViewCamera.BeginFlyMode();
         EngineHost.RunFrames(90);
         Vector3 point = GameViewCamera.ViewVectorHitGround.point;
@@ -178,6 +183,27 @@ public class StageTests
         {
             Assert.True(RunUntil(() => unit.Health < health));
         }
+    }
+
+    [Fact]
+    public void TheHudButtonOpensTargetingWhereAStrikeNotOwnedIsRefusedAndAMineIsUsedUp()
+    {
+        Play(Stage(false, 0), AircraftSupportWeaponType.Mine);
+        CooldownControl rockets = AircraftSelectContainer.Instance.Buttons[(int)AircraftSupportWeaponType.Rockets];
+        CooldownControl mine = AircraftSelectContainer.Instance.Buttons[(int)AircraftSupportWeaponType.Mine];
+        Assert.False(rockets.EnabledForClick);
+        UiCommands.Run(new[] { "click", "ButtonSupport" });
+        Assert.Equal(GameState.AircraftTargetingMode, GameStateManager.CurrentState);
+        rockets.SendMessage("OnClick");
+        Assert.Equal(GameState.AircraftTargetingMode, GameStateManager.CurrentState);
+
+        mine.SendMessage("OnClick");
+        Assert.Equal(GameState.InGame, GameStateManager.CurrentState);
+        Assert.Equal(0, Profile.Current.GetSupportCount(AircraftSupportWeaponType.Mine));
+        Assert.True(RunUntil(() => mine.EnabledForClick));
+        UiCommands.Run(new[] { "click", "ButtonSupport" });
+        mine.SendMessage("OnClick");
+        Assert.Equal(GameState.AircraftTargetingMode, GameStateManager.CurrentState);
     }
 
     private static XmlElement Write(LevelMissionInformation level)

@@ -1,13 +1,40 @@
 using System;
+using System.Collections;
 using System.Reflection;
 using System.Threading;
 using UnityEngine;
 using Object = UnityEngine.Object;
 using Xunit;
 
-public class StoreTests
+public class StoreTests : IDisposable
 {
     private static readonly FieldInfo BonusAsked = typeof(DailyBonus).GetField("run", BindingFlags.NonPublic | BindingFlags.Static);
+    private static readonly IDictionary[] Prices = Array.ConvertAll(new[] { "PacksCost", "PacksCostChange" },
+        name => (IDictionary)typeof(PriceManager).GetField(name, BindingFlags.NonPublic | BindingFlags.Static).GetValue(null));
+
+    // What the tests and their server change, put back after each test so later tests are unaffected.
+    private readonly string serverUrl = DailyBonus.ServerUrl, updatesUrl = PackageCostUpdate.UpdatesUrl;
+    private readonly object asked = BonusAsked.GetValue(null);
+    private readonly int days = DailyBonus.Days;
+    private readonly ModifierEffect effect = DailyBonus.Effect;
+    private readonly Hashtable[] prices = Array.ConvertAll(Prices, p => new Hashtable(p));
+
+    public void Dispose()
+    {
+        DailyBonus.ServerUrl = serverUrl;
+        PackageCostUpdate.UpdatesUrl = updatesUrl;
+        BonusAsked.SetValue(null, asked);
+        DailyBonus.Days = days;
+        DailyBonus.Effect = effect;
+        for (int i = 0; i < Prices.Length; i++)
+        {
+            Prices[i].Clear();
+            foreach (DictionaryEntry entry in prices[i])
+            {
+                Prices[i][entry.Key] = entry.Value;
+            }
+        }
+    }
 
     // Starts the game against the server at url (each start is a new run of the program, so the
     // daily bonus asks again) and runs frames until its requests are answered.

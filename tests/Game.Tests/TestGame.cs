@@ -5,13 +5,14 @@ using UnityEngine;
 /// <summary>
 /// Starts the game as the example does: a fresh engine world, the example's scenes and prefabs,
 /// scene 0 loaded and a few frames run. Each start gets a fresh PlayerPrefs folder unless the
-/// save of the previous start is kept.
+/// save of the previous start is kept. The first-run screen, when shown, is closed by its button;
+/// Start returns whether it was shown.
 /// </summary>
 public static class TestGame
 {
     private static string saveDir;
 
-    public static void Start(bool keepSave = false, int frames = 3)
+    public static bool Start(bool keepSave = false, int frames = 3)
     {
         if (!keepSave || saveDir == null)
         {
@@ -26,5 +27,11 @@ public static class TestGame
         GameScenes.Register();
         EngineHost.LoadScene(0);
         EngineHost.RunFrames(frames);
+        bool firstRun = UnityEngine.Object.FindObjectOfType<FirstRunScreen>() != null;
+        if (firstRun)
+        {
+            UiCommands.Run(new[] { "click", "FirstRunScreen(Clone)/Close" });
+        }
+        return firstRun;
     }
 }
