@@ -5,6 +5,7 @@ using System;
 using Assets.Scripts.Audio;
 using Assets.Scripts;
 using UnityEngine;
+using static Parts;
 
 public static class IngameUi
 {
@@ -32,7 +33,7 @@ public static class IngameUi
         {
             var button = Node("WeaponButton", null);
             Add<BoxCollider>(button);
-            Sprite("Icon", button, "");
+            Sprite<UISprite>("Icon", button, "");
             var message = Add<UIButtonMessage>(button);
             message.functionName = "WeaponClicked";
             return button;
@@ -73,7 +74,7 @@ public static class IngameUi
         Prefab("UI/CoolDownCompletePrefab", () =>
         {
             var cooldown = Node("CoolDownComplete", null);
-            Add<CooldownComplete>(cooldown).icon = Sprite("Icon", cooldown, "");
+            Add<CooldownComplete>(cooldown).icon = Sprite<UISprite>("Icon", cooldown, "");
             Label("Label", cooldown, "Ready");
             return cooldown;
         });
@@ -88,8 +89,8 @@ public static class IngameUi
         Prefab("Prefabs/UI/Mobile/Joystick", () =>
         {
             var stick = Node("Joystick", null);
-            Sprite("Background", stick, "joystick_bg");
-            Add<Joystick>(stick).Thumb = Sprite("Thumb", stick, "joystick_thumb").transform;
+            Sprite<UISprite>("Background", stick, "joystick_bg");
+            Add<Joystick>(stick).Thumb = Sprite<UISprite>("Thumb", stick, "joystick_thumb").transform;
             return stick;
         });
         Weapons();
@@ -101,7 +102,7 @@ public static class IngameUi
     {
         var hud = Node("IngameUI", null);
         Add<LabelAmmo>(Label("LabelAmmo", hud, null).gameObject);
-        Add<AmmoSprite>(hud).sprite = Sprite("AmmoSprite", hud, "bullet");
+        Add<AmmoSprite>(hud).sprite = Sprite<UISprite>("AmmoSprite", hud, "bullet");
         Add<ScoreLabel>(hud).label = Label("ScoreLabel", hud, null);
         Add<LabelMissionInfo>(Label("LabelMissionInfo", hud, null).gameObject);
         Add<LabelFps>(Label("LabelFps", hud, null).gameObject);
@@ -247,44 +248,6 @@ public static class IngameUi
         Add<ParticleSystem>(go).duration = duration;
         Add<T>(go);
         return go;
-    }
-
-    private static void Prefab(string path, Func<GameObject> build)
-    {
-        EngineHost.RegisterPrefab(path, build);
-    }
-
-    private static GameObject Node(string name, GameObject parent)
-    {
-        var go = new GameObject(name);
-        if (parent != null)
-        {
-            go.transform.parent = parent.transform;
-        }
-        return go;
-    }
-
-    private static T Add<T>(GameObject go) where T : Component
-    {
-        return go.AddComponent<T>();
-    }
-
-    // A label; with a key it also gets a UILocalize.
-    private static UILabel Label(string name, GameObject parent, string key)
-    {
-        var label = Add<UILabel>(Node(name, parent));
-        if (key != null)
-        {
-            Add<UILocalize>(label.gameObject).key = key;
-        }
-        return label;
-    }
-
-    private static UISprite Sprite(string name, GameObject parent, string spriteName)
-    {
-        var sprite = Add<UISprite>(Node(name, parent));
-        sprite.spriteName = spriteName;
-        return sprite;
     }
 
     // A button with a collider, a sprite and, with a key, a label; T takes its clicks.

@@ -2,6 +2,7 @@
 // panel's element prefabs, with the game's own components, named children and button wiring; blank art.
 using System.Collections.Generic;
 using UnityEngine;
+using static Parts;
 
 public static class MenuUi
 {
@@ -411,44 +412,6 @@ public static class MenuUi
         Sprite<UISlicedSprite>("Frame", go, "avatar_frame");
         avatar.Avatar = Sprite<UISprite>("Face", go, "avatar_0");
         return avatar;
-    }
-
-    private static void Prefab(string path, System.Func<GameObject> build)
-    {
-        EngineHost.RegisterPrefab(path, build);
-    }
-
-    private static GameObject Node(string name, GameObject parent)
-    {
-        var go = new GameObject(name);
-        if (parent != null)
-        {
-            go.transform.parent = parent.transform;
-        }
-        return go;
-    }
-
-    private static T Add<T>(GameObject go) where T : Component
-    {
-        return go.AddComponent<T>();
-    }
-
-    // A label; with a key (empty for one the code sets) it also gets a UILocalize.
-    private static UILabel Label(string name, GameObject parent, string key)
-    {
-        var label = Add<UILabel>(Node(name, parent));
-        if (key != null)
-        {
-            Add<UILocalize>(label.gameObject).key = key;
-        }
-        return label;
-    }
-
-    private static T Sprite<T>(string name, GameObject parent, string spriteName) where T : UISprite
-    {
-        var sprite = Add<T>(Node(name, parent));
-        sprite.spriteName = spriteName;
-        return sprite;
     }
 
     // A sprite whose name the code copies: a disabled component on the element, so it is not drawn.
