@@ -267,8 +267,8 @@ public class Profile
     }
 
     /// <summary>
-    /// -1: the player does not own the weapon; -2: the campaign stage does not hand it out
-    /// (WeaponUpgradeHelper takes -2 silently as level 0).
+    /// -2: the weapon is not owned, or the campaign stage does not hand it out (WeaponUpgradeHelper
+    /// takes -2 silently as level 0).
     /// </summary>
     public int WeaponUpgradeLevel(PlayersWeapons weapon, bool isCampaign)
     {
@@ -281,7 +281,7 @@ public class Profile
 
     public int WeaponUpgradeLevelPlayers(PlayersWeapons weapon)
     {
-        return weapons.ContainsKey(weapon) ? weapons[weapon] : -1;
+        return weapons.ContainsKey(weapon) ? weapons[weapon] : -2;
     }
 
     public int GetNumOfWeapons()

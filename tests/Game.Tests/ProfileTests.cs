@@ -61,7 +61,7 @@ public class ProfileTests
     {
         TestGame.Start();
         var p = Profile.Current;
-        Assert.Equal(-1, p.WeaponUpgradeLevel(PlayersWeapons.M2, false));
+        Assert.Equal(-2, p.WeaponUpgradeLevel(PlayersWeapons.M2, false));
         p.AddWeapon(PlayersWeapons.M2, 0);
         for (int i = 0; i < 7; i++)
         {
