@@ -26,6 +26,8 @@ public static class Tonnel
     public static void SwitchTurrets(Transform target)
     {
         InputManager.CurrentZoomState = ZoomState.None;
+        // The engage warning was for the turret the player leaves.
+        WarningEngage.Clear();
         Tonnel.target = target;
 
         // The camera may sit under a turret that has just been destroyed and switched off.

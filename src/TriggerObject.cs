@@ -57,6 +57,12 @@ public class TriggerObject : UnityBehaviour
         {
             if (unit.SetObjective(objective))
             {
+                // The player is warned of a unit that goes for the turret he sits in.
+                if (objective.ObjectiveState == GroundUnitObjectiveState.DestroyingTurretTarget
+                    && TurretHelper.SelectedTurret != null && TurretHelper.SelectedTurret.Sector == Sector)
+                {
+                    WarningEngage.Show(unit);
+                }
                 return;
             }
         }

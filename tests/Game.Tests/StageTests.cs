@@ -90,6 +90,8 @@ public class StageTests
 
         ObjectiveForEnemy turret = TurretHelper.GetTurretOfSector(0).ThisObjectiveObject;
         Assert.Same(turret, hummer.Target);
+        // A unit going for the turret the player sits in raises the engage warning.
+        Assert.NotNull(GameObject.Find("GuiManager").transform.Find("WarningEngage(Clone)"));
         Assert.True(RunUntil(() => turret.HitPoints01 < 1f));
     }
 
