@@ -112,6 +112,7 @@ public static class IngameUi
         Button<ButtonFire>("ButtonFire", hud, null);
         Button<ButtonBack>("ButtonPause", hud, null);
         Button<ButtonAircraftSupport>("ButtonSupport", hud, null);
+        Button<ButtonSwitchWeapons>("ButtonWeapons", hud, null);
 
         var debug = Node("Debug", hud);
         Button<ButtonAddHelicopter>("ButtonAddHelicopter", debug, null);

@@ -123,7 +123,7 @@ public class TurretTests
     public void TheSwitchScreenListsTheWeaponsAndInstallsTheClickedOne()
     {
         StartLevel(PlayersWeapons.M2);
-        GameStateManager.ChangeGameState(GameState.SwitchingWeapons);
+        Click("ButtonWeapons");
         Assert.Equal(GUIScreen.SwitchWeapon, GuiManager.CurrentScreen);
         Assert.Equal(new[] { "RPK", "M2" }, Object.FindObjectsOfType<UIButtonMessage>().Select(b => b.name));
         Click("M2");
