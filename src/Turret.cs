@@ -181,5 +181,10 @@ public class Turret : UnityBehaviour
             ref horizontalDelta, HorizontalLimits.x, HorizontalLimits.y);
         RotateWithLimits(ref vertical, Vector3.right, InputManager.GetCameraRotationRight() * RotationSpeed * Time.deltaTime,
             ref verticalDelta, VerticalLimits.x, VerticalLimits.y);
+        // Near death below a fifth of its health; the effect hides itself when the turret recovers.
+        if (ThisObjectiveObject.HitPoints01 <= 0.2f)
+        {
+            GuiManager.ShowNearDeathEffect(true);
+        }
     }
 }

@@ -219,6 +219,19 @@ public class TurretTests
     }
 
     [Fact]
+    public void AHitBelowAFifthOfItsHealthShowsTheNearDeathEffect()
+    {
+        StartLevel();
+        ObjectiveForEnemy turret = TurretHelper.SelectedTurret.ThisObjectiveObject;
+        turret.Hit(turret.MaxHp * 0.5f);
+        EngineHost.RunFrames(2);
+        Assert.Null(GameObject.Find("NearDeathEffect(Clone)"));
+        turret.Hit(turret.MaxHp * 0.4f);
+        EngineHost.RunFrames(2);
+        Assert.NotNull(GameObject.Find("NearDeathEffect(Clone)"));
+    }
+
+    [Fact]
     public void TheDebugPanelAddsAHelicopterAndStartsTheNextWave()
     {
         StartLevel();
