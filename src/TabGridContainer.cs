@@ -68,7 +68,7 @@ public class TabGridContainer : ContainerElementBase
 				foreach (AircraftSupportWeaponType t in Enum.GetValues(typeof(AircraftSupportWeaponType)))
 				{
 					NewElement(t.ToString()).SetInfoConsumable(this, AircraftSupportHelper.GetIngameSupportSpriteName(t), AircraftSupportHelper.GetSupportName(t),
-						PriceManager.GetSupportCost(t), (int)t);
+						IsBoughtSupport(t) ? int.MinValue : PriceManager.GetSupportCost(t), (int)t);
 				}
 				break;
 		}
@@ -83,6 +83,14 @@ public class TabGridContainer : ContainerElementBase
 		var element = InstantiateAttach<TabGridElement>(Grid.transform, ElementPrefab, Vector3.zero, Quaternion.identity, false);
 		element.name = itemName;
 		return element;
+	}
+
+	/// <summary>
+	/// A strike that is not used up is bought once.
+	/// </summary>
+	private static bool IsBoughtSupport(AircraftSupportWeaponType t)
+	{
+		return !AircraftSupportManager.IsConsumableSupport(t) && Profile.Current.GetSupportCount(t) > 0;
 	}
 
 	public virtual void ChildClicked(TabGridElement tge)
@@ -105,6 +113,10 @@ public class TabGridContainer : ContainerElementBase
 				InApp.Purchase(Product.GetPackBundleId((PackName)tge.Enum2Int));
 				break;
 			case TabElementType.StrikeSelect:
+				if (IsBoughtSupport((AircraftSupportWeaponType)tge.Enum2Int))
+				{
+					break;
+				}
 				clickedTabGridElement = tge;
 				AircraftSupportHelper.supporToBy = (AircraftSupportWeaponType)tge.Enum2Int;
 				AircraftSupportHelper.BuySupport();

@@ -12,9 +12,4 @@ public class UIAtlas : MonoBehaviour
     }
 
     public List<Sprite> spriteList = new List<Sprite>();
-
-    public Sprite GetSprite(string name)
-    {
-        return spriteList.Find(s => s.name == name);
-    }
 }

@@ -2,7 +2,7 @@
 // This is not Android: every use throws.
 namespace UnityEngine
 {
-    public class AndroidJavaObject : System.IDisposable
+    public class AndroidJavaObject
     {
         protected AndroidJavaObject() { }
 
@@ -22,7 +22,6 @@ namespace UnityEngine
         public T CallStatic<T>(string methodName, params object[] args) { throw NotAndroid(); }
         public T Get<T>(string fieldName) { throw NotAndroid(); }
         public T GetStatic<T>(string fieldName) { throw NotAndroid(); }
-        public void Dispose() { throw NotAndroid(); }
     }
 
     public class AndroidJavaClass : AndroidJavaObject

@@ -1,7 +1,6 @@
 // Stand-in for Unity 4's UnityEngine API (not the engine): Animation, PlayMode, AnimationPlayMode,
 // QueueMode. A clip plays for its length over its speed (Time.time); looping clips keep playing.
 // All clips are on one layer.
-using System.Collections;
 using System.Collections.Generic;
 using System.Linq;
 
@@ -26,9 +25,8 @@ namespace UnityEngine
         PlayNow = 2
     }
 
-    public class Animation : Behaviour, IEnumerable
+    public class Animation : Behaviour
     {
-        public AnimationClip clip;
         public bool playAutomatically = true;
         public WrapMode wrapMode;
         private List<AnimationState> states = new List<AnimationState>();
@@ -66,16 +64,6 @@ namespace UnityEngine
             return States.Count;
         }
 
-        public IEnumerator GetEnumerator()
-        {
-            return States.ToList().GetEnumerator();
-        }
-
-        public bool isPlaying
-        {
-            get { return States.Any(s => s.Playing); }
-        }
-
         public bool IsPlaying(string name)
         {
             AnimationState s = this[name];
@@ -95,11 +83,6 @@ namespace UnityEngine
             return true;
         }
 
-        public bool Play()
-        {
-            return clip != null && Play(clip.name);
-        }
-
         public bool Play(string animation, PlayMode mode = PlayMode.StopSameLayer)
         {
             return Start(animation, true, 0);
@@ -108,11 +91,6 @@ namespace UnityEngine
         public bool Play(string animation, AnimationPlayMode mode)
         {
             return mode == AnimationPlayMode.Queue ? PlayQueued(animation) != null : Start(animation, mode == AnimationPlayMode.Stop, 0);
-        }
-
-        public void CrossFade(string animation, float fadeLength = 0.3f, PlayMode mode = PlayMode.StopSameLayer)
-        {
-            Start(animation, true, fadeLength);
         }
 
         // The queued clip starts when the others end (a looping one at the end of its cycle).
@@ -141,13 +119,5 @@ namespace UnityEngine
             if (s != null)
                 s.Stop(Time.time);
         }
-
-        public void Rewind()
-        {
-            foreach (AnimationState s in States)
-                s.time = 0;
-        }
-
-        public void Sample() { }
     }
 }

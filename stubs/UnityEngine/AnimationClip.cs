@@ -14,7 +14,6 @@ namespace UnityEngine
     public class AnimationClip : Object
     {
         public float length = 1;
-        public float frameRate = 60;
         public WrapMode wrapMode;
 
         public AnimationClip()

@@ -66,12 +66,6 @@ namespace UnityEngine
             set { Advance(); clock = value; last = Time.time; }
         }
 
-        public float normalizedTime
-        {
-            get { return length > 0 ? time / length : 0; }
-            set { time = value * length; }
-        }
-
         internal bool Playing
         {
             get { return enabled && Time.time >= startAt; }

@@ -19,7 +19,6 @@ namespace UnityEngine
             }
         }
 
-        public static bool isEditor { get { return false; } }
         public static bool isPlaying { get { return true; } }
         public static int loadedLevel { get; internal set; }
         public static string loadedLevelName { get; internal set; } = "";

@@ -15,10 +15,8 @@ namespace UnityEngine
         public float volume = 1;
         public float pitch = 1;
         public bool loop;
-        public bool mute;
         public bool playOnAwake = true;
         public int priority = 128;
-        public float minDistance = 1;
         public float maxDistance = 500;
         public AudioRolloffMode rolloffMode = AudioRolloffMode.Logarithmic;
         private bool started, paused;
@@ -65,12 +63,6 @@ namespace UnityEngine
             seek = 0;
             started = true;
             paused = false;
-        }
-
-        public void PlayOneShot(AudioClip clip, float volumeScale = 1)
-        {
-            if (clip != null && pitch != 0)
-                oneShotEnd = System.MathF.Max(oneShotEnd, Time.time + clip.length / System.MathF.Abs(pitch));
         }
 
         public void Pause()

@@ -93,36 +93,11 @@ namespace UnityEngine
             return new Vector3(0.5f + l.x / (2 * h.x), 0.5f + l.y / (2 * h.y), l.z);
         }
 
-        public Vector3 ViewportToWorldPoint(Vector3 position)
-        {
-            Vector2 h = HalfSize(position.z);
-            Vector3 l = new Vector3((position.x - 0.5f) * 2 * h.x, (position.y - 0.5f) * 2 * h.y, position.z);
-            return transform.position + transform.rotation * l;
-        }
-
         public Vector3 WorldToScreenPoint(Vector3 position)
         {
             Vector3 v = WorldToViewportPoint(position);
             Rect r = pixelRect;
             return new Vector3(r.x + v.x * r.width, r.y + v.y * r.height, v.z);
-        }
-
-        public Vector3 ScreenToWorldPoint(Vector3 position)
-        {
-            Rect r = pixelRect;
-            return ViewportToWorldPoint(new Vector3((position.x - r.x) / r.width, (position.y - r.y) / r.height, position.z));
-        }
-
-        public Ray ViewportPointToRay(Vector3 position)
-        {
-            Vector3 origin = ViewportToWorldPoint(new Vector3(position.x, position.y, nearClipPlane));
-            return new Ray(origin, orthographic ? transform.forward : (origin - transform.position).normalized);
-        }
-
-        public Ray ScreenPointToRay(Vector3 position)
-        {
-            Rect r = pixelRect;
-            return ViewportPointToRay(new Vector3((position.x - r.x) / r.width, (position.y - r.y) / r.height, 0));
         }
 
         // Copies the settings, the pose and the layer of another camera, as Unity does.
@@ -147,7 +122,6 @@ namespace UnityEngine
             gameObject.layer = other.gameObject.layer;
         }
 
-        public void Render() { }
         public void RenderDontRestore() { }
         public void RenderWithShader(Shader shader, string replacementTag) { }
         public void SetReplacementShader(Shader shader, string replacementTag) { }

@@ -16,20 +16,6 @@ namespace UnityEngine
 
         public abstract Bounds bounds { get; }
 
-        public Rigidbody attachedRigidbody
-        {
-            get
-            {
-                for (Transform t = transform; t != null; t = t.parent)
-                {
-                    Rigidbody r = t.GetComponent<Rigidbody>();
-                    if (r != null)
-                        return r;
-                }
-                return null;
-            }
-        }
-
         // Distance along a unit ray to where it enters this collider grown by margin; false when
         // it misses or starts inside.
         internal abstract bool RayTest(Vector3 o, Vector3 d, float margin, out float dist, out Vector3 normal);
@@ -62,15 +48,6 @@ namespace UnityEngine
             dist = -b - System.MathF.Sqrt(disc);
             normal = (o + d * dist - c) / r;
             return true;
-        }
-
-        internal static Vector3 ClosestOnSegment(Vector3 p, Vector3 a, Vector3 b)
-        {
-            Vector3 ab = b - a;
-            float len2 = ab.sqrMagnitude;
-            if (len2 < 1e-12f)
-                return a;
-            return a + ab * System.Math.Clamp(Vector3.Dot(p - a, ab) / len2, 0f, 1f);
         }
     }
 }

@@ -66,7 +66,6 @@ namespace UnityEngine
                 if (!go.destroyed && go.transform.parentT == null && !Kept(go)) DestroyNow(go);
             Application.loadedLevel = buildIndex;
             Application.loadedLevelName = scene.name;
-            Time.levelLoadTime = Time.time;
             building++;
             try { scene.build(); }
             finally { building--; }
@@ -170,19 +169,9 @@ namespace UnityEngine
 
         public static void SetKey(KeyCode k, bool down) { Input.SetKey(k, down); }
         public static void SetMouseButton(int b, bool down) { Input.SetKey(KeyCode.Mouse0 + b, down); }
-        public static void SetMousePosition(Vector3 p) { Input.mousePosition = p; }
         public static void SetAxis(string name, float v) { Input.SetAxis(name, v); }
         public static void SetTouches(params Touch[] touches) { Input.SetTouches(touches); }
-        public static void SetAcceleration(Vector3 a) { Input.acceleration = a; }
         public static void SetPlatform(RuntimePlatform p) { Application.platformSet = p; }
-
-        public static void SetScreen(int w, int h)
-        {
-            Screen.width = w;
-            Screen.height = h;
-        }
-
-        public static IEnumerable<GameObject> SceneObjects() { return world.Where(g => !g.destroyed).ToArray(); }
 
         internal static void Register(GameObject go)
         {

@@ -3,9 +3,5 @@ namespace UnityEngine
 {
     public class Font : Object
     {
-        public Font()
-        {
-            name = "";
-        }
     }
 }

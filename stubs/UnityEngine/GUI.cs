@@ -14,16 +14,6 @@ namespace UnityEngine
 
     public class GUIContent
     {
-        public string text;
-        public Texture image;
-        public string tooltip;
-
-        public GUIContent(string text = "", Texture image = null, string tooltip = "")
-        {
-            this.text = text;
-            this.image = image;
-            this.tooltip = tooltip;
-        }
     }
 
     public sealed class GUILayoutOption
@@ -34,10 +24,6 @@ namespace UnityEngine
     public static class GUI
     {
         public static GUISkin skin = new GUISkin();
-
-        public static void Label(Rect position, string text) { }
-        public static void Box(Rect position, string text) { }
-        public static bool Button(Rect position, string text) { return false; }
     }
 
     public static class GUILayout

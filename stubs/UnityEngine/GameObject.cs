@@ -13,7 +13,6 @@ namespace UnityEngine
         internal bool keepOnLoad;
         Transform tr;
 
-        public GameObject() : this("New Game Object") { }
         public GameObject(string name, params Type[] components)
         {
             objName = name;
@@ -27,11 +26,9 @@ namespace UnityEngine
         public GameObject gameObject { get { return this; } }
         public string tag { get; set; } = "Untagged";
         public int layer { get; set; }
-        public bool isStatic { get; set; }
 
         public bool activeSelf { get { return activeSelfFlag; } internal set { activeSelfFlag = value; } }
         public bool activeInHierarchy { get { return activeSelfFlag && (tr.parentT == null || tr.parentT.go.activeInHierarchy); } }
-        public bool active { get { return activeInHierarchy; } set { SetActive(value); } }
 
         public void SetActive(bool value)
         {
@@ -39,14 +36,6 @@ namespace UnityEngine
             activeSelfFlag = value;
             EngineHost.Refresh(this);
         }
-
-        public void SetActiveRecursively(bool state)
-        {
-            foreach (Transform child in tr) child.go.SetActiveRecursively(state);
-            SetActive(state);
-        }
-
-        public bool CompareTag(string tag) { return this.tag == tag; }
 
         internal void Attach(Component c)
         {
@@ -68,7 +57,6 @@ namespace UnityEngine
 
         public Component GetComponent(Type type) { return components.FirstOrDefault(c => !c.destroyed && type.IsInstanceOfType(c)); }
         public T GetComponent<T>() where T : Component { return (T)GetComponent(typeof(T)); }
-        public Component GetComponent(string type) { return components.FirstOrDefault(c => !c.destroyed && c.GetType().Name == type); }
         public Component[] GetComponents(Type type) { return components.Where(c => !c.destroyed && type.IsInstanceOfType(c)).ToArray(); }
         public T[] GetComponents<T>() where T : Component { return GetComponents(typeof(T)).Cast<T>().ToArray(); }
 
@@ -89,17 +77,6 @@ namespace UnityEngine
         public Component GetComponentInChildren(Type type) { return GetComponentsInChildren(type).FirstOrDefault(); }
         public T GetComponentInChildren<T>() where T : Component { return (T)GetComponentInChildren(typeof(T)); }
 
-        public Component GetComponentInParent(Type type)
-        {
-            for (var t = tr; t != null; t = t.parentT)
-            {
-                var c = t.go.activeInHierarchy ? t.go.GetComponent(type) : null;
-                if (c != null) return c;
-            }
-            return null;
-        }
-        public T GetComponentInParent<T>() where T : Component { return (T)GetComponentInParent(typeof(T)); }
-
         public Renderer renderer { get { return GetComponent<Renderer>(); } }
         public AudioSource audio { get { return GetComponent<AudioSource>(); } }
         public Animation animation { get { return GetComponent<Animation>(); } }
@@ -116,17 +93,6 @@ namespace UnityEngine
             Deliver(new[] { this }, methodName, value, options);
         }
 
-        public void BroadcastMessage(string methodName) { BroadcastMessage(methodName, null, SendMessageOptions.RequireReceiver); }
-        public void BroadcastMessage(string methodName, object parameter) { BroadcastMessage(methodName, parameter, SendMessageOptions.RequireReceiver); }
-        public void BroadcastMessage(string methodName, SendMessageOptions options) { BroadcastMessage(methodName, null, options); }
-        public void BroadcastMessage(string methodName, object parameter, SendMessageOptions options)
-        {
-            Deliver(Tree(false), methodName, parameter, options);
-        }
-
-        public void SendMessageUpwards(string methodName) { SendMessageUpwards(methodName, null, SendMessageOptions.RequireReceiver); }
-        public void SendMessageUpwards(string methodName, object value) { SendMessageUpwards(methodName, value, SendMessageOptions.RequireReceiver); }
-        public void SendMessageUpwards(string methodName, SendMessageOptions options) { SendMessageUpwards(methodName, null, options); }
         public void SendMessageUpwards(string methodName, object value, SendMessageOptions options)
         {
             var chain = new List<GameObject>();
@@ -160,12 +126,5 @@ namespace UnityEngine
             }
             return null;
         }
-
-        public static GameObject[] FindGameObjectsWithTag(string tag)
-        {
-            return EngineHost.world.Where(g => !g.destroyed && g.activeInHierarchy && g.tag == tag).ToArray();
-        }
-        public static GameObject FindWithTag(string tag) { return FindGameObjectsWithTag(tag).FirstOrDefault(); }
-        public static GameObject FindGameObjectWithTag(string tag) { return FindWithTag(tag); }
     }
 }

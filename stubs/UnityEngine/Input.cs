@@ -1,5 +1,4 @@
 // Stand-in for Unity 4's UnityEngine API (not the engine): Input (reads what the host sets).
-using System;
 using System.Collections.Generic;
 
 namespace UnityEngine
@@ -24,7 +23,6 @@ namespace UnityEngine
         public static Vector3 acceleration { get; internal set; }
         public static bool multiTouchEnabled { get; set; } = true;
         public static bool anyKey { get { return held.Count > 0 || touchList.Length > 0; } }
-        public static bool anyKeyDown { get { return down.Count > 0; } }
         public static int touchCount { get { return touchList.Length; } }
         public static Touch[] touches { get { return (Touch[])touchList.Clone(); } }
         public static Touch GetTouch(int index) { return touchList[index]; }
@@ -32,24 +30,11 @@ namespace UnityEngine
         public static bool GetKey(KeyCode key) { return held.Contains(key); }
         public static bool GetKeyDown(KeyCode key) { return down.Contains(key); }
         public static bool GetKeyUp(KeyCode key) { return up.Contains(key); }
-        public static bool GetKey(string name) { return GetKey(Key(name)); }
-        public static bool GetKeyDown(string name) { return GetKeyDown(Key(name)); }
-        public static bool GetKeyUp(string name) { return GetKeyUp(Key(name)); }
 
         public static bool GetMouseButton(int button) { return GetKey(KeyCode.Mouse0 + button); }
-        public static bool GetMouseButtonDown(int button) { return GetKeyDown(KeyCode.Mouse0 + button); }
         public static bool GetMouseButtonUp(int button) { return GetKeyUp(KeyCode.Mouse0 + button); }
 
         public static float GetAxis(string axisName) { float v; return axes.TryGetValue(axisName, out v) ? v : 0f; }
-        public static float GetAxisRaw(string axisName) { return Math.Sign(GetAxis(axisName)); }
-
-        static KeyCode Key(string name)
-        {
-            KeyCode k;
-            if (name.Length == 1 && char.IsDigit(name[0])) return KeyCode.Alpha0 + (name[0] - '0');
-            if (Enum.TryParse(name.Replace(" ", ""), true, out k)) return k;
-            throw new ArgumentException("Input Key named: " + name + " is unknown");
-        }
 
         internal static void SetKey(KeyCode k, bool pressed)
         {

@@ -6,9 +6,7 @@ namespace UnityEngine
     public class Material : Object
     {
         public Shader shader;
-        internal Renderer owner;
         private Dictionary<string, float> floats = new Dictionary<string, float>();
-        private Dictionary<string, Color> colors = new Dictionary<string, Color>();
         private Dictionary<string, Vector4> vectors = new Dictionary<string, Vector4>();
         private Dictionary<string, Texture> textures = new Dictionary<string, Texture>();
         private Dictionary<string, Vector2> offsets = new Dictionary<string, Vector2>();
@@ -21,18 +19,6 @@ namespace UnityEngine
             name = "";
         }
 
-        public Material(Material source)
-        {
-            name = source.name;
-            shader = source.shader;
-            floats = new Dictionary<string, float>(source.floats);
-            colors = new Dictionary<string, Color>(source.colors);
-            vectors = new Dictionary<string, Vector4>(source.vectors);
-            textures = new Dictionary<string, Texture>(source.textures);
-            offsets = new Dictionary<string, Vector2>(source.offsets);
-        }
-
-        public Color color { get { return GetColor("_Color"); } set { SetColor("_Color", value); } }
         public Texture mainTexture { get { return GetTexture("_MainTex"); } set { SetTexture("_MainTex", value); } }
         public Vector2 mainTextureOffset { get { return GetTextureOffset("_MainTex"); } set { SetTextureOffset("_MainTex", value); } }
 
@@ -43,19 +29,11 @@ namespace UnityEngine
         }
 
         public float GetFloat(string propertyName) { return Get(floats, propertyName, 0f); }
-        public void SetFloat(string propertyName, float value) { floats[propertyName] = value; }
-        public Color GetColor(string propertyName) { return Get(colors, propertyName, new Color(1, 1, 1, 1)); }
-        public void SetColor(string propertyName, Color value) { colors[propertyName] = value; }
         public Vector4 GetVector(string propertyName) { return Get(vectors, propertyName, new Vector4()); }
         public void SetVector(string propertyName, Vector4 value) { vectors[propertyName] = value; }
         public Texture GetTexture(string propertyName) { return Get(textures, propertyName, null); }
         public void SetTexture(string propertyName, Texture value) { textures[propertyName] = value; }
         public Vector2 GetTextureOffset(string propertyName) { return Get(offsets, propertyName, Vector2.zero); }
         public void SetTextureOffset(string propertyName, Vector2 value) { offsets[propertyName] = value; }
-
-        public bool HasProperty(string propertyName)
-        {
-            return floats.ContainsKey(propertyName) || colors.ContainsKey(propertyName) || vectors.ContainsKey(propertyName) || textures.ContainsKey(propertyName);
-        }
     }
 }

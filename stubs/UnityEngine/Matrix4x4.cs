@@ -63,30 +63,6 @@ namespace UnityEngine
             return r;
         }
 
-        public static Matrix4x4 Perspective(float fov, float aspect, float zNear, float zFar)
-        {
-            float f = 1f / (float)Math.Tan(fov * Mathf.Deg2Rad / 2f);
-            Matrix4x4 r = zero;
-            r[0, 0] = f / aspect;
-            r[1, 1] = f;
-            r[2, 2] = (zFar + zNear) / (zNear - zFar);
-            r[2, 3] = 2f * zFar * zNear / (zNear - zFar);
-            r[3, 2] = -1f;
-            return r;
-        }
-
-        public static Matrix4x4 Ortho(float left, float right, float bottom, float top, float zNear, float zFar)
-        {
-            Matrix4x4 r = identity;
-            r[0, 0] = 2f / (right - left);
-            r[1, 1] = 2f / (top - bottom);
-            r[2, 2] = -2f / (zFar - zNear);
-            r[0, 3] = -(right + left) / (right - left);
-            r[1, 3] = -(top + bottom) / (top - bottom);
-            r[2, 3] = -(zFar + zNear) / (zFar - zNear);
-            return r;
-        }
-
         public Matrix4x4 inverse
         {
             get
@@ -138,38 +114,14 @@ namespace UnityEngine
             }
         }
 
-        public static Matrix4x4 operator *(Matrix4x4 a, Matrix4x4 b)
-        {
-            Matrix4x4 r = zero;
-            for (int i = 0; i < 4; i++)
-            {
-                for (int j = 0; j < 4; j++)
-                {
-                    r[i, j] = a[i, 0] * b[0, j] + a[i, 1] * b[1, j] + a[i, 2] * b[2, j] + a[i, 3] * b[3, j];
-                }
-            }
-            return r;
-        }
-
         public static Vector4 operator *(Matrix4x4 a, Vector4 v)
         {
             return new Vector4(Vector4.Dot(a.GetRow(0), v), Vector4.Dot(a.GetRow(1), v), Vector4.Dot(a.GetRow(2), v), Vector4.Dot(a.GetRow(3), v));
         }
 
-        public Vector3 MultiplyPoint(Vector3 v)
-        {
-            Vector4 r = this * new Vector4(v.x, v.y, v.z, 1f);
-            return new Vector3(r.x, r.y, r.z) / r.w;
-        }
-
         public Vector3 MultiplyPoint3x4(Vector3 v)
         {
             return this * new Vector4(v.x, v.y, v.z, 1f);
-        }
-
-        public Vector3 MultiplyVector(Vector3 v)
-        {
-            return this * new Vector4(v.x, v.y, v.z, 0f);
         }
 
         public override string ToString()

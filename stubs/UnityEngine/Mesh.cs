@@ -26,9 +26,6 @@ namespace UnityEngine
         }
 
         public int vertexCount { get { return verts.Length; } }
-        public Vector3[] vertices { get { return (Vector3[])verts.Clone(); } set { verts = (Vector3[])value.Clone(); } }
-        public Vector2[] uv { get { return (Vector2[])uvs.Clone(); } set { uvs = (Vector2[])value.Clone(); } }
-        public int[] triangles { get { return (int[])tris.Clone(); } set { tris = (int[])value.Clone(); } }
         public Color32[] colors32 { get { return (Color32[])cols.Clone(); } set { cols = (Color32[])value.Clone(); } }
 
         public Color[] colors
@@ -40,17 +37,6 @@ namespace UnityEngine
                     c[i] = cols[i];
                 return c;
             }
-        }
-
-        public void RecalculateBounds()
-        {
-            Vector3 min = verts.Length > 0 ? verts[0] : Vector3.zero, max = min;
-            foreach (Vector3 v in verts)
-            {
-                min = Vector3.Min(min, v);
-                max = Vector3.Max(max, v);
-            }
-            bounds = new Bounds((min + max) * 0.5f, max - min);
         }
     }
 }

@@ -19,20 +19,7 @@ namespace UnityEngine
             public float time, repeat;
         }
 
-        public static void print(object message) { Debug.Log(message); }
-
         public Coroutine StartCoroutine(IEnumerator routine) { return Begin(routine, null); }
-        public Coroutine StartCoroutine(string methodName) { return StartCoroutine(methodName, null); }
-        public Coroutine StartCoroutine(string methodName, object value)
-        {
-            var m = EngineHost.FindMethod(GetType(), methodName, value, true);
-            if (m == null || !typeof(IEnumerator).IsAssignableFrom(m.ReturnType))
-            {
-                Debug.LogError("Coroutine '" + methodName + "' couldn't be started!");
-                return null;
-            }
-            return Begin((IEnumerator)m.Invoke(this, m.GetParameters().Length == 0 ? null : new[] { value }), methodName);
-        }
 
         Coroutine Begin(IEnumerator routine, string methodName)
         {
@@ -51,11 +38,6 @@ namespace UnityEngine
         {
             foreach (var c in coroutines.Where(c => c.owner == (object)this && c.methodName == methodName)) c.done = true;
         }
-        public void StopCoroutine(IEnumerator routine)
-        {
-            foreach (var c in coroutines.Where(c => c.owner == (object)this && c.routine == routine)) c.done = true;
-        }
-        public void StopAllCoroutines() { StopCoroutinesOf(this); }
 
         internal static void StopCoroutinesOf(MonoBehaviour b)
         {
@@ -67,10 +49,7 @@ namespace UnityEngine
         {
             invokes.Add(new Invocation { owner = this, method = methodName, time = Time.time + time, repeat = repeatRate });
         }
-        public void CancelInvoke() { invokes.RemoveAll(i => i.owner == (object)this); }
         public void CancelInvoke(string methodName) { invokes.RemoveAll(i => i.owner == (object)this && i.method == methodName); }
-        public bool IsInvoking() { return invokes.Any(i => i.owner == (object)this); }
-        public bool IsInvoking(string methodName) { return invokes.Any(i => i.owner == (object)this && i.method == methodName); }
 
         internal static void RunCoroutines(bool endOfFrame)
         {

@@ -9,8 +9,6 @@ namespace UnityEngine
 {
     public class Object
     {
-        static int lastId;
-        int id = ++lastId;
         internal bool destroyed;
         internal string objName = "";
 
@@ -22,15 +20,12 @@ namespace UnityEngine
 
         public HideFlags hideFlags { get; set; }
 
-        public int GetInstanceID() { return id; }
-
         public override string ToString() { return name + " (" + GetType().FullName + ")"; }
 
         static bool Dead(Object o) { return (object)o == null || o.destroyed; }
 
         public static bool operator ==(Object a, Object b) { return Dead(a) || Dead(b) ? Dead(a) && Dead(b) : ReferenceEquals(a, b); }
         public static bool operator !=(Object a, Object b) { return !(a == b); }
-        public static implicit operator bool(Object o) { return !Dead(o); }
 
         public static Object Instantiate(Object original) { return Clone(original, false, Vector3.zero, Quaternion.identity); }
         public static Object Instantiate(Object original, Vector3 position, Quaternion rotation) { return Clone(original, true, position, rotation); }
@@ -41,7 +36,6 @@ namespace UnityEngine
             if (!Dead(obj)) EngineHost.pendingDestroys.Add(new KeyValuePair<Object, float>(obj, Time.time + t));
         }
         public static void DestroyImmediate(Object obj) { EngineHost.DestroyNow(obj); }
-        public static void DestroyImmediate(Object obj, bool allowDestroyingAssets) { EngineHost.DestroyNow(obj); }
 
         public static void DontDestroyOnLoad(Object target)
         {
@@ -72,7 +66,6 @@ namespace UnityEngine
             if (srcGo == null)
             {
                 var copy = (Object)original.MemberwiseClone();
-                copy.id = ++lastId;
                 copy.objName = original.objName + "(Clone)";
                 return copy;
             }

@@ -8,17 +8,17 @@ namespace UnityEngine
         public bool loop = true;
         public float playbackSpeed = 1;
         public int particleCount { get; private set; }
-        private bool started, paused;
-        private float startTime, pausedAt;
+        private bool started;
+        private float startTime;
 
         private float Elapsed
         {
-            get { return started ? (paused ? pausedAt : (Time.time - startTime) * playbackSpeed) : 0; }
+            get { return started ? (Time.time - startTime) * playbackSpeed : 0; }
         }
 
         public bool isPlaying
         {
-            get { return started && !paused && (loop || Elapsed < duration); }
+            get { return started && (loop || Elapsed < duration); }
         }
 
         private ParticleSystem[] Systems(bool withChildren)
@@ -30,40 +30,22 @@ namespace UnityEngine
         {
             foreach (ParticleSystem p in Systems(withChildren))
             {
-                if (!p.isPlaying && !p.paused)
+                if (!p.isPlaying)
                     p.startTime = Time.time;
-                else if (p.paused)
-                    p.startTime = Time.time - p.pausedAt / (p.playbackSpeed != 0 ? p.playbackSpeed : 1);
                 p.started = true;
-                p.paused = false;
             }
         }
 
         public void Stop(bool withChildren = true)
         {
             foreach (ParticleSystem p in Systems(withChildren))
-                p.started = p.paused = false;
-        }
-
-        public void Pause(bool withChildren = true)
-        {
-            foreach (ParticleSystem p in Systems(withChildren))
-                if (p.isPlaying)
-                {
-                    p.pausedAt = p.Elapsed;
-                    p.paused = true;
-                }
+                p.started = false;
         }
 
         public void Clear(bool withChildren = true)
         {
             foreach (ParticleSystem p in Systems(withChildren))
                 p.particleCount = 0;
-        }
-
-        public void Emit(int count)
-        {
-            particleCount += count;
         }
     }
 }

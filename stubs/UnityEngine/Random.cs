@@ -6,12 +6,6 @@ namespace UnityEngine
         private static int s_Seed = System.Environment.TickCount;
         private static System.Random s_Random = new System.Random(s_Seed);
 
-        public static int seed
-        {
-            get { return s_Seed; }
-            set { s_Seed = value; s_Random = new System.Random(value); }
-        }
-
         public static float value { get { return (float)s_Random.NextDouble(); } }
 
         public static float Range(float min, float max)

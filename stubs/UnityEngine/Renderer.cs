@@ -21,24 +21,6 @@ namespace UnityEngine
             set { sharedMaterials = new[] { value }; }
         }
 
-        // As in Unity, the first read gives this renderer its own copies of its materials.
-        public Material[] materials
-        {
-            get
-            {
-                if (shared.Any(m => m != null && !ReferenceEquals(m.owner, this)))
-                    shared = shared.Select(m => m == null || ReferenceEquals(m.owner, this) ? m : new Material(m) { owner = this }).ToArray();
-                return (Material[])shared.Clone();
-            }
-            set { sharedMaterials = value; }
-        }
-
-        public Material material
-        {
-            get { Material[] m = materials; return m.Length > 0 ? m[0] : null; }
-            set { materials = new[] { value }; }
-        }
-
         // The mesh's bounds moved into the world (an axis-aligned box), or a point at the position.
         public Bounds bounds
         {

@@ -14,7 +14,6 @@ namespace UnityEngine
         static readonly Type[] ArtTypes = { typeof(AudioClip), typeof(Material), typeof(Texture2D) };
 
         public static Object Load(string path) { return Load(path, null); }
-        public static T Load<T>(string path) where T : Object { return Load(path, typeof(T)) as T; }
 
         public static Object Load(string path, Type type)
         {

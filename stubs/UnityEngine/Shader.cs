@@ -21,13 +21,9 @@ namespace UnityEngine
 
         public static void EnableKeyword(string keyword) { keywords.Add(keyword); }
         public static void DisableKeyword(string keyword) { keywords.Remove(keyword); }
-        public static bool IsKeywordEnabled(string keyword) { return keywords.Contains(keyword); }
         public static void SetGlobalTexture(string propertyName, Texture tex) { textures[propertyName] = tex; }
         public static void SetGlobalColor(string propertyName, Color color) { colors[propertyName] = color; }
         public static void SetGlobalVector(string propertyName, Vector4 vec) { vectors[propertyName] = vec; }
-        public static Texture GetGlobalTexture(string propertyName) { Texture t; textures.TryGetValue(propertyName, out t); return t; }
-        public static Color GetGlobalColor(string propertyName) { Color c; colors.TryGetValue(propertyName, out c); return c; }
-        public static Vector4 GetGlobalVector(string propertyName) { Vector4 v; vectors.TryGetValue(propertyName, out v); return v; }
 
         internal static void Reset()
         {

@@ -27,8 +27,6 @@ namespace UnityEngine
             }
         }
 
-        public static string deviceName { get { return Environment.MachineName; } }
-        public static string operatingSystem { get { return System.Runtime.InteropServices.RuntimeInformation.OSDescription; } }
         public static string graphicsDeviceName { get { return "Null Device"; } }
         public static int systemMemorySize { get { return (int)(GC.GetGCMemoryInfo().TotalAvailableMemoryBytes / (1024 * 1024)); } }
 

@@ -1,5 +1,4 @@
-// Stand-in for Unity 4's UnityEngine API (not the engine): Texture, TextureFormat, FilterMode,
-// TextureWrapMode.
+// Stand-in for Unity 4's UnityEngine API (not the engine): Texture, TextureFormat, FilterMode.
 namespace UnityEngine
 {
     public enum TextureFormat
@@ -17,18 +16,11 @@ namespace UnityEngine
         Trilinear
     }
 
-    public enum TextureWrapMode
-    {
-        Repeat,
-        Clamp
-    }
-
     public class Texture : Object
     {
         public virtual int width { get; set; }
         public virtual int height { get; set; }
         public FilterMode filterMode = FilterMode.Bilinear;
-        public TextureWrapMode wrapMode;
         public int anisoLevel = 1;
     }
 }

@@ -21,38 +21,11 @@ namespace UnityEngine
             name = "";
         }
 
-        public void SetPixel(int x, int y, Color color)
-        {
-            if (x >= 0 && y >= 0 && x < width && y < height)
-                pixels[y * width + x] = color;
-        }
-
-        public Color GetPixel(int x, int y)
-        {
-            bool repeat = wrapMode == TextureWrapMode.Repeat;
-            x = repeat ? ((x % width) + width) % width : System.Math.Clamp(x, 0, width - 1);
-            y = repeat ? ((y % height) + height) % height : System.Math.Clamp(y, 0, height - 1);
-            return pixels[y * width + x];
-        }
-
         public void SetPixels32(Color32[] colors)
         {
             if (colors.Length != pixels.Length)
                 throw new System.ArgumentException("Array size must be at least width*height");
             colors.CopyTo(pixels, 0);
-        }
-
-        public Color32[] GetPixels32()
-        {
-            return (Color32[])pixels.Clone();
-        }
-
-        public void SetPixels(Color[] colors)
-        {
-            if (colors.Length != pixels.Length)
-                throw new System.ArgumentException("Array size must be at least width*height");
-            for (int i = 0; i < colors.Length; i++)
-                pixels[i] = colors[i];
         }
 
         public void Apply(bool updateMipmaps = true, bool makeNoLongerReadable = false) { }

@@ -4,20 +4,16 @@ namespace UnityEngine
     public static class Time
     {
         internal const float Step = 1f / 30f;
-        internal static float levelLoadTime;
         public static float deltaTime { get; internal set; }
         public static float time { get; internal set; }
         public static float timeScale { get; set; } = 1f;
         public static float realtimeSinceStartup { get; internal set; }
         public static int frameCount { get; internal set; }
         public static float fixedDeltaTime { get; set; } = 0.02f;
-        public static float timeSinceLevelLoad { get { return time - levelLoadTime; } }
-        public static float smoothDeltaTime { get { return deltaTime; } }
-        public static float unscaledDeltaTime { get { return Step; } }
 
         internal static void Reset()
         {
-            deltaTime = time = realtimeSinceStartup = levelLoadTime = 0f;
+            deltaTime = time = realtimeSinceStartup = 0f;
             frameCount = 0;
             timeScale = 1f;
             fixedDeltaTime = 0.02f;

@@ -5,7 +5,7 @@ using System.Threading.Tasks;
 
 namespace UnityEngine
 {
-    public class WWW : System.IDisposable
+    public class WWW
     {
         private static readonly HttpClient client = new HttpClient { Timeout = System.TimeSpan.FromSeconds(30) };
         private volatile bool done;
@@ -17,8 +17,6 @@ namespace UnityEngine
         public bool isDone { get { return done; } protected set { done = value; } }
 
         public string error { get { return done ? failure : null; } }
-
-        public byte[] bytes { get { return done ? data : new byte[0]; } }
 
         public string text { get { return done ? System.Text.Encoding.UTF8.GetString(data) : ""; } }
 
@@ -51,7 +49,5 @@ namespace UnityEngine
             }
             done = true;
         }
-
-        public void Dispose() { }
     }
 }

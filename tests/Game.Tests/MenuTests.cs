@@ -184,6 +184,17 @@ public class MenuTests
         Assert.Equal(500, Profile.Current.GetModifiersCount(ProjectileType.Ray, ModifierEffect.RayPlusOne));
         Assert.Equal(200, Profile.Current.Money);
         Assert.Equal("Not enough money", GameObject.Find("AlertUi(Clone)").GetComponent<AlertDialog>().buttonLeft.GetComponentInChildren<UILabel>().text);
+
+        // A strike that is not used up is bought once, then shows as bought.
+        int cost = PriceManager.GetSupportCost(AircraftSupportWeaponType.Artillery);
+        Profile.Current.AddMoney(2 * cost);
+        Ui("click Support");
+        Ui("click Artillery");
+        Ui("click Artillery");
+        Assert.Equal(200 + cost, Profile.Current.Money);
+        Ui("click Modifiers");
+        Ui("click Support");
+        Assert.Equal(Localization.instance.Get("Buyed"), GameObject.Find("Artillery").GetComponent<TabGridElement>().CostLabel.text);
     }
 
     [Fact]
