@@ -1,6 +1,4 @@
-using System;
 using System.Collections.Generic;
-using System.Globalization;
 using System.Xml;
 using UnityEngine;
 
@@ -96,19 +94,11 @@ public class TriggerInformation
     }
 
     /// <summary>
-    /// Reads Vector3.ToString text such as "(1.0, 2.0, 3.0)"; anything else gives Vector3.zero.
+    /// Reads Vector3.ToString text such as "(1.0, 2.0, 3.0)", as the routes are read.
     /// </summary>
     public static Vector3 ParseVector3(string text)
     {
-        string[] n = text.Split(new char[] { ',', ')', '(' }, StringSplitOptions.RemoveEmptyEntries);
-        Vector3 result = Vector3.zero;
-        if (n.Length == 3)
-        {
-            float.TryParse(n[0], NumberStyles.Float, CultureInfo.InvariantCulture, out result.x);
-            float.TryParse(n[1], NumberStyles.Float, CultureInfo.InvariantCulture, out result.y);
-            float.TryParse(n[2], NumberStyles.Float, CultureInfo.InvariantCulture, out result.z);
-        }
-        return result;
+        return Navigation.Route.ParseVector3(text);
     }
 
     public void InstantiateMe(Transform parent)

@@ -245,7 +245,7 @@ namespace Navigation
             return new PointInfo(wscenter, wsnormal, wsForward, angle);
         }
 
-        static Vector3 ParseVector3(string str)
+        internal static Vector3 ParseVector3(string str)
         {
             Vector3 res = Vector3.zero;
             // Expects Vector3.ToString text such as "(1.0, 2.0, 3.0)"; anything that does not give
