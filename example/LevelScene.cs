@@ -2,6 +2,7 @@
 // weapons, the ground and the camera; then the units' part (LevelWorld).
 using System.Collections.Generic;
 using UnityEngine;
+using static Parts;
 
 public static class LevelScene
 {
@@ -40,7 +41,7 @@ public static class LevelScene
         camera.cullingMask = ~(int)Assets.Scripts.Utils.LayerBitMask.Turret;
         cam.AddComponent<AudioListener>();
         cam.AddComponent<GameViewCamera>();
-        var turretCam = Child(cam, "TurretCamera");
+        var turretCam = Node("TurretCamera", cam);
         Camera tc = turretCam.AddComponent<Camera>();
         tc.depth = 1;
         tc.clearFlags = CameraClearFlags.Depth;
@@ -52,18 +53,18 @@ public static class LevelScene
 
     static void TurretPlace(Transform places, int sector, Vector3 position)
     {
-        var go = Child(places.gameObject, "Turret" + sector);
+        var go = Node("Turret" + sector, places.gameObject);
         go.transform.position = position;
         var turret = go.AddComponent<Turret>();
         turret.sector = sector;
-        turret.horizontalRotation = Child(go, "HorizontalRotation").transform;
+        turret.horizontalRotation = Node("HorizontalRotation", go).transform;
         turret.horizontalRotation.localPosition = new Vector3(0, 2, 0);
-        turret.verticalRotation = Child(turret.horizontalRotation.gameObject, "VerticalRotation").transform;
-        turret.cameraPoint = Child(turret.verticalRotation.gameObject, "CameraPoint").transform;
+        turret.verticalRotation = Node("VerticalRotation", turret.horizontalRotation.gameObject).transform;
+        turret.cameraPoint = Node("CameraPoint", turret.verticalRotation.gameObject).transform;
         turret.cameraPoint.localPosition = new Vector3(0, 0.5f, -1.2f);
-        turret.weaponPoint = Child(turret.verticalRotation.gameObject, "WeaponPoint").transform;
+        turret.weaponPoint = Node("WeaponPoint", turret.verticalRotation.gameObject).transform;
         turret.weaponPoint.localPosition = new Vector3(0, 0, 0.5f);
-        var model = Child(turret.horizontalRotation.gameObject, "TurretModel");
+        var model = Node("TurretModel", turret.horizontalRotation.gameObject);
         model.layer = 8;
         model.AddComponent<Renderer>();
 
@@ -71,13 +72,5 @@ public static class LevelScene
         objective.OffsetFromTransformAimPoint = new Vector3(0, 2, 0);
         objective.DestroyObjectAfterExlode = true;
         objective.DieEffect = EngineHost.Prefab("Prefabs/Effects/TurretExplosion");
-    }
-
-    static GameObject Child(GameObject parent, string name)
-    {
-        var go = new GameObject(name);
-        go.transform.parent = parent.transform;
-        go.transform.localPosition = Vector3.zero;
-        return go;
     }
 }

@@ -1,5 +1,6 @@
 // The start: scene 0 ("Menu") as the editor held it: the game's start object and its managers.
 using UnityEngine;
+using static Parts;
 
 public static class MenuScene
 {
@@ -8,10 +9,10 @@ public static class MenuScene
         new GameObject("GameContent").AddComponent<GameContent>();
 
         var root = new GameObject("UI Root");
-        var camera = Child(root, "Camera");
-        var gui = Child(camera, "GuiManager").AddComponent<GuiManager>();
+        var camera = Node("Camera", root);
+        var gui = Node("GuiManager", camera).AddComponent<GuiManager>();
         gui.UiCamera = camera.AddComponent<Camera>();
-        gui.LifeBarCamera = Child(root, "LifeBarCamera").AddComponent<Camera>();
+        gui.LifeBarCamera = Node("LifeBarCamera", root).AddComponent<Camera>();
         foreach (var field in typeof(GuiManager).GetFields())
         {
             if (field.FieldType == typeof(GameObject))
@@ -29,12 +30,5 @@ public static class MenuScene
         updates.AddComponent<PackageCostUpdate>();
         updates.AddComponent<DailyBonus>();
         LevelWorld.AddMissionManager(Level.Level0);
-    }
-
-    static GameObject Child(GameObject parent, string name)
-    {
-        var go = new GameObject(name);
-        go.transform.parent = parent.transform;
-        return go;
     }
 }

@@ -15,6 +15,7 @@ public static class Parts
         if (parent != null)
         {
             go.transform.parent = parent.transform;
+            go.transform.localPosition = Vector3.zero;
         }
         return go;
     }
