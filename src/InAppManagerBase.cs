@@ -35,22 +35,6 @@ public abstract class InAppManagerBase : MonoBehaviour
         }
     }
 
-    protected void OnPurchaseCancelled(string error)
-    {
-        if (PurchaseCancelled != null)
-        {
-            PurchaseCancelled(error);
-        }
-    }
-
-    protected void OnTransactionsRestored()
-    {
-        if (transactionsRestoredEvent != null)
-        {
-            transactionsRestoredEvent();
-        }
-    }
-
     protected void OnRestoreFailed(string error)
     {
         if (transactionRestoreFailedEvent != null)
