@@ -124,7 +124,7 @@ public static class IngameUi
         Add<ButtonNeardeath>(money).label = moneyLabel;
         Button<ButtonNextWave>("ButtonNextWave", debug, null);
         Button<ButtonRemoveHelicopter>("ButtonRemoveHelicopter", debug, null);
-        Button<buttonDebugTest>("buttonDebugTest", debug, null);
+        Button<buttonDebugTest>("buttonDebugTest", debug, null).budleId = Product.GetPackBundleId(PackName.Pack5000);
         var unlock = Node("chboxunlockall", debug);
         Add<BoxCollider>(unlock);
         Label("Label", unlock, "UnlockAll");

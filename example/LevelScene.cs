@@ -33,6 +33,8 @@ public static class LevelScene
             weapons.WeaponsPrefabs.Add(EngineHost.Prefab("Weapons/" + w));
         }
 
+        new GameObject("InApp").AddComponent<InApp>();
+
         var cam = new GameObject("Main Camera");
         cam.tag = "MainCamera";
         Camera camera = cam.AddComponent<Camera>();

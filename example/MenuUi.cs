@@ -22,10 +22,10 @@ public static class MenuUi
             var screens = new[]
             {
                 GUIScreen.CampaignScreen, GUIScreen.SurvivalScreeen, GUIScreen.ShopScreen, GUIScreen.SettingsScreeen,
-                GUIScreen.AchievementsScreen, GUIScreen.AllProfilesScreeen, GUIScreen.ProfileEditScreen, GUIScreen.DailyBonusScreen,
+                GUIScreen.AchievementsScreen, GUIScreen.AllProfilesScreeen, GUIScreen.ProfileEditScreen,
             };
-            var names = new[] { "Campaign", "Survival", "Store", "Options", "Achievements", "Profiles", "Profile", "DailyBonus" };
-            var keys = new[] { "Campaign", "Survival", "Store", "Options", "AchievementsScreen", "Profiles", "Profile", "DailyBonusScreen" };
+            var names = new[] { "Campaign", "Survival", "Store", "Options", "Achievements", "Profiles", "Profile" };
+            var keys = new[] { "Campaign", "Survival", "Store", "Options", "AchievementsScreen", "Profiles", "Profile" };
             for (int i = 0; i < names.Length; i++)
             {
                 Button(names[i], menu, null, null, keys[i]).gameObject.AddComponent<ButtonScreen>().ScreenToShow = screens[i];

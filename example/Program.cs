@@ -6,13 +6,21 @@ public static class Program
 {
     public static int Main(string[] args)
     {
+        int scene = 0;
         for (int i = 0; i + 1 < args.Length; i++)
         {
             RuntimePlatform platform;
             if (args[i] == "--platform" && Enum.TryParse(args[i + 1], true, out platform)) EngineHost.SetPlatform(platform);
+            if (args[i] == "--scene") int.TryParse(args[i + 1], out scene);
         }
         GameScenes.Register();
         EngineHost.LoadScene(0);
+        // A level scene started on its own, as the editor's play button does: no stage is waiting.
+        if (scene != 0)
+        {
+            EngineHost.RunFrames(1);
+            EngineHost.LoadScene(scene);
+        }
         string line;
         while (!EngineHost.QuitRequested && (line = Console.ReadLine()) != null)
         {

@@ -1,7 +1,7 @@
 using UnityEngine;
 
 /// <summary>
-/// Click handler is empty; the fields have no effect in this class.
+/// Installs a new shield with these values as the one the stage uses.
 /// </summary>
 [AddComponentMenu("GuiBehaviour/Debug/ButtonAddShield")]
 public class ButtonAddShield : UnityBehaviour 
@@ -12,5 +12,6 @@ public class ButtonAddShield : UnityBehaviour
 
 	void OnClick()
 	{
+		Profile.Current.InstalledShield = new Shield(maxHP, restoreTimeout, restoreSpeed);
 	}
 }

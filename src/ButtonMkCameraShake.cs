@@ -1,7 +1,7 @@
 using UnityEngine;
 
 /// <summary>
-/// Click handler is empty, so amount and time are unused here.
+/// Shakes the game camera by amount for time seconds.
 /// </summary>
 [AddComponentMenu("GuiBehaviour/Debug/ButtonMkCameraShake")]
 public class ButtonMkCameraShake : MonoBehaviour
@@ -10,5 +10,6 @@ public class ButtonMkCameraShake : MonoBehaviour
 	public float time;
     void OnClick()
     {
+        GameViewCamera.MakeCameraShake(amount, time);
     }
 }

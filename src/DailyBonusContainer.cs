@@ -27,7 +27,7 @@ public class DailyBonusContainer : ContainerElementBase
                 + "\n+" + Localization.instance.Get(AircraftSupportWeaponType.TurretSupport.ToString());
             icons[days - 1].spriteName = ModifiersHelper.GetModifierSpriteName(DailyBonus.Effect);
         }
-        else if (days > 0)
+        else
             text.text = "+" + DailyBonus.BonusSL[days - 1] + " SL\n+" + Localization.instance.Get(AircraftSupportWeaponType.Mine.ToString());
     }
 

@@ -25,7 +25,10 @@ public class GameContent : UnityBehaviour
     /// </summary>
     public static event EventHandler OnGameContentInitialized;
 
-    public Level CurrentLevel { get; private set; }
+    /// <summary>
+    /// The level of the scene that is loaded, already while that scene's objects wake.
+    /// </summary>
+    public Level CurrentLevel { get { return (Level)Application.loadedLevel; } }
 
     private bool firstRun;
 
@@ -122,13 +125,13 @@ public class GameContent : UnityBehaviour
     private void LevelLoaded(int level)
     {
         GameStateManager.ChangeGameState(GameState.LoadingLevelInProgress);
-        CurrentLevel = (Level)level;
-        if (CurrentLevel == Level.Menu)
+        if ((Level)level == Level.Menu)
         {
             GameStateManager.ChangeGameState(GameState.Menu);
             AudioManager.PlayAudioClipMusic(Assets.Scripts.Audio.AudioEvent.Menu, true);
             return;
         }
+        AudioManager.PlayAudioClipMusic(Assets.Scripts.Audio.AudioEvent.Background, true);
         WeaponManager.PreLoadWeapons();
         WeaponManager.InitAllWeapons();
         TurretHelper.Initialize(GameObject.Find("places").transform);

@@ -90,15 +90,12 @@ public class GroundUnitMovement : UnityBehaviour
         Vector3 toTarget = target - Transform.position;
         if (toTarget.magnitude <= step)
         {
-            // A point off the route is the end of the way: the unit waits there.
+            // A point off the route is the end of the way: the unit waits there, and steers back
+            // to it after a skid.
             Transform.position = target;
             if (onRoute)
             {
                 targetIndex++;
-            }
-            else
-            {
-                navigationAllowed = false;
             }
             return;
         }

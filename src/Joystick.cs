@@ -2,7 +2,8 @@ using UnityEngine;
 
 /// <summary>
 /// On-screen stick of the touch controls: a finger that starts within Radius of Position (screen
-/// pixels from the bottom left) drives Horizontal and Vertical in -1..1 until it lifts.
+/// pixels from the bottom left) drives Horizontal and Vertical in -1..1 until it lifts. Vertical
+/// is the camera's pitch speed, so the stick held up gives a negative value (the gun turns up).
 /// </summary>
 public class Joystick : UnityBehaviour
 {
@@ -63,7 +64,7 @@ public class Joystick : UnityBehaviour
                 axis = axis.normalized;
             }
             Horizontal = axis.x;
-            Vertical = axis.y;
+            Vertical = -axis.y;
             if (Thumb != null)
             {
                 Thumb.localPosition = axis * Radius;

@@ -99,14 +99,10 @@ public class LifeBarIndicator : UnityBehaviour
 
     private void LateUpdate()
     {
-        if (GameViewCamera.Camera == null)
-        {
-            return;
-        }
         LifeBarRenderingType mode = LifebarSettings.CurrentLifeBarsRendering;
         foreach (Bar bar in bars)
         {
-            bool show = mode != LifeBarRenderingType.None && bar.target != null && bar.target.gameObject.activeInHierarchy;
+            bool show = GameViewCamera.Camera != null && mode != LifeBarRenderingType.None && bar.target != null && bar.target.gameObject.activeInHierarchy;
             if (show)
             {
                 bar.sprite.fillAmount = bar.health();

@@ -576,6 +576,15 @@ public class MissionManager : UnityBehaviour
 
     private void Awake()
     {
+        // In a level, GameContent sets up the turrets and weapons after the scene's objects wake,
+        // and Init (with the stage waiting to load, or the time-killer stage) runs on its signal.
+        if (GameContent.Instance != null && GameContent.Instance.CurrentLevel != Level.Menu)
+        {
+            Instance = this;
+            GameContent.OnGameContentInitialized -= GameContent_OnGameContentInitialized;
+            GameContent.OnGameContentInitialized += GameContent_OnGameContentInitialized;
+            return;
+        }
         Init();
     }
 
@@ -721,7 +730,10 @@ public class MissionManager : UnityBehaviour
 
     private void Update()
     {
-
+        if (GameStateManager.CurrentState == GameState.InGame && Profile.Current.InstalledShield != null)
+        {
+            Profile.Current.InstalledShield.Update(Time.deltaTime);
+        }
     }
 
     private static void StageComplete(bool force = false)
@@ -1256,19 +1268,12 @@ public class MissionManager : UnityBehaviour
         // not re-run it.
         GameContent.OnGameContentInitialized -= GameContent_OnGameContentInitialized;
 
-        if (DelayLoadStageInfo != null)
+        if (Instance != null)
         {
-            if (Instance != null)
-            {
-                // Init runs again here after the scene load, which rebuilds the spawn points and
-                // level info before the delayed stage starts.
-                Instance.Init();
-                DelayLoadStageInfo = null;
-            }
-        }
-        else
-        {
-            Debug.LogError("Error: Stage must be delay-initialized, but stage info for delay initialization is null!");
+            // Init runs here after the scene load, which builds the spawn points and level info
+            // before the delayed stage starts.
+            Instance.Init();
+            DelayLoadStageInfo = null;
         }
     }
 

@@ -38,7 +38,7 @@ public class Profile
     private readonly List<Modifier> modifiers = new List<Modifier>();
     private readonly List<Modifier> campaignModifiers = new List<Modifier>();
     private Shield installedShield;
-    private readonly Shield campaignShield = Shield.CampaignShield();
+    private Shield campaignShield = Shield.CampaignShield();
 
     /// <summary>
     /// A new player starts with the starting money and an RPK at level 0.
@@ -332,6 +332,7 @@ public class Profile
     public Shield InstalledShield
     {
         get { return MissionManager.IsCampaign ? campaignShield : installedShield; }
+        set { if (MissionManager.IsCampaign) campaignShield = value; else installedShield = value; }
     }
 
     public bool HasShiled(ShieldType type)

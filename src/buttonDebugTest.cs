@@ -1,7 +1,7 @@
 using UnityEngine;
 
 /// <summary>
-/// Click handler is empty; budleId is unused here.
+/// Buys the product budleId through the store.
 /// </summary>
 public class buttonDebugTest : MonoBehaviour
 {
@@ -9,6 +9,6 @@ public class buttonDebugTest : MonoBehaviour
 
 	void OnClick () 
     {
-	    
+	    InApp.Purchase(budleId);
 	}
 }

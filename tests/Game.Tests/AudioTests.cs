@@ -58,6 +58,7 @@ public class AudioTests
 
         Play();
         Assert.Empty(Playing("Menu"));
+        Assert.Equal("Background", Playing("Background").Single().clip.name);
         for (int i = 0; i < 300 && GameStateManager.CurrentState != GameState.StageComplete; i++)
         {
             foreach (UnitBase unit in MissionManager.CurrentWave.AliveUnits.ToList())

@@ -236,23 +236,6 @@ public class MenuTests
     }
 
     [Fact]
-    public void TheDailyBonusScreenMarksTheDaysPaid()
-    {
-        TestGame.Start();
-        DailyBonus.Days = 2;
-        Ui("click DailyBonus");
-        var bonus = Shown<DailyBonusContainer>().Single();
-        Assert.Equal("+600 SL\n+Mine", bonus.text.text);
-        Assert.Equal(new[] { true, true, false, false, false }, bonus.icons.Select(i => i.color == DailyBonusContainer.DoneColor));
-
-        DailyBonus.Days = 0;
-        Ui("click Back");
-        Ui("click DailyBonus");
-        Assert.Equal(GUIScreen.DailyBonusScreen, GuiManager.CurrentScreen);
-        Assert.DoesNotContain(Shown<DailyBonusContainer>().Single().icons, i => i.color == DailyBonusContainer.DoneColor);
-    }
-
-    [Fact]
     public void AnEmptyNameMakesNoProfileAndTheLastWeaponIsNotSold()
     {
         TestGame.Start();

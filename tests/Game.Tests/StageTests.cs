@@ -137,6 +137,31 @@ public class StageTests
     }
 
     [Fact]
+    public void ALevelStartedWithNoStageWaitingRunsTheEndlessStageGroupAfterGroup()
+    {
+        TestGame.Start();
+        EngineHost.LoadScene(1);
+        EngineHost.RunFrames(2);
+        EngineHost.SetKey(KeyCode.Space, true);
+        EngineHost.RunFrames(1);
+        EngineHost.SetKey(KeyCode.Space, false);
+        var wave = Assert.IsType<InfinityWave>(MissionManager.CurrentWave);
+        Assert.True(MissionManager.CurrentStageInfo.isTimekillerStage);
+        Assert.NotNull(TurretHelper.SelectedTurret.CurrentWeapon);
+        Assert.True(RunUntil(() => Units().Count > 0));
+        Assert.Equal(1, wave.currentGroup);
+        Assert.True(RunUntil(() =>
+        {
+            foreach (UnitBase unit in wave.AliveUnits.Where(u => u.IsActive).ToList())
+            {
+                unit.Health = -1;
+            }
+            return wave.currentGroup == 2;
+        }));
+        Assert.True(RunUntil(() => Units().Count > 0));
+    }
+
+    [Fact]
     public void ASurvivalStageKeepsSendingGroups()
     {
         Play(WaveAutoGenerator.GetTimeKillerStageInformation(Level.Level0));

@@ -232,6 +232,9 @@ public class StoreTests : IDisposable
             Start(server.Url, true);
             Assert.Equal(2, DailyBonus.Days);
             Assert.Equal(2100, Profile.Current.Money);
+            var bonus = Object.FindObjectOfType<DailyBonusContainer>();
+            Assert.Equal("+600 SL\n+Mine", bonus.text.text);
+            Assert.Equal(new[] { true, true, false, false, false }, bonus.icons.ConvertAll(i => i.color == DailyBonusContainer.DoneColor));
             Profile.Current.Save();
 
             server.Time = day.AddDays(1).AddHours(10);

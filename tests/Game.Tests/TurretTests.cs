@@ -93,6 +93,11 @@ public class TurretTests
         EngineHost.RunFrames(30);
         EngineHost.SetTouches();
         Assert.InRange(Mathf.DeltaAngle(0, turret.eulerAngles.y), 3f, 8f);
+        // The stick held up aims up.
+        EngineHost.SetTouches(new Touch { fingerId = 2, position = new Vector2(160, 260), phase = TouchPhase.Began });
+        EngineHost.RunFrames(30);
+        EngineHost.SetTouches();
+        Assert.True(TurretHelper.SelectedTurret.CameraPointTransform.forward.y > 0.05f);
 
         int ammo = weapon.BulletsCount;
         GameObject fire = GameObject.Find("ButtonFire");
@@ -216,6 +221,23 @@ public class TurretTests
         EngineHost.RunFrames(2);
         Assert.Equal(0, Application.loadedLevel);
         Assert.Equal(GameState.Menu, GameStateManager.CurrentState);
+        // The menu's mission manager starts no battle: nothing thrown, no life bars left over.
+        Assert.Empty(EngineHost.Exceptions);
+        Assert.DoesNotContain(Object.FindObjectsOfType<UIFilledSprite>(), s => s.name.StartsWith("LifeBar"));
+    }
+
+    [Fact]
+    public void AShieldThatWasHitRefillsAfterItsTimeout()
+    {
+        StartLevel();
+        // 100 points, a second's timeout, then 100 points a second.
+        var shield = new Shield(100, 1, 100);
+        Profile.Current.InstalledShield = shield;
+        TurretHelper.SelectedTurret.ThisObjectiveObject.Hit(60);
+        EngineHost.RunFrames(25);
+        Assert.Equal(0.4f, shield.CurrentState, 3);
+        EngineHost.RunFrames(30);
+        Assert.True(shield.CurrentState >= 1f);
     }
 
     [Fact]
