@@ -92,12 +92,11 @@ public class AircraftSupportHelper
             {
                 profile.AddSupport(supporToBy);
                 profile.SubMoney(currentCost);
-            }
 
-            // The clicked grid element is marked bought even when there was not enough money.
-            if (TabGridContainer.clickedTabGridElement != null)
-            {
-                TabGridContainer.clickedTabGridElement.SetAsBought();
+                if (TabGridContainer.clickedTabGridElement != null)
+                {
+                    TabGridContainer.clickedTabGridElement.SetAsBought();
+                }
             }
         }
     }

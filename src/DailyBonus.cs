@@ -107,9 +107,9 @@ public class DailyBonus : UnityBehaviour
             {
                 int maxval = System.Enum.GetValues(typeof(ModifierEffect)).Length;
                 var rnd = new System.Random();
-                // Next has an exclusive upper bound, so effects from 1 to count-2 can be picked,
-                // never 0 or the last value.
-                int ef = rnd.Next(1, maxval-1);
+                // Next has an exclusive upper bound: an effect from 1 to the last value, never 0
+                // (none).
+                int ef = rnd.Next(1, maxval);
                 Effect = (ModifierEffect)ef;
                 profile.AddModifier(ModifiersHelper.GetTypeOfModifierEffect(Effect), Effect, ModifiersHelper.GetModifierNumInPack(Effect), false);
                 profile.AddSupport(AircraftSupportWeaponType.TurretSupport, 1, false);

@@ -196,7 +196,9 @@ public class GroundUnitBase : UnitBase
 	{
 		AffectEMP(false);
 		yield return new WaitForSeconds(Duration);
-		AffectEMP(true);
+		// A unit that died meanwhile is not resumed.
+		if (!died)
+			AffectEMP(true);
 	}
 	
 	/// <summary>
@@ -414,8 +416,6 @@ public class GroundUnitBase : UnitBase
 		}
 		MissionManager.GroundUnitExploded( this, timeout);
 
-		// Stopping by name does not stop a coroutine started through an IEnumerator, so a pending
-		// EMP resume may still run.
 		StopCoroutine( "AffectEMP" );
 		CurrentTriggerObject = null;
 		base.Die( timeout );

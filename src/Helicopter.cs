@@ -91,9 +91,9 @@ public class Helicopter : UnitBase
 	{
 		foreach (GroundUnitWeapon weapon in weapons)
 		{
-			// Weapons fire only while the AI is in the Attack state. Update needs heliAi and
-			// weapons set, so Init must have run.
-			weapon.enabled = heliAi.CurrentState == AttackState.Attack;
+			// Weapons fire only while the living helicopter's AI is in the Attack state. Update
+			// needs heliAi and weapons set, so Init must have run.
+			weapon.enabled = !died && heliAi.CurrentState == AttackState.Attack;
 		}
 
 		if (animateDeath)
@@ -156,6 +156,7 @@ public class Helicopter : UnitBase
 
 	protected override void Die(float timeout = 0)
 	{
+		died = true;
 		if (heliAi != null)
 		{
 			heliAi.enabled = false;

@@ -26,7 +26,6 @@ public class InfinityWave : WaveBase
 	{
 		AliveUnits = new HashSet<UnitBase>();
 		currentGroup = 0;
-		AliveUnitsNow = 0;
 	}
 	
 	public void Update()
@@ -43,7 +42,6 @@ public class InfinityWave : WaveBase
 				{
 					UnityBehaviour.Active(GroupUnitsAvaitingActivation[0],true,true);
 					GroupUnitsAvaitingActivation.RemoveAt(0);
-					AliveUnitsNow++;
 					activated++;
 					if(activated >= 5)
 						break;

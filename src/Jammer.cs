@@ -103,8 +103,7 @@ public class Jammer :UnityBehaviour
 	public void Hit(float damage)
 	{
 		currentHitPoints -= damage;
-		// Exactly zero HP does not kill the jammer; only a negative value does.
-		if (currentHitPoints < 0) 
+		if (currentHitPoints <= 0) 
 		{
 			Died = true;
 			Builded = false;

@@ -121,7 +121,6 @@ public class M109GroundUnit : GroundUnitBase
             UnitAnimations[CurrentLod].Play(ani.name);
             timeout = ani.length;
         }
-        // Stops the pending return-to-route so it cannot re-enable movement on a dead unit.
         StopCoroutine("BackToRouteAfterAni");
         base.Die(timeout);
     }
@@ -176,22 +175,28 @@ public class M109GroundUnit : GroundUnitBase
         if (Objective == null || Objective.ObjectiveState == GroundUnitObjectiveState.MovingToNextTriggerZone)
         {
             startAnimationTower = true;
-            movenetsAI.enabled = false;
 
             targetMuzzleRotation = targetTowerRotation = Quaternion.identity;
 
-            // StartCoroutine fails on an inactive object, so the resume is skipped then and
-            // navigation stays disabled.
+            // StartCoroutine fails on an inactive object, so a unit still waiting in its group
+            // is not paused.
             if (this.gameObject.activeSelf)
+            {
+                movenetsAI.enabled = false;
                 StartCoroutine(BackToRouteAfterAni(1 / TowerRotationSpeed + 1 / MuzzleRotationSpeed));
+            }
         }
     }
 
     private IEnumerator BackToRouteAfterAni(float aniTime)
     {
         yield return new WaitForSeconds(aniTime);
-        movenetsAI.enabled = true;
-        movenetsAI.SetNavigationAllowed(true);
+        // A unit that died meanwhile is not resumed.
+        if (!died)
+        {
+            movenetsAI.enabled = true;
+            movenetsAI.SetNavigationAllowed(true);
+        }
     }
 
     private void OnDisable()

@@ -78,9 +78,8 @@ public class UnitBase : UnityBehaviour
             if (CurrentHealth != value)
             {
                 CurrentHealth = value;
-                // Death triggers only below zero, so health of exactly 0 leaves the unit alive;
-                // the died check keeps Die from running twice.
-                if (CurrentHealth < 0
+                // Zero health is dead; the died check keeps Die from running twice.
+                if (CurrentHealth <= 0
                     && !died)
                 {
                     Die();

@@ -100,17 +100,16 @@ public class WarningEngage : UnityBehaviour
     /// </summary>
     public static void Show(UnitBase gu)
     {
-        // With no instance yet, the GUI manager is asked to create the warning and this unit is
-        // not stored.
+        // With no instance yet, the GUI manager is asked to create the warning.
         if (Instance != null)
         {
             Active(WarningEngage.Instance.Transform, true, true);
-            affectedUnit = gu;
         }
         else
         {
             GuiManager.ShowWarningEnagage();
         }
+        affectedUnit = gu;
     }
 
     /// <summary>

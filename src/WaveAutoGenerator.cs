@@ -178,7 +178,6 @@ public class StandartWave : WaveBase
         AliveUnits = new HashSet<UnitBase>();
 
         wholeGroungUnits = 0;
-        AliveUnitsNow = 0;
 
         this.Transform.parent = MissionManager.Instance.EnemyRespawnObject.transform;
         this.Transform.position = Vector3.zero;
@@ -268,7 +267,6 @@ public class StandartWave : WaveBase
                     foreach (GameObject o in this.ActivationOverTime[0].Value)
                     {
                         UnityBehaviour.Active(o, true, true);
-                        ++AliveUnitsNow;
                     }
                     this.ActivationOverTime.RemoveAt(0);
                     // The timer resets on each release, so every delay counts from the previous

@@ -1,4 +1,5 @@
 using System.Collections.Generic;
+using System.Linq;
 using UnityEngine;
 
 /// <summary>
@@ -13,7 +14,10 @@ public abstract class WaveBase : UnityBehaviour
     /// remaining-percentage.
     /// </summary>
     protected int wholeGroungUnits;
-    public int AliveUnitsNow { get; protected set; }
+    /// <summary>
+    /// The living units out on the field; units held back for their group are not counted.
+    /// </summary>
+    public int AliveUnitsNow { get { return AliveUnits.Count(u => u.IsActive); } }
 
     public HashSet<UnitBase> AliveUnits { get; protected set; }   
     public abstract bool IsEnded { get; }
@@ -30,11 +34,6 @@ public abstract class WaveBase : UnityBehaviour
             wholeGroungUnits++;
             AliveUnits.Add(GUb);
             GUb.OnDied += GroundUnitDied;
-            if (GUb.IsActive)
-            {
-                // Units spawned inactive are counted only when Update activates their group.
-                ++AliveUnitsNow;
-            }
         }
     }
     public void AffectEMP(float empTime)
@@ -64,7 +63,6 @@ public abstract class WaveBase : UnityBehaviour
         AliveUnits.Remove(DiedUnit);
         CheckWaveEnd();
         DiedUnit.OnDied -= GroundUnitDied;
-        --AliveUnitsNow;
     }
     
     protected virtual void InstantiateHelicopterBatch(int Count, List<GameObject> GroupUnits)

@@ -7,8 +7,8 @@ public class WeaponManager : UnityBehaviour
     public List<GameObject> WeaponsPrefabs = new List<GameObject>();
 
     /// <summary>
-    /// Shared across instances and scenes; it indexes Profile.Current.Weapons and is not reset when
-    /// that list changes.
+    /// Shared across instances and scenes; it indexes Profile.Current.Weapons, and each step brings
+    /// it back inside that list when the list has changed.
     /// </summary>
     static int WeaponsIndexer = 0;
 
@@ -172,7 +172,7 @@ public class WeaponManager : UnityBehaviour
         {
             WeaponsIndexer--;
 
-            if (WeaponsIndexer < 0)
+            if (WeaponsIndexer < 0 || WeaponsIndexer >= Profile.Current.Weapons.Count)
                 WeaponsIndexer = Profile.Current.Weapons.Count - 1;
 
             SetWeapon(Profile.Current.Weapons[WeaponsIndexer]);

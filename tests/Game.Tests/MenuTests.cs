@@ -185,10 +185,12 @@ public class MenuTests
         Assert.Equal(200, Profile.Current.Money);
         Assert.Equal("Not enough money", GameObject.Find("AlertUi(Clone)").GetComponent<AlertDialog>().buttonLeft.GetComponentInChildren<UILabel>().text);
 
-        // A strike that is not used up is bought once, then shows as bought.
+        // A strike that is not used up is bought once, then shows as bought; not before the money.
+        Ui("click Support");
+        Ui("click Artillery");
+        Assert.NotEqual(Localization.instance.Get("Buyed"), GameObject.Find("Artillery").GetComponent<TabGridElement>().CostLabel.text);
         int cost = PriceManager.GetSupportCost(AircraftSupportWeaponType.Artillery);
         Profile.Current.AddMoney(2 * cost);
-        Ui("click Support");
         Ui("click Artillery");
         Ui("click Artillery");
         Assert.Equal(200 + cost, Profile.Current.Money);

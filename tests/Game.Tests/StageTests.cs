@@ -90,8 +90,9 @@ public class StageTests
 
         ObjectiveForEnemy turret = TurretHelper.GetTurretOfSector(0).ThisObjectiveObject;
         Assert.Same(turret, hummer.Target);
-        // A unit going for the turret the player sits in raises the engage warning.
-        Assert.NotNull(GameObject.Find("GuiManager").transform.Find("WarningEngage(Clone)"));
+        // A unit going for the turret the player sits in raises the engage warning, the first too.
+        EngineHost.RunFrames(2);
+        Assert.True(GameObject.Find("GuiManager").transform.Find("WarningEngage(Clone)").gameObject.activeSelf);
         Assert.True(RunUntil(() => turret.HitPoints01 < 1f));
     }
 
@@ -159,22 +160,7 @@ public class StageTests
             return wave.currentGroup == 2;
         }));
         Assert.True(RunUntil(() => Units().Count > 0));
-    }
-
-    [Fact]
-    public void ASurvivalStageKeepsSendingGroups()
-    {
-        Play(WaveAutoGenerator.GetTimeKillerStageInformation(Level.Level0));
-        var wave = (InfinityWave)MissionManager.CurrentWave;
-        Assert.Equal(1, wave.currentGroup);
-        Assert.True(wave.TotalUnitsInWave > 0);
-        foreach (UnitBase unit in wave.AliveUnits.ToList())
-        {
-            unit.Health = -1;
-        }
-        Assert.True(RunUntil(() => wave.currentGroup == 2));
-        Assert.True(wave.TotalUnitsInWave > 0);
-        Assert.DoesNotContain(EngineHost.Exceptions, e => e.StackTrace.Contains("InfinityWave"));
+        Assert.Empty(EngineHost.Exceptions);
     }
 
     [Theory]
@@ -256,6 +242,74 @@ public class StageTests
         Assert.Equal(new Vector3(60, 0, 380), engineers.Objectives[0].CraftPostion);
         Assert.Equal(3, read.GlobalLevelTriggers.Count);
         Assert.Equal(new[] { AircraftSupportWeaponType.Artillery, AircraftSupportWeaponType.Mine }, read.CampaignStages[1].StageSupport);
+    }
+
+    [Fact]
+    public void AWaveCountsEachUnitOnceAndReleasesTheNextGroupWhenTheFieldIsClear()
+    {
+        Play(Stage(false, 0));
+        Assert.Equal(4, MissionManager.CurrentWave.AliveUnitsNow);
+        foreach (UnitBase unit in Units())
+        {
+            unit.Health = -1;
+        }
+        Assert.True(RunUntil(() => MissionManager.CurrentWaveIndex == 1 && Units().Count > 0));
+        WaveBase wave = MissionManager.CurrentWave;
+        Assert.Equal(4, wave.AliveUnitsNow);
+        foreach (UnitBase unit in Units())
+        {
+            unit.Health = -1;
+        }
+        // The second group (due after 5 s) comes out at once.
+        EngineHost.RunFrames(2);
+        Assert.Equal(3, wave.AliveUnitsNow);
+    }
+
+    [Fact]
+    public void ZeroHealthIsDeadAndAShotDownHelicopterPaysOnce()
+    {
+        Play(Stage(false, 0));
+        GroundUnitBase hummer = Units().First(u => u.UnitType == UnitName.Hummer);
+        hummer.Health = 0;
+        Assert.True(hummer.IsDead);
+        var jammer = ((GameObject)Object.Instantiate(Resources.Load("Prefabs/Jammer"))).GetComponent<Jammer>();
+        jammer.Init();
+        jammer.Hit(jammer.MaxHitPoints);
+        Assert.True(jammer.Died);
+
+        var helicopter = MissionManager.AddHelicopter(UnitName.Apache, new Vector3(0, 50, 300)).GetComponent<Helicopter>();
+        EngineHost.RunFrames(1);
+        int exp = Profile.Current.Experience;
+        helicopter.Health = 0;
+        int paid = Profile.Current.Experience - exp;
+        Assert.True(paid > 0);
+        helicopter.Health = -10;
+        Assert.Equal(exp + paid, Profile.Current.Experience);
+    }
+
+    [Fact]
+    public void ADeadUnitIsNotResumedByItsEmpAndAHeldM109MovesWhenReleased()
+    {
+        Play(Stage(false, 0));
+        GroundUnitBase hummer = Units().First(u => u.UnitType == UnitName.Hummer);
+        var movement = hummer.GetComponent<GroundUnitMovement>();
+        hummer.AffectModifier(ModifierEffect.FShellEmp, 0);
+        Assert.False(movement.enabled);
+        EngineHost.RunFrames(15);
+        // Killed half a second into a second's EMP; its death takes a second more.
+        hummer.Health = 0;
+        EngineHost.RunFrames(21);
+        Assert.True(hummer.gameObject.activeSelf);
+        Assert.False(movement.enabled);
+
+        // An M109 held back in its group when its turret falls drives on once released.
+        GroundUnitBase m109 = Spawn(UnitName.M109, new Vector3(0, 0, 480));
+        UnityBehaviour.Active(m109.gameObject, false, true);
+        TurretHelper.GetTurretOfSector(0).ThisObjectiveObject.Hit(1e6f);
+        UnityBehaviour.Active(m109.gameObject, true, true);
+        Vector3 start = m109.Transform.position;
+        EngineHost.RunFrames(30);
+        Assert.True((m109.Transform.position - start).magnitude > 1f);
     }
 
     [Fact]

@@ -244,6 +244,21 @@ public class StoreTests : IDisposable
         }
     }
 
+    [Fact]
+    public void TheFifthDayCanGiveEveryModifierUpToTheLast()
+    {
+        TestGame.Start();
+        MethodInfo grant = typeof(DailyBonus).GetMethod("SetShowBonus", BindingFlags.NonPublic | BindingFlags.Static);
+        var given = new System.Collections.Generic.HashSet<ModifierEffect>();
+        for (int i = 0; i < 300; i++)
+        {
+            grant.Invoke(null, new object[] { 0L, 5 });
+            given.Add(DailyBonus.Effect);
+        }
+        Assert.Equal(Enum.GetValues(typeof(ModifierEffect)).Length - 1, given.Count);
+        Assert.DoesNotContain(ModifierEffect.none, given);
+    }
+
     [Theory]
     [InlineData(4, 20, 5, 1000)]
     [InlineData(5, 44, 1, 1500)]

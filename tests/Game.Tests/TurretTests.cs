@@ -108,7 +108,7 @@ public class TurretTests
     }
 
     [Fact]
-    public void KeyZSwitchesToTheNextWeaponOfTheProfile()
+    public void KeysZAndXSwitchWeaponsWithinTheProfilesList()
     {
         Weapon rpk = StartLevel(PlayersWeapons.M2);
         Key(KeyCode.Z);
@@ -122,6 +122,18 @@ public class TurretTests
         int ammo = m2.BulletsCount;
         Fire(5);
         Assert.True(m2.BulletsCount < ammo);
+
+        // Z on to a third weapon, sold then with the second: X takes the one left.
+        Profile.Current.AddWeapon(PlayersWeapons.Minigun, 0);
+        Key(KeyCode.Z);
+        EngineHost.RunFrames(60);
+        Assert.Equal(PlayersWeapons.Minigun, TurretHelper.SelectedTurret.CurrentWeapon.WeaponType);
+        Profile.Current.RemoveWeapon(PlayersWeapons.M2);
+        Profile.Current.RemoveWeapon(PlayersWeapons.Minigun);
+        Key(KeyCode.X);
+        EngineHost.RunFrames(60);
+        Assert.Empty(EngineHost.Exceptions);
+        Assert.Equal(PlayersWeapons.RPK, TurretHelper.SelectedTurret.CurrentWeapon.WeaponType);
     }
 
     [Fact]
