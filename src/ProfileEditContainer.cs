@@ -29,8 +29,8 @@ public class ProfileEditContainer : ContainerElementBase
 		var strBuilder = new StringBuilder();
 
 		strBuilder.Append(loc.Get("Rank_" + ((int)profile.Rank))).Append("\n");
-		// Below Master, XP is shown against the next rank's threshold. At Master there is no next
-		// rank, so only the total is shown.
+		// Below Overlord, the last rank, XP is shown against the next rank's threshold. At Overlord
+		// there is no next rank, so only the total is shown.
 		if((int)pr.Rank < (int)Rank.Overlord)
 		{
 			var rank = (Rank) (int)(pr.Rank + 1);

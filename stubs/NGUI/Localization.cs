@@ -6,7 +6,6 @@ public class Localization : MonoBehaviour
 {
     private static Localization mInstance;
 
-    public string startingLanguage = "English";
     private string mLanguage;
     private Dictionary<string, string> mDictionary = new Dictionary<string, string>();
 
@@ -66,7 +65,7 @@ public class Localization : MonoBehaviour
         }
         if (string.IsNullOrEmpty(mLanguage))
         {
-            currentLanguage = startingLanguage;
+            currentLanguage = "English";
         }
     }
 

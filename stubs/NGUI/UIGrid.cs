@@ -14,8 +14,6 @@ public class UIGrid : MonoBehaviour
     public int maxPerLine;
     public float cellWidth = 200f;
     public float cellHeight = 200f;
-    public bool sorted;
-    public bool hideInactive = true;
 
     private void Start()
     {
@@ -28,14 +26,10 @@ public class UIGrid : MonoBehaviour
         for (int i = 0; i < transform.childCount; i++)
         {
             Transform t = transform.GetChild(i);
-            if (!hideInactive || t.gameObject.activeSelf)
+            if (t.gameObject.activeSelf)
             {
                 children.Add(t);
             }
-        }
-        if (sorted)
-        {
-            children.Sort((a, b) => string.CompareOrdinal(a.name, b.name));
         }
         int x = 0;
         int y = 0;

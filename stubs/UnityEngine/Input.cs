@@ -21,7 +21,6 @@ namespace UnityEngine
 
         public static Vector3 mousePosition { get; internal set; }
         public static Vector3 acceleration { get; internal set; }
-        public static bool multiTouchEnabled { get; set; } = true;
         public static bool anyKey { get { return held.Count > 0 || touchList.Length > 0; } }
         public static int touchCount { get { return touchList.Length; } }
         public static Touch[] touches { get { return (Touch[])touchList.Clone(); } }
@@ -57,7 +56,6 @@ namespace UnityEngine
             axes.Clear();
             touchList = new Touch[0];
             mousePosition = acceleration = Vector3.zero;
-            multiTouchEnabled = true;
         }
     }
 }

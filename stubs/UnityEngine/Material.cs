@@ -8,8 +8,6 @@ namespace UnityEngine
         public Shader shader;
         private Dictionary<string, float> floats = new Dictionary<string, float>();
         private Dictionary<string, Vector4> vectors = new Dictionary<string, Vector4>();
-        private Dictionary<string, Texture> textures = new Dictionary<string, Texture>();
-        private Dictionary<string, Vector2> offsets = new Dictionary<string, Vector2>();
 
         private Material() : this((Shader)null) { }
 
@@ -19,8 +17,8 @@ namespace UnityEngine
             name = "";
         }
 
-        public Texture mainTexture { get { return GetTexture("_MainTex"); } set { SetTexture("_MainTex", value); } }
-        public Vector2 mainTextureOffset { get { return GetTextureOffset("_MainTex"); } set { SetTextureOffset("_MainTex", value); } }
+        public Texture mainTexture { get; set; }
+        public Vector2 mainTextureOffset { get; set; }
 
         private static T Get<T>(Dictionary<string, T> d, string key, T fallback)
         {
@@ -31,9 +29,5 @@ namespace UnityEngine
         public float GetFloat(string propertyName) { return Get(floats, propertyName, 0f); }
         public Vector4 GetVector(string propertyName) { return Get(vectors, propertyName, new Vector4()); }
         public void SetVector(string propertyName, Vector4 value) { vectors[propertyName] = value; }
-        public Texture GetTexture(string propertyName) { return Get(textures, propertyName, null); }
-        public void SetTexture(string propertyName, Texture value) { textures[propertyName] = value; }
-        public Vector2 GetTextureOffset(string propertyName) { return Get(offsets, propertyName, Vector2.zero); }
-        public void SetTextureOffset(string propertyName, Vector2 value) { offsets[propertyName] = value; }
     }
 }

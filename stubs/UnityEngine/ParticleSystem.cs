@@ -1,19 +1,17 @@
 // Stand-in for Unity 4's UnityEngine API (not the engine): ParticleSystem. It plays for its
-// duration (Time.time) unless it loops; particles are only counted.
+// duration (Time.time) unless it loops; no particles are made.
 namespace UnityEngine
 {
     public class ParticleSystem : Component
     {
         public float duration = 5;
         public bool loop = true;
-        public float playbackSpeed = 1;
-        public int particleCount { get; private set; }
         private bool started;
         private float startTime;
 
         private float Elapsed
         {
-            get { return started ? (Time.time - startTime) * playbackSpeed : 0; }
+            get { return started ? Time.time - startTime : 0; }
         }
 
         public bool isPlaying
@@ -44,8 +42,6 @@ namespace UnityEngine
 
         public void Clear(bool withChildren = true)
         {
-            foreach (ParticleSystem p in Systems(withChildren))
-                p.particleCount = 0;
         }
     }
 }

@@ -7,16 +7,13 @@ namespace UnityEngine
         public static float deltaTime { get; internal set; }
         public static float time { get; internal set; }
         public static float timeScale { get; set; } = 1f;
-        public static float realtimeSinceStartup { get; internal set; }
         public static int frameCount { get; internal set; }
-        public static float fixedDeltaTime { get; set; } = 0.02f;
 
         internal static void Reset()
         {
-            deltaTime = time = realtimeSinceStartup = 0f;
+            deltaTime = time = 0f;
             frameCount = 0;
             timeScale = 1f;
-            fixedDeltaTime = 0.02f;
         }
 
         internal static void Advance()
@@ -24,7 +21,6 @@ namespace UnityEngine
             frameCount++;
             deltaTime = Step * timeScale;
             time += deltaTime;
-            realtimeSinceStartup += Step;
         }
     }
 }

@@ -40,25 +40,20 @@ namespace UnityEngine
         public Transform parent
         {
             get { return parentT; }
-            set { SetParent(value, true); }
-        }
-
-        public void SetParent(Transform p, bool worldPositionStays)
-        {
-            for (var t = p; t != null; t = t.parentT) if (t == (object)this) return;
-            bool wasActive = go.activeInHierarchy;
-            Vector3 pos = position, scale = lossyScale;
-            Quaternion rot = rotation;
-            if (parentT != null) parentT.children.Remove(this);
-            parentT = p;
-            if (p != null) p.children.Add(this);
-            if (worldPositionStays)
+            set
             {
+                for (var t = value; t != null; t = t.parentT) if (t == (object)this) return;
+                bool wasActive = go.activeInHierarchy;
+                Vector3 pos = position, scale = lossyScale;
+                Quaternion rot = rotation;
+                if (parentT != null) parentT.children.Remove(this);
+                parentT = value;
+                if (value != null) value.children.Add(this);
                 position = pos;
                 rotation = rot;
-                localScale = p == null ? scale : Div(scale, p.lossyScale);
+                localScale = value == null ? scale : Div(scale, value.lossyScale);
+                if (wasActive != go.activeInHierarchy) EngineHost.Refresh(go);
             }
-            if (wasActive != go.activeInHierarchy) EngineHost.Refresh(go);
         }
 
         static Vector3 Div(Vector3 a, Vector3 b)
