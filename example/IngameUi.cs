@@ -243,14 +243,6 @@ public static class IngameUi
         return go;
     }
 
-    private static GameObject Effect<T>(string name, float duration) where T : Component
-    {
-        var go = Node(name, null);
-        Add<ParticleSystem>(go).duration = duration;
-        Add<T>(go);
-        return go;
-    }
-
     // A button with a collider, a sprite and, with a key, a label; T takes its clicks.
     private static T Button<T>(string name, GameObject parent, string key) where T : Component
     {

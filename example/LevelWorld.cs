@@ -2,6 +2,7 @@
 // the support strikes, the stage result screens, and the mission part of a level scene.
 using System;
 using UnityEngine;
+using static Parts;
 
 public static class LevelWorld
 {
@@ -23,24 +24,24 @@ public static class LevelWorld
 
         EngineHost.RegisterPrefab("prefabs/GroundUnitsWeapons/GroundUnitProjectile", () =>
         {
-            var p = Node("GroundUnitProjectile").AddComponent<GroundUnitWeaponProjectile>();
-            p.bulletTrans = Model(Child(p.gameObject, "Bullet")).transform;
-            p.smokeTrans = Model(Child(p.gameObject, "Smoke")).transform;
+            var p = Node("GroundUnitProjectile", null).AddComponent<GroundUnitWeaponProjectile>();
+            p.bulletTrans = Model(Node("Bullet", p.gameObject)).transform;
+            p.smokeTrans = Model(Node("Smoke", p.gameObject)).transform;
             p.effSmokeDuration = 0.2f;
             p.effShotDuration = 0.1f;
             return p.gameObject;
         });
-        EngineHost.RegisterPrefab("prefabs/GroundUnitsWeapons/GroundUnitArtilleryProjectile", () => Effect<GroundUnitArtilleryProjectile>("GroundUnitArtilleryProjectile").gameObject);
+        EngineHost.RegisterPrefab("prefabs/GroundUnitsWeapons/GroundUnitArtilleryProjectile", () => Effect<GroundUnitArtilleryProjectile>("GroundUnitArtilleryProjectile", 1));
         EngineHost.RegisterPrefab("prefabs/GroundUnitsWeapons/GroundUnitRocket", () =>
         {
-            var p = Node("GroundUnitRocket").AddComponent<GroundUnitRocket>();
-            p.HDTail = Child(p.gameObject, "HDTail").AddComponent<ParticleSystem>();
-            p.LDTail = Child(p.gameObject, "LDTail").AddComponent<TrailRenderer>();
+            var p = Node("GroundUnitRocket", null).AddComponent<GroundUnitRocket>();
+            p.HDTail = Node("HDTail", p.gameObject).AddComponent<ParticleSystem>();
+            p.LDTail = Node("LDTail", p.gameObject).AddComponent<TrailRenderer>();
             return p.gameObject;
         });
         EngineHost.RegisterPrefab("prefabs/GroundUnitsWeapons/GroundUnitTankProjectile", () =>
         {
-            var p = Effect<GroundUnitM126Projectile>("GroundUnitTankProjectile");
+            var p = Effect<GroundUnitM126Projectile>("GroundUnitTankProjectile", 1).GetComponent<GroundUnitM126Projectile>();
             p.ProjectileLine = p.gameObject.AddComponent<TrailRenderer>();
             p.ProjectileLine.time = 0.3f;
             return p.gameObject;
@@ -51,7 +52,7 @@ public static class LevelWorld
             s.HitEffects = HitEffects(Blast<PlayerArtilleryHitEffect>(15));
             for (int i = 0; i < 6; i++)
             {
-                Model(Child(go, "Shell" + i));
+                Model(Node("Shell" + i, go));
             }
         });
         Strike<AircraftWeaponRockets>(AircraftSupportWeaponType.Rockets, 0, (s, go) =>
@@ -60,14 +61,14 @@ public static class LevelWorld
             s.rocketSpeed = 80;
             for (int i = 0; i < 4; i++)
             {
-                var rocket = Child(go, "Rocket" + i);
-                Child(rocket, "HD").AddComponent<ParticleSystem>();
-                Child(rocket, "LD").AddComponent<TrailRenderer>();
+                var rocket = Node("Rocket" + i, go);
+                Node("HD", rocket).AddComponent<ParticleSystem>();
+                Node("LD", rocket).AddComponent<TrailRenderer>();
             }
         });
         Strike<AircraftWeaponLaserbeam>(AircraftSupportWeaponType.LaserBeam, 0, (s, go) =>
         {
-            s.BeamObject = Model(Child(go, "Beam"));
+            s.BeamObject = Model(Node("Beam", go));
             s.BeamObject.renderer.sharedMaterial = new Material(Shader.Find("Particles/Additive"));
             Box(go, new Vector3(0, 0, 200), new Vector3(20, 20, 400), true);
         });
@@ -81,15 +82,15 @@ public static class LevelWorld
         Strike<AircraftWeaponTurret>(AircraftSupportWeaponType.TurretSupport, 0, (s, go) =>
         {
             s.HitEffects = HitEffects(Blast<HitEffectBase>(0));
-            s.towerOfTurret = Model(Child(go, "Tower")).transform;
+            s.towerOfTurret = Model(Node("Tower", go)).transform;
             Sphere(go, new Vector3(0, 0.5f, 0), 0.9f);
             go.AddComponent<ObjectiveForEnemy>().MaxHitPoints = 300;
             var weapon = go.AddComponent<SupportWeapon>();
             weapon.InstalledWeapon = GroundUnitsWeapons.BrauningM2;
-            weapon.ShotEffPoint = Child(s.towerOfTurret.gameObject, "ShotPoint", new Vector3(0, 1, 1)).transform;
+            weapon.ShotEffPoint = Node("ShotPoint", s.towerOfTurret.gameObject, new Vector3(0, 1, 1)).transform;
             s.activeTargetWeapon = weapon;
-            var ammo = Node("AmmoTime").AddComponent<SupportTurretAmmoTime>();
-            ammo.fg = Child(ammo.gameObject, "Fill").AddComponent<UIFilledSprite>();
+            var ammo = Node("AmmoTime", null).AddComponent<SupportTurretAmmoTime>();
+            ammo.fg = Node("Fill", ammo.gameObject).AddComponent<UIFilledSprite>();
             ammo.fg.spriteName = "ammo_time";
             s.ammoIndicatorPrefab = ammo.gameObject;
         });
@@ -97,8 +98,8 @@ public static class LevelWorld
         EngineHost.RegisterPrefab("UI/StageCompletePrefab", StageCompleteScreen);
         EngineHost.RegisterPrefab("UI/StageFailedPrefab", () =>
         {
-            var screen = Node("StageFailedPrefab").AddComponent<StageFailed>();
-            Child(screen.gameObject, "Title").AddComponent<UILabel>().gameObject.AddComponent<UILocalize>().key = "Stage_failed";
+            var screen = Node("StageFailedPrefab", null).AddComponent<StageFailed>();
+            Node("Title", screen.gameObject).AddComponent<UILabel>().gameObject.AddComponent<UILocalize>().key = "Stage_failed";
             return screen.gameObject;
         });
         EngineHost.RegisterPrefab("UI/AircraftWeaponsUIprefab", AircraftWeaponsUi);
@@ -110,21 +111,21 @@ public static class LevelWorld
     /// </summary>
     public static void Build(Level level)
     {
-        var depot = Node("Depot").AddComponent<ObjectiveForEnemy>();
+        var depot = Node("Depot", null).AddComponent<ObjectiveForEnemy>();
         depot.transform.position = new Vector3(150, 0, 250);
         depot.MaxHitPoints = 300;
         depot.DestroyObjectAfterExlode = true;
 
         MissionManager missions = AddMissionManager(level);
-        missions.EnemyRespawnObject = Node("EnemyRespawn", 0, new Vector3(0, 0, 500));
-        Child(missions.EnemyRespawnObject, "Left", new Vector3(-150, 0, 0));
-        Child(missions.EnemyRespawnObject, "Right", new Vector3(150, 0, 0));
-        missions.HelicoptersPositionPrefab = Node("HelicoptersPositions");
-        Child(missions.HelicoptersPositionPrefab, "Left", new Vector3(-200, 80, 600));
-        Child(missions.HelicoptersPositionPrefab, "Right", new Vector3(200, 80, 600));
-        missions.EnemyEndpointTarget = Node("EnemyEndpoint", 0, new Vector3(0, 0, 120));
-        missions.groundObjectsParent = Node("GroundObjects").transform;
-        missions.triggersParent = Node("Triggers").transform;
+        missions.EnemyRespawnObject = Node("EnemyRespawn", null, new Vector3(0, 0, 500));
+        Node("Left", missions.EnemyRespawnObject, new Vector3(-150, 0, 0));
+        Node("Right", missions.EnemyRespawnObject, new Vector3(150, 0, 0));
+        missions.HelicoptersPositionPrefab = Node("HelicoptersPositions", null);
+        Node("Left", missions.HelicoptersPositionPrefab, new Vector3(-200, 80, 600));
+        Node("Right", missions.HelicoptersPositionPrefab, new Vector3(200, 80, 600));
+        missions.EnemyEndpointTarget = Node("EnemyEndpoint", null, new Vector3(0, 0, 120));
+        missions.groundObjectsParent = Node("GroundObjects", null).transform;
+        missions.triggersParent = Node("Triggers", null).transform;
     }
 
     /// <summary>
@@ -133,7 +134,7 @@ public static class LevelWorld
     /// </summary>
     public static MissionManager AddMissionManager(Level routes)
     {
-        var missions = Node("MissionManager").AddComponent<MissionManager>();
+        var missions = Node("MissionManager", null).AddComponent<MissionManager>();
         missions.RoutesAsset = (TextAsset)Resources.Load("Missions/Routes_" + routes);
         missions.LevelMissionInfoAsset = (TextAsset)Resources.Load("Missions/Missions");
         return missions;
@@ -143,15 +144,16 @@ public static class LevelWorld
     {
         EngineHost.RegisterPrefab("Prefabs/GroundUnits/" + name, () =>
         {
-            var go = Node(name, UnitLayer);
+            var go = Node(name, null);
+            go.layer = UnitLayer;
             Box(go, new Vector3(0, 1.5f, 0), new Vector3(4, 3, 6), false);
             var unit = go.AddComponent<T>();
             unit.UnitType = type;
-            var model = Child(go, "LOD0");
+            var model = Node("LOD0", go);
             model.AddComponent<Renderer>();
             Clips(model, "idle", "move", "walking", "start_walking", "end_walking", "death_1", "death_2", "death_MEGA");
             unit.GroundUnitModels = new[] { model };
-            unit.DieEffect = Effect<ExplosionEffect>("DieEffect").gameObject;
+            unit.DieEffect = Effect<ExplosionEffect>("DieEffect", 1);
             var movement = go.AddComponent<GroundUnitMovement>();
             movement.RouteType = route;
             movement.Speed = speed;
@@ -165,28 +167,30 @@ public static class LevelWorld
 
     static GameObject Apache()
     {
-        var go = Node("Apache", HelicopterLayer);
+        var go = Node("Apache", null);
+        go.layer = HelicopterLayer;
         Box(go, Vector3.zero, new Vector3(4, 3, 12), false);
         var heli = go.AddComponent<Helicopter>();
         heli.UnitType = UnitName.Apache;
-        heli.HelicopterExplosion = Effect<ExplosionEffect>("HelicopterExplosion").gameObject;
+        heli.HelicopterExplosion = Effect<ExplosionEffect>("HelicopterExplosion", 1);
         go.AddComponent<HelicopterAI>();
         Weapon(go, go, GroundUnitsWeapons.UUR);
         Weapon(go, go, GroundUnitsWeapons.m134Minigun);
         Clips(go, "death_MEGA", "death_1", "death_2");
-        Child(go, "DeathEffect").AddComponent<ParticleSystem>();
+        Node("DeathEffect", go).AddComponent<ParticleSystem>();
         return go;
     }
 
     static GameObject Jammer()
     {
-        var go = Node("Jammer", JammerLayer);
+        var go = Node("Jammer", null);
+        go.layer = JammerLayer;
         Box(go, new Vector3(0, 3, 0), new Vector3(6, 6, 6), false);
         var jammer = go.AddComponent<global::Jammer>();
-        jammer.JammerObject = Child(go, "Model");
+        jammer.JammerObject = Node("Model", go);
         jammer.JammerObject.AddComponent<Renderer>();
         Clips(jammer.JammerObject, "build_stage1", "build_stage2", "build_stage3");
-        jammer.DieEffectPrfab = Effect<ExplosionEffect>("JammerExplosion").gameObject;
+        jammer.DieEffectPrfab = Effect<ExplosionEffect>("JammerExplosion", 1);
         return go;
     }
 
@@ -197,18 +201,19 @@ public static class LevelWorld
     {
         var weapon = unit.AddComponent<GroundUnitWeapon>();
         weapon.InstalledWeapon = type;
-        var tower = Child(model, "Tower" + type, new Vector3(0, 2, 0));
-        var muzzle = Child(tower, "Muzzle");
+        var tower = Node("Tower" + type, model, new Vector3(0, 2, 0));
+        var muzzle = Node("Muzzle", tower);
         weapon.TowerOfWeaponLODTransforms = new[] { tower.transform };
         weapon.MuzzleOfWeaponLODSTransforms = new[] { muzzle.transform };
-        weapon.ShotEffectLODPoints = new[] { Child(muzzle, "ShotPoint", new Vector3(0, 0, 3)).transform };
+        weapon.ShotEffectLODPoints = new[] { Node("ShotPoint", muzzle, new Vector3(0, 0, 3)).transform };
     }
 
     static void Strike<T>(AircraftSupportWeaponType type, int layer, Action<T, GameObject> parts) where T : AircraftSupportWeapon
     {
         EngineHost.RegisterPrefab("Prefabs/AircraftSupport/" + type, () =>
         {
-            var go = Node(type.ToString(), layer);
+            var go = Node(type.ToString(), null);
+            go.layer = layer;
             var strike = go.AddComponent<T>();
             strike.Type = type;
             strike.RegisterEffects = true;
@@ -227,71 +232,55 @@ public static class LevelWorld
     /// </summary>
     static GameObject Blast<T>(float radius) where T : HitEffectBase
     {
-        var go = Node("Blast");
+        var go = Node("Blast", null);
         if (radius > 0)
         {
             Sphere(go, Vector3.zero, radius);
         }
-        return Effect<T>("Blast", go).gameObject;
+        return Effect<T>("Blast", 1, go);
     }
 
     static GameObject StageCompleteScreen()
     {
-        var screen = Node("StageCompletePrefab").AddComponent<StageComplete>();
+        var screen = Node("StageCompletePrefab", null).AddComponent<StageComplete>();
         var go = screen.gameObject;
-        Child(go, "Title").AddComponent<UILabel>().gameObject.AddComponent<UILocalize>().key = "Stage_complete";
-        screen.NamesLabel = Child(go, "Names").AddComponent<UILabel>();
-        screen.ValuesLabel = Child(go, "Values").AddComponent<UILabel>();
-        screen.bonusesTransform = Child(go, "Bonuses").AddComponent<UIGrid>().transform;
-        var bonus = Node("StageBonus").AddComponent<StageBonusDetailedInfo>();
-        bonus.starSprite = Child(bonus.gameObject, "Star").AddComponent<UISlicedSprite>();
-        bonus.nameStarSpriteFull = Child(bonus.gameObject, "Full").AddComponent<UISlicedSprite>();
+        Node("Title", go).AddComponent<UILabel>().gameObject.AddComponent<UILocalize>().key = "Stage_complete";
+        screen.NamesLabel = Node("Names", go).AddComponent<UILabel>();
+        screen.ValuesLabel = Node("Values", go).AddComponent<UILabel>();
+        screen.bonusesTransform = Node("Bonuses", go).AddComponent<UIGrid>().transform;
+        var bonus = Node("StageBonus", null).AddComponent<StageBonusDetailedInfo>();
+        bonus.starSprite = Node("Star", bonus.gameObject).AddComponent<UISlicedSprite>();
+        bonus.nameStarSpriteFull = Node("Full", bonus.gameObject).AddComponent<UISlicedSprite>();
         bonus.nameStarSpriteFull.spriteName = "star_full";
-        bonus.nameStarSpriteEmpty = Child(bonus.gameObject, "Empty").AddComponent<UISlicedSprite>();
+        bonus.nameStarSpriteEmpty = Node("Empty", bonus.gameObject).AddComponent<UISlicedSprite>();
         bonus.nameStarSpriteEmpty.spriteName = "star_empty";
         bonus.nameStarSpriteFull.gameObject.SetActive(false);
         bonus.nameStarSpriteEmpty.gameObject.SetActive(false);
-        bonus.Description = Child(bonus.gameObject, "Description").AddComponent<UILabel>().gameObject.AddComponent<UILocalize>();
+        bonus.Description = Node("Description", bonus.gameObject).AddComponent<UILabel>().gameObject.AddComponent<UILocalize>();
         screen.bonusesInfoPrefab = bonus.gameObject;
-        var next = Child(go, "Next");
+        var next = Node("Next", go);
         Button(next, go, "Next");
-        Child(next, "Label").AddComponent<UILabel>().gameObject.AddComponent<UILocalize>().key = "Continue";
+        Node("Label", next).AddComponent<UILabel>().gameObject.AddComponent<UILocalize>().key = "Continue";
         return go;
     }
 
     static GameObject AircraftWeaponsUi()
     {
-        var container = Node("AircraftWeaponsUIprefab").AddComponent<AircraftSelectContainer>();
+        var container = Node("AircraftWeaponsUIprefab", null).AddComponent<AircraftSelectContainer>();
         var types = (AircraftSupportWeaponType[])Enum.GetValues(typeof(AircraftSupportWeaponType));
         container.Buttons = new CooldownControl[types.Length];
         for (int i = 0; i < types.Length; i++)
         {
-            var button = Child(container.gameObject, types[i].ToString(), new Vector3(-250 + 100 * i, -300, 0));
+            var button = Node(types[i].ToString(), container.gameObject, new Vector3(-250 + 100 * i, -300, 0));
             button.AddComponent<UISprite>().spriteName = AircraftSupportHelper.GetIngameSupportSpriteName(types[i]);
             var cooldown = button.AddComponent<CooldownControl>();
             cooldown.WeaponType = types[i];
-            cooldown.fs = Child(button, "Cooldown").AddComponent<UIFilledSprite>();
+            cooldown.fs = Node("Cooldown", button).AddComponent<UIFilledSprite>();
             cooldown.fs.spriteName = "cooldown";
             Button(button, container.gameObject, "OnSupportClick");
             container.Buttons[i] = cooldown;
         }
         return container.gameObject;
-    }
-
-    static void Button(GameObject button, GameObject target, string function)
-    {
-        var message = button.AddComponent<UIButtonMessage>();
-        message.target = target;
-        message.functionName = function;
-    }
-
-    static T Effect<T>(string name, GameObject go = null) where T : Component
-    {
-        go = go ?? Node(name);
-        var particles = go.AddComponent<ParticleSystem>();
-        particles.duration = 1;
-        particles.loop = false;
-        return go.AddComponent<T>();
     }
 
     static void Clips(GameObject go, params string[] names)
@@ -324,22 +313,5 @@ public static class LevelWorld
         sphere.center = center;
         sphere.radius = radius;
         sphere.isTrigger = true;
-    }
-
-    static GameObject Node(string name, int layer = 0, Vector3 position = default(Vector3))
-    {
-        var go = new GameObject(name);
-        go.layer = layer;
-        go.transform.position = position;
-        return go;
-    }
-
-    static GameObject Child(GameObject parent, string name, Vector3 localPosition = default(Vector3))
-    {
-        var go = new GameObject(name);
-        go.layer = parent.layer;
-        go.transform.parent = parent.transform;
-        go.transform.localPosition = localPosition;
-        return go;
     }
 }

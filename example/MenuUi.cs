@@ -265,33 +265,11 @@ public static class MenuUi
         });
         Prefab("UI/Menu/WeaponDetailed", () =>
         {
-            var page = Node("WeaponDetailed", null);
-            var info = Add<WeaponDetailedInfo>(page);
-            info.WeaponName = Label("Name", page, "").GetComponent<UILocalize>();
-            info.weaponSprite = Sprite<UISprite>("Icon", page, "");
-            info.UpgadeSprite = Sprite<UIFilledSprite>("UpgradeLevel", page, "upgrade_bar");
-            info.SlidersTrans = Node("Sliders", page).transform;
-            info.SliderControlPrefab = EngineHost.Prefab("UI/Menu/SliderControl");
-            info.UpgradeName = Button("Upgrade", page, page, "UpgradeClicked", null).GetComponentInChildren<UILabel>();
-            info.SellBtn = Button("Sell", page, page, "Sell", null).gameObject;
-            info.SellName = info.SellBtn.GetComponentInChildren<UILabel>();
+            var page = DetailedPage<WeaponDetailedInfo>("WeaponDetailed");
             Button("Info", page, null, null, "Info").gameObject.AddComponent<ShowWeaponInfo>();
             return page;
         });
-        Prefab("UI/Menu/ShieldDetailed", () =>
-        {
-            var page = Node("ShieldDetailed", null);
-            var info = Add<ShieldDetailedInfo>(page);
-            info.WeaponName = Label("Name", page, "").GetComponent<UILocalize>();
-            info.weaponSprite = Sprite<UISprite>("Icon", page, "");
-            info.UpgadeSprite = Sprite<UIFilledSprite>("UpgradeLevel", page, "upgrade_bar");
-            info.SlidersTrans = Node("Sliders", page).transform;
-            info.SliderControlPrefab = EngineHost.Prefab("UI/Menu/SliderControl");
-            info.UpgradeName = Button("Upgrade", page, page, "UpgradeClicked", null).GetComponentInChildren<UILabel>();
-            info.SellBtn = Button("Sell", page, page, "Sell", null).gameObject;
-            info.SellName = info.SellBtn.GetComponentInChildren<UILabel>();
-            return page;
-        });
+        Prefab("UI/Menu/ShieldDetailed", () => DetailedPage<ShieldDetailedInfo>("ShieldDetailed"));
         Prefab("UI/Menu/ControlsPanel", () =>
         {
             var panel = Node("ControlsPanel", null);
@@ -380,6 +358,23 @@ public static class MenuUi
         });
     }
 
+    // The weapon and the shield detail pages: the same parts on a WeaponDetailedInfo or a
+    // ShieldDetailedInfo, whose fields have the same names.
+    private static GameObject DetailedPage<T>(string name) where T : Component
+    {
+        var page = Node(name, null);
+        dynamic info = Add<T>(page);
+        info.WeaponName = Label("Name", page, "").GetComponent<UILocalize>();
+        info.weaponSprite = Sprite<UISprite>("Icon", page, "");
+        info.UpgadeSprite = Sprite<UIFilledSprite>("UpgradeLevel", page, "upgrade_bar");
+        info.SlidersTrans = Node("Sliders", page).transform;
+        info.SliderControlPrefab = EngineHost.Prefab("UI/Menu/SliderControl");
+        info.UpgradeName = Button("Upgrade", page, page, "UpgradeClicked", null).GetComponentInChildren<UILabel>();
+        info.SellBtn = Button("Sell", page, page, "Sell", null).gameObject;
+        info.SellName = info.SellBtn.GetComponentInChildren<UILabel>();
+        return page;
+    }
+
     private static GameObject TabPanel(string name, string[] keys, params TabElementType[] types)
     {
         var root = Node(name, null);
@@ -421,20 +416,5 @@ public static class MenuUi
         sprite.spriteName = spriteName;
         sprite.enabled = false;
         return sprite;
-    }
-
-    // A button with a collider and a label; with a function, a UIButtonMessage calls it on target.
-    private static BoxCollider Button(string name, GameObject parent, GameObject target, string function, string key)
-    {
-        var go = Node(name, parent);
-        var collider = Add<BoxCollider>(go);
-        if (function != null)
-        {
-            var message = Add<UIButtonMessage>(go);
-            message.target = target;
-            message.functionName = function;
-        }
-        Label("Label", go, key);
-        return collider;
     }
 }

@@ -1,4 +1,5 @@
-// The start: the small builders the prefab and scene parts share (a node, a component, a label, a sprite).
+// The start: the small builders the prefab and scene parts share (a node, a component, a label, a sprite,
+// a button, an effect).
 using System;
 using UnityEngine;
 
@@ -9,14 +10,16 @@ public static class Parts
         EngineHost.RegisterPrefab(path, build);
     }
 
-    public static GameObject Node(string name, GameObject parent)
+    // A node at localPosition; under a parent, it takes the parent's layer.
+    public static GameObject Node(string name, GameObject parent, Vector3 localPosition = default(Vector3))
     {
         var go = new GameObject(name);
         if (parent != null)
         {
+            go.layer = parent.layer;
             go.transform.parent = parent.transform;
-            go.transform.localPosition = Vector3.zero;
         }
+        go.transform.localPosition = localPosition;
         return go;
     }
 
@@ -41,5 +44,37 @@ public static class Parts
         var sprite = Add<T>(Node(name, parent));
         sprite.spriteName = spriteName;
         return sprite;
+    }
+
+    // A button with a collider and a label; with a function, a UIButtonMessage calls it on target.
+    public static BoxCollider Button(string name, GameObject parent, GameObject target, string function, string key)
+    {
+        var go = Node(name, parent);
+        var collider = Add<BoxCollider>(go);
+        if (function != null)
+        {
+            Button(go, target, function);
+        }
+        Label("Label", go, key);
+        return collider;
+    }
+
+    // Makes an object a button: a UIButtonMessage calls the function on target.
+    public static void Button(GameObject button, GameObject target, string function)
+    {
+        var message = Add<UIButtonMessage>(button);
+        message.target = target;
+        message.functionName = function;
+    }
+
+    // A particle effect played once for duration seconds, with a T; on go, or on a new node.
+    public static GameObject Effect<T>(string name, float duration, GameObject go = null) where T : Component
+    {
+        go = go ?? Node(name, null);
+        var particles = Add<ParticleSystem>(go);
+        particles.duration = duration;
+        particles.loop = false;
+        Add<T>(go);
+        return go;
     }
 }
