@@ -11,17 +11,6 @@ public class AudioTests
         return Object.FindObjectsOfType<AudioSource>().Where(s => s.isPlaying && s.gameObject.name == name).ToArray();
     }
 
-    private static void Play()
-    {
-        TestGame.Start();
-        MissionManager.LoadStage(MissionManager.ReadMissionInformation("1", "Missions/Missions").SurvivalStages[0]);
-        EngineHost.RunFrames(2);
-        EngineHost.SetKey(KeyCode.Space, true);
-        EngineHost.RunFrames(1);
-        EngineHost.SetKey(KeyCode.Space, false);
-        EngineHost.RunFrames(2);
-    }
-
     private static Vector3 Listener
     {
         get { return GameViewCamera.GetAudioListenerObject().transform.position; }
@@ -30,7 +19,7 @@ public class AudioTests
     [Fact]
     public void AStageExplosionPlaysAtItsPositionWithinRangeAndNotBeyond()
     {
-        Play();
+        TestGame.Play();
         var died = new Vector3[2];
         for (int i = 0; i < 2; i++)
         {
@@ -56,7 +45,7 @@ public class AudioTests
         Assert.Equal("menu", menu.clip.name);
         Assert.True(menu.loop);
 
-        Play();
+        TestGame.Play();
         Assert.Empty(Playing("Menu"));
         Assert.Equal("Background", Playing("Background").Single().clip.name);
         for (int i = 0; i < 300 && GameStateManager.CurrentState != GameState.StageComplete; i++)
@@ -169,7 +158,7 @@ public class AudioTests
     [Fact]
     public void TheFourNearestUnitsWithin300mPlayTheirEngines()
     {
-        Play();
+        TestGame.Play();
         foreach (UnitBase unit in MissionManager.CurrentWave.AliveUnits.ToList())
         {
             unit.Health = -1;

@@ -4,12 +4,6 @@ using Xunit;
 
 public class MenuTests
 {
-    // A line of the example's commands, as a player types it.
-    private static void Ui(string line)
-    {
-        UiCommands.Run(line.Split(' '));
-    }
-
     private static T[] Shown<T>() where T : Component
     {
         return Object.FindObjectsOfType<T>();
@@ -24,15 +18,15 @@ public class MenuTests
     public void ANewProfileBecomesCurrentAndItsRowSelectsAnother()
     {
         TestGame.Start();
-        Ui("click Profiles");
-        Ui("type NameInput Alice");
-        Ui("click Create");
+        TestGame.Ui("click Profiles");
+        TestGame.Ui("type NameInput Alice");
+        TestGame.Ui("click Create");
         Assert.Equal("Alice", Profile.Current.ProfileName);
         var rows = Shown<ProfileContainer>();
         Assert.Equal(new[] { "Player", "Alice" }, rows.Select(r => r.ProfileNameLabel.text));
         Assert.Equal(new[] { true, false }, rows.Select(r => r.ButtonSelect.gameObject.activeSelf));
 
-        Ui("click Select");
+        TestGame.Ui("click Select");
         Assert.Equal("Player", Profile.Current.ProfileName);
         Assert.Equal(new[] { false, true }, rows.Select(r => r.ButtonSelect.gameObject.activeSelf));
 
@@ -45,8 +39,8 @@ public class MenuTests
     public void TheAvatarPickedFromTheProfileScreenIsSaved()
     {
         TestGame.Start();
-        Ui("click Profile");
-        Ui("click ProfileEdit(Clone)/Avatar");
+        TestGame.Ui("click Profile");
+        TestGame.Ui("click ProfileEdit(Clone)/Avatar");
         Assert.Equal(GUIScreen.Avatars, GuiManager.CurrentScreen);
         var avatars = Shown<AvatarContainer>();
         Assert.Equal(AvatarHelper.AvatarsCount, avatars.Length);
@@ -77,35 +71,35 @@ public class MenuTests
             LifebarSettings.CurrentLifeBarsRendering = LifeBarRenderingType.All;
             LodSettings.CurrentModelQuality = ModelQuality.High;
             AudioManager.MusicVolume = AudioManager.EffectVolume = 1f;
-            Ui("click Options");
-            Ui("click Game");
-            Ui("slider Difficulty 0.5");
+            TestGame.Ui("click Options");
+            TestGame.Ui("click Game");
+            TestGame.Ui("slider Difficulty 0.5");
         }
     }
 
     private static void ChangeEachSetting()
     {
-        Ui("click Options");
-        Ui("slider SensitivityX 0.5");
-        Ui("check SensitivityY on");
-        Ui("check Accelerometer on");
+        TestGame.Ui("click Options");
+        TestGame.Ui("slider SensitivityX 0.5");
+        TestGame.Ui("check SensitivityY on");
+        TestGame.Ui("check Accelerometer on");
         Assert.Equal(new Vector2(0.5f, -0.2f), InputManager.Sensetivity);
         Assert.True(InputManager.IsAccelerometrInput);
-        Ui("click Game");
-        Ui("slider Difficulty 0");
+        TestGame.Ui("click Game");
+        TestGame.Ui("slider Difficulty 0");
         Assert.Equal("Easy", GameObject.Find("Mode").GetComponent<UILabel>().text);
-        Ui("slider Music 0.25");
-        Ui("slider Sounds 0.5");
+        TestGame.Ui("slider Music 0.25");
+        TestGame.Ui("slider Sounds 0.5");
         Assert.Equal(new[] { 0.25f, 0.5f }, new[] { AudioManager.MusicVolume, AudioManager.EffectVolume });
-        Ui("click Graphics");
-        Ui("check Grass off");
-        Ui("slider LifeBars 0.5");
-        Ui("slider Models 0");
+        TestGame.Ui("click Graphics");
+        TestGame.Ui("check Grass off");
+        TestGame.Ui("slider LifeBars 0.5");
+        TestGame.Ui("slider Models 0");
         Assert.False(Profile.Current.GraphicsSettings.GrassRendering);
         Assert.Equal(LifeBarRenderingType.Hitted, LifebarSettings.CurrentLifeBarsRendering);
         Assert.Equal(ModelQuality.Low, LodSettings.CurrentModelQuality);
-        Ui("click Language");
-        Ui("select LanguagePanel(Clone) German");
+        TestGame.Ui("click Language");
+        TestGame.Ui("select LanguagePanel(Clone) German");
         Assert.Equal(Language.German, Profile.Current.Language);
         Assert.Equal("Optionen", GameObject.Find("Header").GetComponent<UILabel>().text);
 
@@ -122,27 +116,27 @@ public class MenuTests
     public void AWeaponIsBoughtUpgradedAndSoldOnlyWithTheMoney()
     {
         TestGame.Start();
-        Ui("click Store");
-        Ui("click Weapons");
-        Ui("click M2");
+        TestGame.Ui("click Store");
+        TestGame.Ui("click Weapons");
+        TestGame.Ui("click M2");
         Assert.Equal(GUIScreen.ShopDetailedWeaponInfo, GuiManager.CurrentScreen);
-        Ui("click Upgrade");
+        TestGame.Ui("click Upgrade");
         Assert.False(Profile.Current.HasWeapon(PlayersWeapons.M2, false));
         Assert.Equal("Not enough money", Alert());
 
         Profile.Current.AddMoney(9000);
-        Ui("click Upgrade");
-        Ui("click Upgrade");
+        TestGame.Ui("click Upgrade");
+        TestGame.Ui("click Upgrade");
         Assert.Equal(1, Profile.Current.WeaponUpgradeLevel(PlayersWeapons.M2, false));
         Assert.Equal(10000 - 6000 - 2000, Profile.Current.Money);
-        Ui("click Upgrade");
+        TestGame.Ui("click Upgrade");
         Assert.Equal(1, Profile.Current.WeaponUpgradeLevel(PlayersWeapons.M2, false));
 
-        Ui("click Sell");
+        TestGame.Ui("click Sell");
         Assert.False(Profile.Current.HasWeapon(PlayersWeapons.M2, false));
         Assert.Equal(2000 + (6000 + 2000) / 2, Profile.Current.Money);
-        Ui("click AlertUi(Clone)/Center");
-        Ui("click Back");
+        TestGame.Ui("click AlertUi(Clone)/Center");
+        TestGame.Ui("click Back");
         Assert.Equal(GUIScreen.ShopScreen, GuiManager.CurrentScreen);
         Assert.Equal("6000", GameObject.Find("M2").GetComponent<TabGridElement>().CostLabel.text);
     }
@@ -151,14 +145,14 @@ public class MenuTests
     public void AShieldIsBoughtAndInstalledOnlyWithTheMoney()
     {
         TestGame.Start();
-        Ui("click Store");
-        Ui("click Armor");
-        Ui("click Energy");
-        Ui("click Upgrade");
+        TestGame.Ui("click Store");
+        TestGame.Ui("click Armor");
+        TestGame.Ui("click Energy");
+        TestGame.Ui("click Upgrade");
         Assert.DoesNotContain("<shield", Profile.Current.Serialize());
 
         Profile.Current.AddMoney(4000);
-        Ui("click Upgrade");
+        TestGame.Ui("click Upgrade");
         Assert.Equal(0, Profile.Current.GetShieldLvl(ShieldType.Energy));
         Assert.Contains("<shield smh=\"500\"", Profile.Current.Serialize());
         Assert.Equal(0, Profile.Current.Money);
@@ -168,19 +162,19 @@ public class MenuTests
     public void ASupportStrikeAndAModifierPackAreBoughtOnlyWithTheMoney()
     {
         TestGame.Start();
-        Ui("click Store");
-        Ui("click Support");
-        Ui("click TurretSupport");
-        Ui("click Mine");
+        TestGame.Ui("click Store");
+        TestGame.Ui("click Support");
+        TestGame.Ui("click TurretSupport");
+        TestGame.Ui("click Mine");
         Assert.Equal(0, Profile.Current.Money);
         Assert.Contains("<support t=\"Mine\" n=\"5\"/>", Profile.Current.Serialize());
         Assert.DoesNotContain("TurretSupport", Profile.Current.Serialize());
 
-        Ui("click Modifiers");
-        Ui("click RayPlusOne");
+        TestGame.Ui("click Modifiers");
+        TestGame.Ui("click RayPlusOne");
         Assert.Equal(0, Profile.Current.GetModifiersCount(ProjectileType.Ray, ModifierEffect.RayPlusOne));
         Profile.Current.AddMoney(1000);
-        Ui("click RayPlusOne");
+        TestGame.Ui("click RayPlusOne");
         Assert.Equal(500, Profile.Current.GetModifiersCount(ProjectileType.Ray, ModifierEffect.RayPlusOne));
         Assert.Equal(200, Profile.Current.Money);
         Assert.Equal("Not enough money", GameObject.Find("AlertUi(Clone)").GetComponent<AlertDialog>().buttonLeft.GetComponentInChildren<UILabel>().text);
@@ -188,12 +182,12 @@ public class MenuTests
         // A strike that is not used up is bought once, then shows as bought.
         int cost = PriceManager.GetSupportCost(AircraftSupportWeaponType.Artillery);
         Profile.Current.AddMoney(2 * cost);
-        Ui("click Support");
-        Ui("click Artillery");
-        Ui("click Artillery");
+        TestGame.Ui("click Support");
+        TestGame.Ui("click Artillery");
+        TestGame.Ui("click Artillery");
         Assert.Equal(200 + cost, Profile.Current.Money);
-        Ui("click Modifiers");
-        Ui("click Support");
+        TestGame.Ui("click Modifiers");
+        TestGame.Ui("click Support");
         Assert.Equal(Localization.instance.Get("Buyed"), GameObject.Find("Artillery").GetComponent<TabGridElement>().CostLabel.text);
     }
 
@@ -201,7 +195,7 @@ public class MenuTests
     public void TheCampaignListShowsOpenedAndLockedStagesAndTheBriefingStartsOne()
     {
         TestGame.Start();
-        Ui("click Campaign");
+        TestGame.Ui("click Campaign");
         var stages = Shown<StageSmallContainer>();
         Assert.Equal(new[] { "1", "2", "1" }, stages.Select(s => s.StageIndexText.text));
         Assert.Equal(new[] { false, true, false }, stages.Select(s => s.StageIndexText.color == Color.gray));
@@ -214,7 +208,7 @@ public class MenuTests
         Assert.Equal(GUIScreen.StageDetailedInfo, GuiManager.CurrentScreen);
         Assert.Equal("Outpost", GameObject.Find("Header").GetComponent<UILabel>().text);
 
-        Ui("click Play");
+        TestGame.Ui("click Play");
         EngineHost.RunFrames(3);
         Assert.Equal(1, Application.loadedLevel);
         Assert.Equal("MissionInfo_l0_c0_name", MissionManager.CurrentStageInfo.stageName);
@@ -225,13 +219,13 @@ public class MenuTests
     {
         TestGame.Start();
         Profile.Current.AddAchievement(AchievementName.Beginner, 0);
-        Ui("click Achievements");
+        TestGame.Ui("click Achievements");
         var marked = Shown<AchivementButton>().Where(b => b.Icon.color == AchivementButton.DoneColor);
         Assert.Equal(new[] { "achievement_beginner_name" }, marked.Select(b => b.name));
 
-        Ui("click achievement_beginner_name");
+        TestGame.Ui("click achievement_beginner_name");
         Assert.Equal("Beginner", GameObject.Find("AchievementInfo(Clone)").GetComponent<AchievementInfo>().labelName.GetComponent<UILabel>().text);
-        Ui("click AchievementInfo(Clone)/Close");
+        TestGame.Ui("click AchievementInfo(Clone)/Close");
         Assert.Null(GameObject.Find("AchievementInfo(Clone)"));
     }
 
@@ -239,14 +233,14 @@ public class MenuTests
     public void AnEmptyNameMakesNoProfileAndTheLastWeaponIsNotSold()
     {
         TestGame.Start();
-        Ui("click Profiles");
-        Ui("click Create");
+        TestGame.Ui("click Profiles");
+        TestGame.Ui("click Create");
         Assert.Single(ProfileManager.Profiles);
-        Ui("click Back");
-        Ui("click Store");
-        Ui("click Weapons");
-        Ui("click RPK");
-        Ui("click Sell");
+        TestGame.Ui("click Back");
+        TestGame.Ui("click Store");
+        TestGame.Ui("click Weapons");
+        TestGame.Ui("click RPK");
+        TestGame.Ui("click Sell");
         Assert.True(Profile.Current.HasWeapon(PlayersWeapons.RPK, false));
         Assert.Equal("You cannot sell your last weapon", Alert());
     }
@@ -255,14 +249,14 @@ public class MenuTests
     public void TheGridTurnsPagesByDragAndAViewReopensOnItsLastPage()
     {
         TestGame.Start();
-        Ui("click Achievements");
+        TestGame.Ui("click Achievements");
         Assert.Equal(15, Shown<AchivementButton>().Length);
         GameObject.Find("Grid").SendMessage("OnDrag", new Vector2(-150, 0));
         Assert.Equal(AchievementHelper.GetAchievement(AchievementName.Welcome).Name, Shown<AchivementButton>()[2].name);
         Assert.Equal(8, Shown<AchivementButton>().Length);
 
-        Ui("click Back");
-        Ui("click Achievements");
+        TestGame.Ui("click Back");
+        TestGame.Ui("click Achievements");
         Assert.Equal(8, Shown<AchivementButton>().Length);
     }
 
@@ -270,10 +264,10 @@ public class MenuTests
     public void TheStoreReopensOnTheTabLastShown()
     {
         TestGame.Start();
-        Ui("click Store");
-        Ui("click Armor");
-        Ui("click Back");
-        Ui("click Store");
+        TestGame.Ui("click Store");
+        TestGame.Ui("click Armor");
+        TestGame.Ui("click Back");
+        TestGame.Ui("click Store");
         Assert.Equal(new[] { "Energy" }, Shown<TabGridElement>().Select(e => e.name));
     }
 }

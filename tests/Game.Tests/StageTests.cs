@@ -13,23 +13,6 @@ public class StageTests
         return (campaign ? info.CampaignStages : info.SurvivalStages)[index];
     }
 
-    // Starts the game with the strikes given to the profile, loads the stage as its briefing's Play
-    // button does, and starts play with a key.
-    private static void Play(StageInformation stage, params AircraftSupportWeaponType[] supports)
-    {
-        TestGame.Start();
-        foreach (var type in supports)
-        {
-            Profile.Current.AddSupport(type);
-        }
-        MissionManager.LoadStage(stage);
-        EngineHost.RunFrames(2);
-        EngineHost.SetKey(KeyCode.Space, true);
-        EngineHost.RunFrames(1);
-        EngineHost.SetKey(KeyCode.Space, false);
-        EngineHost.RunFrames(2);
-    }
-
     private static List<GroundUnitBase> Units()
     {
         return MissionManager.CurrentWave.AliveUnits.OfType<GroundUnitBase>().Where(u => u.IsActive).ToList();
@@ -64,7 +47,7 @@ public class StageTests
     [Fact]
     public void AStageStartsAndItsFirstWaveDrivesAlongItsRoutes()
     {
-        Play(Stage(false, 0));
+        TestGame.Play(Stage(false, 0));
         Assert.Equal(GameState.InGame, GameStateManager.CurrentState);
         Assert.Equal(0, MissionManager.CurrentWaveIndex);
         // Four units: the stage was started once after the scene load, not twice.
@@ -82,7 +65,7 @@ public class StageTests
     [Fact]
     public void AUnitReachingItsTriggerTakesItsObjectiveAndDamagesATurret()
     {
-        Play(Stage(false, 0));
+        TestGame.Play(Stage(false, 0));
         GroundUnitBase hummer = Units().First(u => u.UnitType == UnitName.Hummer);
         Assert.True(RunUntil(() => hummer.Objective != null));
         Assert.Equal(GroundUnitObjectiveState.DestroyingTurretTarget, hummer.Objective.ObjectiveState);
@@ -98,7 +81,7 @@ public class StageTests
     [Fact]
     public void KillingTheLastWaveCompletesTheStageWithItsBonusesMoneyAndExperienceSaved()
     {
-        Play(Stage(false, 0));
+        TestGame.Play(Stage(false, 0));
         int money = Profile.Current.Money, exp = Profile.Current.Experience;
         ScoreController.Submitted.Clear();
         KillWaves();
@@ -124,7 +107,7 @@ public class StageTests
     [Fact]
     public void LosingEveryTurretFailsTheStage()
     {
-        Play(Stage(false, 0));
+        TestGame.Play(Stage(false, 0));
         foreach (Turret turret in TurretHelper.GetLoadedTurrets().OrderBy(t => t.Sector).ToList())
         {
             Assert.Equal(GameState.InGame, GameStateManager.CurrentState);
@@ -164,7 +147,7 @@ public class StageTests
     [Fact]
     public void ASurvivalStageKeepsSendingGroups()
     {
-        Play(WaveAutoGenerator.GetTimeKillerStageInformation(Level.Level0));
+        TestGame.Play(WaveAutoGenerator.GetTimeKillerStageInformation(Level.Level0));
         var wave = (InfinityWave)MissionManager.CurrentWave;
         Assert.Equal(1, wave.currentGroup);
         Assert.True(wave.TotalUnitsInWave > 0);
@@ -186,7 +169,7 @@ public class StageTests
     [InlineData(AircraftSupportWeaponType.TurretSupport)]
     public void EachSupportStrikeHitsTheUnitsInItsAreaAndGoesOnCooldown(AircraftSupportWeaponType type)
     {
-        Play(Stage(false, 0), type);
+        TestGame.Play(Stage(false, 0), () => Profile.Current.AddSupport(type));
         GameViewCamera.BeginFlyMode();
         EngineHost.RunFrames(90);
         Vector3 point = GameViewCamera.ViewVectorHitGround.point;
@@ -215,7 +198,7 @@ public class StageTests
     [Fact]
     public void TheHudButtonOpensTargetingWhereAStrikeNotOwnedIsRefusedAndAMineIsUsedUp()
     {
-        Play(Stage(false, 0), AircraftSupportWeaponType.Mine);
+        TestGame.Play(Stage(false, 0), () => Profile.Current.AddSupport(AircraftSupportWeaponType.Mine));
         CooldownControl rockets = AircraftSelectContainer.Instance.Buttons[(int)AircraftSupportWeaponType.Rockets];
         CooldownControl mine = AircraftSelectContainer.Instance.Buttons[(int)AircraftSupportWeaponType.Mine];
         Assert.False(rockets.EnabledForClick);
@@ -261,7 +244,7 @@ public class StageTests
     [Fact]
     public void WhenItsTurretFallsAUnitGoesBackToItsRouteAndTakesTheNextSector()
     {
-        Play(Stage(false, 0));
+        TestGame.Play(Stage(false, 0));
         GroundUnitBase hummer = Units().First(u => u.UnitType == UnitName.Hummer);
         Assert.True(RunUntil(() => hummer.Objective != null));
         TurretHelper.GetTurretOfSector(0).ThisObjectiveObject.Hit(1e6f);
@@ -274,7 +257,7 @@ public class StageTests
     [Fact]
     public void EngineersBuildAJammerThatEngagesTheSector()
     {
-        Play(Stage(false, 0));
+        TestGame.Play(Stage(false, 0));
         GroundUnitBase engineer = Spawn(UnitName.Engineer, new Vector3(0, 0, 430));
         Assert.True(RunUntil(() => engineer.Objective != null));
         Assert.Equal(GroundUnitObjectiveState.Crafting, engineer.Objective.ObjectiveState);
@@ -286,7 +269,7 @@ public class StageTests
     [Fact]
     public void ACarrierDropsSoldiersAtItsZone()
     {
-        Play(Stage(false, 0));
+        TestGame.Play(Stage(false, 0));
         int soldiers = Units().Count(u => u.UnitType == UnitName.Soldier);
         Spawn(UnitName.LPTV7, new Vector3(0, 0, 470));
         Assert.True(RunUntil(() => Units().Count(u => u.UnitType == UnitName.Soldier) == soldiers + 3));
@@ -295,7 +278,7 @@ public class StageTests
     [Fact]
     public void ACampaignStageAllowsOnlyItsStrikesAndPaysExperienceButNoMoney()
     {
-        Play(Stage(true, 1));
+        TestGame.Play(Stage(true, 1));
         CooldownControl[] buttons = AircraftSelectContainer.Instance.Buttons;
         Assert.True(buttons[(int)AircraftSupportWeaponType.Artillery].EnabledForClick);
         Assert.False(buttons[(int)AircraftSupportWeaponType.Rockets].EnabledForClick);
@@ -313,7 +296,7 @@ public class StageTests
     [Fact]
     public void LosingTheLastSectorFailsTheStageAtOnce()
     {
-        Play(Stage(false, 0));
+        TestGame.Play(Stage(false, 0));
         TurretHelper.GetLoadedTurrets().OrderBy(t => t.Sector).Last().ThisObjectiveObject.Hit(1e6f);
         Assert.Equal(GameState.StageComplete, GameStateManager.CurrentState);
     }
@@ -321,7 +304,7 @@ public class StageTests
     [Fact]
     public void StarsFollowTheTurretsHealth()
     {
-        Play(Stage(false, 0));
+        TestGame.Play(Stage(false, 0));
         Assert.Equal(3, ScoreloopHelper.FinishStage());
         foreach (Turret turret in TurretHelper.GetLoadedTurrets())
         {

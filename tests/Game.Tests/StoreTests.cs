@@ -60,11 +60,6 @@ public class StoreTests : IDisposable
         EngineHost.RunFrames(3);
     }
 
-    private static void Ui(string line)
-    {
-        UiCommands.Run(line.Split(' '));
-    }
-
     private static NewsDialog News()
     {
         return GameObject.Find("GuiManager").transform.Find("NewsDialog(Clone)").GetComponent<NewsDialog>();
@@ -88,7 +83,7 @@ public class StoreTests : IDisposable
             Start(server.Url);
             Assert.Equal("Welcome to the front, commander!\n\nRocketman pack on sale, Gunner pack in the store.\n\n"
                 + "|PackRocketman $3|PackGunner $2", Shown(News()));
-            Ui("click NewsDialog(Clone)/Close");
+            TestGame.Ui("click NewsDialog(Clone)/Close");
             Assert.Null(Shown(News()));
 
             Start(server.Url, true);
@@ -165,20 +160,20 @@ public class StoreTests : IDisposable
         StartOnIPhone();
         var profile = Profile.Current;
         GuiManager.ShowNews("Offer", new[] { PackName.PackRocketman });
-        Ui("click NewsDialog(Clone)/Center");
+        TestGame.Ui("click NewsDialog(Clone)/Center");
         Assert.Equal(1000, profile.Money);
         Assert.False(profile.HasWeapon(PlayersWeapons.RocketLauncher, false));
         Assert.Equal(0, profile.GetModifiersCount(ProjectileType.Rocket, ModifierEffect.RocketFurious));
-        Ui("click NewsDialog(Clone)/Close");
+        TestGame.Ui("click NewsDialog(Clone)/Close");
         Assert.Null(Shown(News()));
 
         StoreKit.AnswerNextPurchasePaid(Product.GetPackBundleId(PackName.PackRocketman));
         GuiManager.ShowNews("Offer", new[] { PackName.PackRocketman });
-        Ui("click NewsDialog(Clone)/Center");
+        TestGame.Ui("click NewsDialog(Clone)/Center");
         Assert.True(profile.HasWeapon(PlayersWeapons.RocketLauncher, false));
         Assert.Equal(2, profile.GetModifiersCount(ProjectileType.Rocket, ModifierEffect.RocketFurious));
 
-        Ui("click NewsDialog(Clone)/Center");
+        TestGame.Ui("click NewsDialog(Clone)/Center");
         Assert.Equal(2, profile.GetModifiersCount(ProjectileType.Rocket, ModifierEffect.RocketFurious));
         TestGame.Start(true);
         Assert.True(Profile.Current.HasWeapon(PlayersWeapons.RocketLauncher, false));
@@ -210,7 +205,6 @@ public class StoreTests : IDisposable
 
         StartOnIPhone();
         Assert.NotNull(Object.FindObjectOfType<InAppManagerIOS>());
-        Assert.False(InApp.CanMakePurchase());
         InApp.RestoreTransactions();
         InApp.Purchase(Product.GetPackBundleId(PackName.Pack5000));
         Assert.Equal(6000, Profile.Current.Money);

@@ -34,4 +34,33 @@ public static class TestGame
         }
         return firstRun;
     }
+
+    /// <summary>
+    /// Starts the game (unless start is false), runs ready (what the profile is given first), loads
+    /// the stage (Level0's first survival stage unless one is given) as its briefing's Play button
+    /// does, starts play with a key and runs frames after it.
+    /// </summary>
+    public static void Play(StageInformation stage = null, Action ready = null, int frames = 2, bool start = true)
+    {
+        if (start)
+        {
+            Start();
+        }
+        if (ready != null)
+        {
+            ready();
+        }
+        MissionManager.LoadStage(stage ?? MissionManager.ReadMissionInformation("1", "Missions/Missions").SurvivalStages[0]);
+        EngineHost.RunFrames(2);
+        EngineHost.SetKey(KeyCode.Space, true);
+        EngineHost.RunFrames(1);
+        EngineHost.SetKey(KeyCode.Space, false);
+        EngineHost.RunFrames(frames);
+    }
+
+    // A line of the example's commands, as a player types it.
+    public static void Ui(string line)
+    {
+        UiCommands.Run(line.Split(' '));
+    }
 }

@@ -14,14 +14,13 @@ public class TurretTests
 
     private static Weapon Enter(params PlayersWeapons[] weapons)
     {
-        foreach (var w in weapons)
+        TestGame.Play(ready: () =>
         {
-            Profile.Current.AddWeapon(w, 0);
-        }
-        MissionManager.LoadStage(MissionManager.ReadMissionInformation("1", "Missions/Missions").SurvivalStages[0]);
-        EngineHost.RunFrames(2);
-        Key(KeyCode.Space);
-        EngineHost.RunFrames(20);
+            foreach (var w in weapons)
+            {
+                Profile.Current.AddWeapon(w, 0);
+            }
+        }, frames: 21, start: false);
         return TurretHelper.SelectedTurret.CurrentWeapon;
     }
 
