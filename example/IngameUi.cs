@@ -107,8 +107,9 @@ public static class IngameUi
         Add<LabelMissionInfo>(Label("LabelMissionInfo", hud, null).gameObject);
         Add<LabelFps>(Label("LabelFps", hud, null).gameObject);
         var radar = Node("Radar", hud);
-        Add<UITexture>(radar);
-        Add<Radar>(radar).radarMaterial = new Material(Shader.Find("Unlit/Transparent"));
+        var radarMaterial = new Material(Shader.Find("Unlit/Transparent"));
+        Add<UITexture>(radar).material = radarMaterial;
+        Add<Radar>(radar).radarMaterial = radarMaterial;
         Button<ButtonFire>("ButtonFire", hud, null);
         Button<ButtonBack>("ButtonPause", hud, null);
         Button<ButtonAircraftSupport>("ButtonSupport", hud, null);

@@ -19,12 +19,29 @@ public static class LevelScene
         ground.layer = (int)Assets.Scripts.Utils.Layer.Ground;
         ground.transform.position = new Vector3(0, -0.5f, 0);
         ground.AddComponent<BoxCollider>().size = new Vector3(4000, 1, 4000);
+        ground.AddComponent<Renderer>().sharedMaterial = new Material(Shader.Find("Diffuse")) { name = "Ground" };
 
         var places = new GameObject("places");
         Vector3[] points = Places[level];
         for (int i = 0; i < points.Length; i++)
         {
             TurretPlace(places.transform, i, points[i]);
+        }
+
+        // The grass that the graphics setting shows or hides, in front of the turrets.
+        var grass = new GameObject("Grass");
+        var grassMaterial = new Material(Shader.Find("Transparent/Cutout/Diffuse")) { name = "Grass" };
+        for (int i = 0; i < 3; i++)
+        {
+            var patch = Node("GrassPatch" + i, grass);
+            patch.transform.position = new Vector3(-30 + 30 * i, 0, 40);
+            patch.AddComponent<Renderer>().sharedMaterial = grassMaterial;
+        }
+        grass.AddComponent<GrassParent>();
+        // The HUD's debug overlay lists the level's geometry.
+        foreach (GuiTest overlay in GuiManager.Instance.GetComponentsInChildren<GuiTest>(true))
+        {
+            overlay.RootGeometryTransforms = new[] { ground.transform, grass.transform };
         }
 
         var weapons = new GameObject("WeaponManager").AddComponent<WeaponManager>();

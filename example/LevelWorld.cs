@@ -147,6 +147,8 @@ public static class LevelWorld
             var go = Node(name, null);
             go.layer = UnitLayer;
             Box(go, new Vector3(0, 1.5f, 0), new Vector3(4, 3, 6), false);
+            // The body that lets a unit set off trigger zones, mines, beams and support turrets.
+            go.AddComponent<Rigidbody>();
             var unit = go.AddComponent<T>();
             unit.UnitType = type;
             var model = Node("LOD0", go);

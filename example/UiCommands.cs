@@ -8,8 +8,9 @@ public static class UiCommands
 {
     private static readonly Dictionary<string, int> ArgCounts = new Dictionary<string, int>
     {
-        { "click", 1 }, { "key", 1 }, { "hold", 2 }, { "mouse", 2 }, { "axis", 3 }, { "touch", 3 },
-        { "slider", 2 }, { "check", 2 }, { "select", 2 }, { "type", 2 }, { "screen", 0 }, { "scene", 0 },
+        { "click", 1 }, { "press", 2 }, { "drag", 3 }, { "gui", 1 }, { "key", 1 }, { "hold", 2 }, { "mouse", 2 },
+        { "axis", 3 }, { "touch", 3 }, { "slider", 2 }, { "check", 2 }, { "select", 2 }, { "type", 2 }, { "screen", 0 },
+        { "scene", 0 },
     };
 
     public static bool Run(string[] words)
@@ -26,14 +27,48 @@ public static class UiCommands
         switch (words[0])
         {
             case "click":
-                GameObject go = Find<Transform>(words[1]);
+            case "press":
+                n = 1;
+                if (words.Length > 2 && !int.TryParse(words[2], out n))
+                {
+                    return false;
+                }
+                GameObject go = Find<Transform>(words[1], words[0] == "click" ? n : 1);
                 if (go != null)
                 {
+                    // A press is held down for N frames before it lifts.
                     go.SendMessage("OnPress", true, SendMessageOptions.DontRequireReceiver);
+                    EngineHost.RunFrames(words[0] == "press" ? n : 0);
                     go.SendMessage("OnPress", false, SendMessageOptions.DontRequireReceiver);
                     go.SendMessage("OnClick", SendMessageOptions.DontRequireReceiver);
                     EngineHost.RunFrames(1);
                 }
+                return true;
+            case "drag":
+                if (!Num(words[2], out x) || !Num(words[3], out y))
+                {
+                    return false;
+                }
+                go = Find<Transform>(words[1], 1);
+                if (go != null)
+                {
+                    // As NGUI's camera: the press, the drag by the amount, the release (no click).
+                    go.SendMessage("OnPress", true, SendMessageOptions.DontRequireReceiver);
+                    go.SendMessage("OnDrag", new Vector2(x, y), SendMessageOptions.DontRequireReceiver);
+                    go.SendMessage("OnPress", false, SendMessageOptions.DontRequireReceiver);
+                    EngineHost.RunFrames(1);
+                }
+                return true;
+            case "gui":
+                GUILayout.Pressed = string.Join(" ", words, 1, words.Length - 1);
+                EngineHost.RunFrames(1);
+                if (GUILayout.Pressed != null)
+                {
+                    Console.WriteLine("no such control: " + GUILayout.Pressed);
+                    GUILayout.Pressed = null;
+                }
+                // The next pass draws what the press changed.
+                EngineHost.RunFrames(1);
                 return true;
             case "key":
             case "hold":
@@ -120,6 +155,10 @@ public static class UiCommands
                 {
                     PrintUi(t);
                 }
+                foreach (string line in GUILayout.Drawn)
+                {
+                    Console.WriteLine("gui  " + line);
+                }
                 return true;
             default:
                 foreach (Transform t in Roots())
@@ -127,6 +166,14 @@ public static class UiCommands
                     if (t.GetComponentsInChildren<UIWidget>(true).Length == 0)
                     {
                         Console.WriteLine(t.name + " " + t.position);
+                    }
+                }
+                foreach (AudioSource source in UnityEngine.Object.FindObjectsOfType<AudioSource>())
+                {
+                    if (source.isPlaying)
+                    {
+                        Console.WriteLine(PathOf(source.transform) + "  plays " + (source.clip != null ? source.clip.name : "nothing")
+                            + " at volume " + source.volume.ToString("0.00", CultureInfo.InvariantCulture));
                     }
                 }
                 return true;
@@ -168,15 +215,15 @@ public static class UiCommands
         return roots;
     }
 
-    // The first active object whose path is PATH or ends with "/PATH" and that has a T; as with
+    // The Nth active object whose path is PATH or ends with "/PATH" and that has a T; as with
     // NGUI's raycast, a disabled collider takes no touch.
-    private static GameObject Find<T>(string path) where T : Component
+    private static GameObject Find<T>(string path, int nth = 1) where T : Component
     {
         bool blocked = false;
         foreach (Transform t in UnityEngine.Object.FindObjectsOfType(typeof(Transform)))
         {
             string p = PathOf(t);
-            if ((p == path || p.EndsWith("/" + path)) && t.GetComponent<T>() != null)
+            if ((p == path || p.EndsWith("/" + path)) && t.GetComponent<T>() != null && --nth == 0)
             {
                 if (t.collider == null || t.collider.enabled)
                 {
@@ -195,6 +242,22 @@ public static class UiCommands
         return go != null ? go.GetComponent<T>() : null;
     }
 
+    // A texture widget: how many pixels of its material's texture are drawn (not clear).
+    private static string TextureText(UITexture widget)
+    {
+        Texture2D texture = widget.material != null ? widget.material.mainTexture as Texture2D : null;
+        if (texture == null)
+        {
+            return "(texture)";
+        }
+        int drawn = 0;
+        foreach (Color32 pixel in texture.GetPixels32())
+        {
+            drawn += pixel.a > 0 ? 1 : 0;
+        }
+        return "(texture " + texture.width + "x" + texture.height + ", " + drawn + " pixels drawn)";
+    }
+
     private static void PrintUi(Transform t)
     {
         string path = PathOf(t);
@@ -203,7 +266,7 @@ public static class UiCommands
             string shown = c is UILabel ? "\"" + (((UILabel)c).text ?? "").Replace("\n", "\\n") + "\""
                 : c is UIFilledSprite ? "[" + ((UISprite)c).spriteName + "] fill " + ((UIFilledSprite)c).fillAmount.ToString("0.00", CultureInfo.InvariantCulture)
                 : c is UISprite ? "[" + ((UISprite)c).spriteName + "]"
-                : c is UITexture ? "(texture)"
+                : c is UITexture ? TextureText((UITexture)c)
                 : c is UISlider ? "slider " + ((UISlider)c).sliderValue.ToString("0.00", CultureInfo.InvariantCulture)
                 : c is UICheckbox ? "checkbox " + (((UICheckbox)c).isChecked ? "on" : "off")
                 : c is UIPopupList ? "popup \"" + ((UIPopupList)c).selection + "\""
@@ -211,7 +274,9 @@ public static class UiCommands
                 : null;
             if (shown != null && (!(c is Behaviour) || ((Behaviour)c).enabled))
             {
-                Console.WriteLine(path + "  " + shown);
+                // A tint shows after the widget, where it is not white.
+                Color tint = c is UIWidget ? ((UIWidget)c).color : Color.white;
+                Console.WriteLine(path + "  " + shown + (tint != Color.white ? " tint " + tint : ""));
             }
         }
         for (int i = 0; i < t.childCount; i++)

@@ -6,6 +6,12 @@ public class UISlider : MonoBehaviour
     public int numberOfSteps;
     private float mValue = 1f;
 
+    // As NGUI's slider, it tells its value once when it starts.
+    void Start()
+    {
+        gameObject.SendMessage("OnSliderChange", mValue, SendMessageOptions.DontRequireReceiver);
+    }
+
     public float sliderValue
     {
         get { return mValue; }

@@ -1,5 +1,5 @@
 // Stand-in for the Scoreloop leaderboard SDK (not the SDK): the service cannot be had, so the
-// scores it is sent are only recorded.
+// scores it is sent are only recorded and printed.
 using System.Collections.Generic;
 
 namespace Scoreloop
@@ -17,6 +17,7 @@ namespace Scoreloop
         public static void SubmitScore(double result, int mode)
         {
             Submitted.Add(new Score { Result = result, Mode = mode });
+            System.Console.WriteLine("Leaderboard: score " + result + " in mode " + mode);
         }
     }
 }

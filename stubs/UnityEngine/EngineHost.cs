@@ -112,6 +112,7 @@ namespace UnityEngine
             MonoBehaviour.RunInvokes();
             Physics.Step();
             Each(all, "LateUpdate");
+            GUILayout.BeginFrame();
             Each(all, "OnGUI");
             MonoBehaviour.RunCoroutines(true);
             for (int pass = 0; pass < 10 && pendingDestroys.Any(p => p.Value <= Time.time); pass++)

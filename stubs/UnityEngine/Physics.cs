@@ -91,6 +91,15 @@ namespace UnityEngine
             return ((ReferenceEquals(s, a) ? b : a).ClosestPoint(c) - c).sqrMagnitude <= r * r;
         }
 
+        // As in Unity, a trigger message needs a Rigidbody on one of the two objects (or a parent).
+        private static bool HasBody(Collider c)
+        {
+            for (Transform t = c.transform; t != null; t = t.parent)
+                if (t.GetComponent<Rigidbody>() != null)
+                    return true;
+            return false;
+        }
+
         private static bool Receives(Collider c)
         {
             foreach (MonoBehaviour m in c.GetComponents<MonoBehaviour>())
@@ -120,7 +129,7 @@ namespace UnityEngine
                 for (int j = 0; j < all.Count && listening[i]; j++)
                 {
                     Collider a = all[System.Math.Min(i, j)], b = all[System.Math.Max(i, j)];
-                    if (j != i && !(listening[j] && j < i) && (a.isTrigger || b.isTrigger) && Overlap(a, b))
+                    if (j != i && !(listening[j] && j < i) && (a.isTrigger || b.isTrigger) && (HasBody(a) || HasBody(b)) && Overlap(a, b))
                         now.Add(touching.Contains((b, a)) ? (b, a) : (a, b));
                 }
             var nowSet = new HashSet<(Collider, Collider)>(now, new PairComparer());

@@ -13,6 +13,8 @@ namespace UnityEngine
             AudioListener.volume = 1;
             AudioListener.pause = false;
             GUI.skin = new GUISkin();
+            GUILayout.Drawn.Clear();
+            GUILayout.Pressed = null;
         }
     }
 }

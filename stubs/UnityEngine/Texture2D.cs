@@ -21,6 +21,11 @@ namespace UnityEngine
             name = "";
         }
 
+        public Color32[] GetPixels32()
+        {
+            return (Color32[])pixels.Clone();
+        }
+
         public void SetPixels32(Color32[] colors)
         {
             if (colors.Length != pixels.Length)

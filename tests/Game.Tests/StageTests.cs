@@ -182,6 +182,27 @@ public class StageTests
     }
 
     [Fact]
+    public void AMineLaidInATriggerZoneWaitsThereForAUnit()
+    {
+        TestGame.Play(Stage(false, 0), () => Profile.Current.AddSupport(AircraftSupportWeaponType.Mine));
+        GameViewCamera.BeginFlyMode();
+        EngineHost.RunFrames(90);
+        AircraftSelectContainer.Instance.Buttons[(int)AircraftSupportWeaponType.Mine].SendMessage("OnClick");
+        Assert.True(RunUntil(() => Object.FindObjectOfType<AircraftWeaponMine>() != null));
+        var mine = Object.FindObjectOfType<AircraftWeaponMine>();
+        TriggerObject zone = Object.FindObjectsOfType<TriggerObject>().First(t => t.Info.Name == "Tanks0");
+        mine.Transform.position = zone.Transform.position + Vector3.up * 2;
+        EngineHost.RunFrames(30);
+        Assert.True(mine.gameObject.activeSelf);
+
+        GroundUnitBase unit = Spawn(UnitName.Abrams, mine.Transform.position);
+        unit.Transform.position = mine.Transform.position - Vector3.up * 2;
+        float health = unit.Health;
+        Assert.True(RunUntil(() => unit.Health < health, 10));
+        Assert.False(mine.gameObject.activeSelf);
+    }
+
+    [Fact]
     public void TheHudButtonOpensTargetingWhereAStrikeNotOwnedIsRefusedAndAMineIsUsedUp()
     {
         TestGame.Play(Stage(false, 0), () => Profile.Current.AddSupport(AircraftSupportWeaponType.Mine));

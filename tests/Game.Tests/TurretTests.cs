@@ -99,10 +99,7 @@ public class TurretTests
         Assert.True(TurretHelper.SelectedTurret.CameraPointTransform.forward.y > 0.05f);
 
         int ammo = weapon.BulletsCount;
-        GameObject fire = GameObject.Find("ButtonFire");
-        fire.SendMessage("OnPress", true);
-        EngineHost.RunFrames(10);
-        fire.SendMessage("OnPress", false);
+        TestGame.Ui("press ButtonFire 10");
         Assert.True(weapon.BulletsCount < ammo);
     }
 
