@@ -1271,7 +1271,7 @@ public class MissionManager : UnityBehaviour
         if (Instance != null)
         {
             // Init runs here after the scene load, which builds the spawn points and level info
-            // before the delayed stage starts.
+            // before the stage starts (the one waiting to load, or the time-killer stage).
             Instance.Init();
             DelayLoadStageInfo = null;
         }

@@ -124,12 +124,13 @@ namespace UnityEngine
         {
             List<Collider> all = Live(AllLayers);
             bool[] listening = all.Select(Receives).ToArray();
+            bool[] bodies = all.Select(HasBody).ToArray();
             var now = new List<(Collider, Collider)>();
             for (int i = 0; i < all.Count; i++)
                 for (int j = 0; j < all.Count && listening[i]; j++)
                 {
                     Collider a = all[System.Math.Min(i, j)], b = all[System.Math.Max(i, j)];
-                    if (j != i && !(listening[j] && j < i) && (a.isTrigger || b.isTrigger) && (HasBody(a) || HasBody(b)) && Overlap(a, b))
+                    if (j != i && !(listening[j] && j < i) && (a.isTrigger || b.isTrigger) && (bodies[i] || bodies[j]) && Overlap(a, b))
                         now.Add(touching.Contains((b, a)) ? (b, a) : (a, b));
                 }
             var nowSet = new HashSet<(Collider, Collider)>(now, new PairComparer());
