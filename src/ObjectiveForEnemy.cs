@@ -94,6 +94,7 @@ public class ObjectiveForEnemy : UnityBehaviour
 			if (Profile.Current.InstalledShield != null)
 			{
 				damage = Profile.Current.InstalledShield.Hit(damage);
+				AchievementHelper.OnUseShield();
 			}
 			// A shield that absorbs the whole hit leaves no damage, so no life counts as lost.
 			if (damage > 0f)

@@ -106,6 +106,18 @@ public class StageTests
     }
 
     [Fact]
+    public void AHitTakenByABoughtShieldLosesTheSturdyBonus()
+    {
+        TestGame.Play(Stage(false, 1), () => Profile.Current.AddShield(ShieldType.Energy, 0));
+        TurretHelper.GetTurretOfSector(0).ThisObjectiveObject.Hit(1f);
+        KillWaves();
+
+        Assert.Equal(GameState.StageComplete, GameStateManager.CurrentState);
+        Assert.True(Profile.Current.HasBonus(1, Bonus.Spitfire));
+        Assert.False(Profile.Current.HasBonus(1, Bonus.Sturdy));
+    }
+
+    [Fact]
     public void LosingEveryTurretFailsTheStage()
     {
         TestGame.Play(Stage(false, 0));
