@@ -118,7 +118,9 @@ public static class IngameUi
         var debug = Node("Debug", hud);
         Button<ButtonAddHelicopter>("ButtonAddHelicopter", debug, null);
         Button<ButtonAddShield>("ButtonAddShield", debug, null);
-        Button<ButtonMkCameraShake>("ButtonMkCameraShake", debug, null);
+        var shake = Button<ButtonMkCameraShake>("ButtonMkCameraShake", debug, null);
+        shake.amount = 0.5f;
+        shake.time = 1f;
         var money = Node("ButtonNeardeath", debug);
         Add<BoxCollider>(money);
         var moneyLabel = Label("Label", money, null);

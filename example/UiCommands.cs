@@ -168,6 +168,10 @@ public static class UiCommands
                         Console.WriteLine(t.name + " " + t.position);
                     }
                 }
+                if (Camera.main != null)
+                {
+                    Console.WriteLine("main camera " + PathOf(Camera.main.transform) + " " + Camera.main.transform.position.ToString("F2"));
+                }
                 foreach (AudioSource source in UnityEngine.Object.FindObjectsOfType<AudioSource>())
                 {
                     if (source.isPlaying)

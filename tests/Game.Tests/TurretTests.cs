@@ -273,6 +273,18 @@ public class TurretTests
     }
 
     [Fact]
+    public void TheDebugPanelShakesTheCameraForItsTime()
+    {
+        StartLevel();
+        Vector3 rest = Camera.main.transform.position;
+        Click("ButtonMkCameraShake");
+        EngineHost.RunFrames(3);
+        Assert.NotEqual(rest, Camera.main.transform.position);
+        EngineHost.RunFrames(40);
+        Assert.Equal(rest, Camera.main.transform.position);
+    }
+
+    [Fact]
     public void TheUnlockAllCheckboxUnlocksAllForTheProfile()
     {
         StartLevel();
