@@ -64,7 +64,7 @@ public class AircraftWeaponArtillery : AircraftSupportWeapon
             {
                 child.Active(false,true);
                 ProjectileHelper.ShowProjectileHitEffect(this, hit.point, hit.collider.gameObject.layer,hit.normal);
-                 AudioManager.PlayAudioClipAtPosition(AudioEvent.ExplodeBIG, Transform.position, 1000f, false, 11);
+                 AudioManager.PlayAudioClipAtPosition(AudioEvent.ExplodeBIG, hit.point, 1000f, false, 11);
             }
         }
     }

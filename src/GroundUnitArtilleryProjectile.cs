@@ -27,8 +27,8 @@ public class GroundUnitArtilleryProjectile : ProjectileBase
             shootDirection = gunWpn.ShootingDirection;
         }
 
-        // Here `direction` is the landing point, not a direction.
-        float length = direction.magnitude;
+        // Here `direction` is the landing point, not a direction; length is the shot's span.
+        float length = (direction - from).magnitude;
 
         Transform.forward = shootDirection;
 
@@ -40,9 +40,9 @@ public class GroundUnitArtilleryProjectile : ProjectileBase
         // Constant horizontal-and-base velocity covering the whole span in `time`.
         Vx = (direction - from) / time;
 
-        // Vertical speed reaches the apex in half the time, then is reduced linearly so it
-        // reverses on the way down.
-        Vy = (centerPoint - from) / (time * 0.5f);
+        // Vertical speed, reduced linearly to zero in half the time, rises from the straight line
+        // to the apex, then reverses on the way down.
+        Vy = (centerPoint - (from + direction) / 2) / (time * 0.25f);
         Vy.x = 0;
         Vy.z = 0;
 

@@ -1,6 +1,7 @@
 using System;
 using System.Collections;
 using System.Collections.Generic;
+using System.Globalization;
 using System.Xml;
 using UnityEngine;
 
@@ -200,7 +201,7 @@ public class GroundUnitObjective
                 (this.ObjectiveGameObjectName) : this.ObjectiveGameObject.name);
         tmpElement.SetAttribute(CrafingGameObjectPrefabPathAtt, (this.CrafingGameObjectPrefab == null) ?
                 (this.CrafingGameObjectPrefabPath) : TriggerInformation.GetPrefabAssetPath(this.CrafingGameObjectPrefab));
-        tmpElement.SetAttribute(CraftPostionAtt, this.CraftPostion.ToString());
+        tmpElement.SetAttribute(CraftPostionAtt, string.Format(CultureInfo.InvariantCulture, "({0:R}, {1:R}, {2:R})", CraftPostion.x, CraftPostion.y, CraftPostion.z));
         tmpElement.SetAttribute(UnitsForCreationAtt, ((int)UnitsForCreation).ToString());
         tmpElement.SetAttribute(UnitCreationCountAtt, UnitCreationCount.ToString());
         tmpElement.SetAttribute(UnitCreationLimitAtt, UnitCreationLimit.ToString());

@@ -124,14 +124,12 @@ public class GroundUnitRocket : ProjectileBase
 
     private void ShowHitEffect()
     {
-        // The `exploded` flag is set only here, so with RegisterEffects off the rocket keeps
-        // flying and can deal damage on later frames.
         if (RegisterEffects && !exploded)
         {
             ProjectileHelper.ShowProjectileHitEffect(this, Transform.position, 4, Vector3.up);
-            exploded = true;
 
             AudioManager.PlayAudioClipAtPosition(Assets.Scripts.Audio.AudioEvent.ExplodeBIG, Transform.position, 1000f);
         }
+        exploded = true;
     }
 }

@@ -50,11 +50,12 @@ public class Helicopter : UnitBase
 	/// </summary>
 	public void Hit(ProjectileBase pr)
 	{
+		bool killed = !died && Health <= pr.Damage;
 		Health -= pr.Damage;
 		if (pr.Owner != null && pr.Owner.Fraction == WeaponsFraction.Player)
 		{
-			Profile.Current.Hit(pr.Owner.GetPlayerWeaponType(), UnitType, Health <= 0f);
-            if (Health <= 0)
+			Profile.Current.Hit(pr.Owner.GetPlayerWeaponType(), UnitType, killed);
+            if (killed)
             {
                 AchievementHelper.ProcessStrikeKillAchievemnts(pr.Owner.GetPlayerWeaponType(), UnitType);
                 AchievementHelper.ProcessAchievemnts();

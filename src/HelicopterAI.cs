@@ -116,7 +116,7 @@ public class HelicopterAI : UnityBehaviour
         }
         // Checked after the state actions, so a transition takes effect next frame; the order of
         // the three checks decides which one wins.
-        if (toTurretVector.sqrMagnitude < this.attackDistanceSqr && this.currentState == AttackState.toSafe)
+        if (toTurretVector.sqrMagnitude < this.attackDistanceSqr && this.currentState == AttackState.toTarget)
         {
             this.currentState = AttackState.Attack;
             this.randStrafeVec = new Vector3(UnityEngine.Random.value * 2 - 1, 0, UnityEngine.Random.value * 2 - 1) * 10f;

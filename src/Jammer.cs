@@ -49,8 +49,9 @@ public class Jammer :UnityBehaviour
 	public void Init()
 	{
 		// Releases the old sector before it is reset to -1, so a reused jammer does not leave its
-		// sector engaged.
-		EngagedSectors.Remove(sector);
+		// sector engaged; an unfinished jammer never engaged it.
+		if (Builded)
+			EngagedSectors.Remove(sector);
 		animationStage = -1;
 		Builded = false;
 		Died = false;
@@ -105,6 +106,8 @@ public class Jammer :UnityBehaviour
 		currentHitPoints -= damage;
 		if (currentHitPoints <= 0) 
 		{
+			if (Builded)
+				EngagedSectors.Remove(sector);
 			Died = true;
 			Builded = false;
 			LifeBarIndicator.Die(this);
@@ -119,7 +122,6 @@ public class Jammer :UnityBehaviour
 				dieEffect.Init(Transform.position);
 			}
 			Active(Transform, false);
-			EngagedSectors.Remove(sector);
 		}
 	}
 	
@@ -185,6 +187,7 @@ public class Jammer :UnityBehaviour
 
 	void OnDestroy()
 	{
-		EngagedSectors.Remove(sector);
+		if (Builded)
+			EngagedSectors.Remove(sector);
 	}
 }

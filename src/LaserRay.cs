@@ -24,7 +24,7 @@ public class LaserRay : ProjectileBase
 		}
         // Rolls the ray mesh a quarter turn about its own axis. The angle passed here is in
         // radians.
-        transform.RotateAroundLocal(transform.forward, - Mathf.PI/2);
+        transform.RotateAroundLocal(Vector3.forward, - Mathf.PI/2);
         if (projectileMesh == null)
         {
             MeshFilter mf = gameObject.GetComponent<MeshFilter>();

@@ -132,8 +132,11 @@ public class M109GroundUnit : GroundUnitBase
     private void GetTargetRotations()
     {
         int i = 0;
-        initialTowerRotation = weapon.TowerOfWeaponLODTransforms[i].localRotation;
-        initialMuzzleRotation = weapon.MuzzleOfWeaponLODSTransforms[i].localRotation;
+        // A missing transform list is skipped, as Update skips it.
+        if (weapon.TowerOfWeaponLODTransforms != null)
+            initialTowerRotation = weapon.TowerOfWeaponLODTransforms[i].localRotation;
+        if (weapon.MuzzleOfWeaponLODSTransforms != null)
+            initialMuzzleRotation = weapon.MuzzleOfWeaponLODSTransforms[i].localRotation;
 
         tMuzzle = 0;
         tTower = 0;
@@ -142,7 +145,7 @@ public class M109GroundUnit : GroundUnitBase
         {
             if (Objective.ObjectiveState == GroundUnitObjectiveState.DestroyingMinorTargets || Objective.ObjectiveState == GroundUnitObjectiveState.DestroyingTurretTarget)
             {
-                if (Target != null)
+                if (Target != null && weapon.TowerOfWeaponLODTransforms != null)
                 {
                     startAnimationMuzzle = true;
 
@@ -183,7 +186,7 @@ public class M109GroundUnit : GroundUnitBase
             if (this.gameObject.activeSelf)
             {
                 movenetsAI.enabled = false;
-                StartCoroutine(BackToRouteAfterAni(1 / TowerRotationSpeed + 1 / MuzzleRotationSpeed));
+                StartCoroutine("BackToRouteAfterAni", 1 / TowerRotationSpeed + 1 / MuzzleRotationSpeed);
             }
         }
     }

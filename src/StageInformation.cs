@@ -76,6 +76,7 @@ public class StageInformation
 		}
 
 		isCampaignStage = isCampaign;
+		StageLevel = levelName;
 	}
 
 	public StageInformation(List<StageInformation> alreadyHave, bool isCampaign, Level levelName)
@@ -101,6 +102,7 @@ public class StageInformation
 		}
 
 		isCampaignStage = isCampaign;
+		StageLevel = levelName;
 	}
 
 	public List<Bonus> GetBonuses()
@@ -138,6 +140,7 @@ public class StageInformation
 		StageInfo.stageName = stageInfoNode.GetAttribute(StageNameAttr);
 
 		string atgasPrefabPath = stageInfoNode.GetAttribute(StageAtlasPrefabPathAtt);
+		StageInfo.atlasPrefabPath = atgasPrefabPath;
 		// Resources.Load takes a path relative to a Resources folder with no extension.
 		if (atgasPrefabPath != string.Empty)
 		{
@@ -254,16 +257,15 @@ public class StageInformation
 	{
 		StageElement.SetAttribute(BriefingAttr, StageInfo.briefingInfo);
 		StageElement.SetAttribute(StageNameAttr, StageInfo.stageName);
-		// prefabPath starts empty and is never assigned from the stage, so the block below never
-		// runs and the atlas path attribute is always written empty.
-		string prefabPath = string.Empty;
+		// The stage's atlas path, an asset path or already relative to a Resources folder.
+		string prefabPath = StageInfo.atlasPrefabPath ?? string.Empty;
 		if(prefabPath != string.Empty)
 		{
 			string resFolderPath = "Resources/";
 			int startInd = prefabPath.IndexOf(resFolderPath, StringComparison.InvariantCultureIgnoreCase);
-			// If "Resources/" is absent, IndexOf gives -1 and the substring starts at index 9 of
-			// the path.
-			prefabPath = prefabPath.Substring(startInd + resFolderPath.Length);
+			// A path without "Resources/" is already relative to it and is kept whole.
+			if (startInd >= 0)
+				prefabPath = prefabPath.Substring(startInd + resFolderPath.Length);
 			prefabPath = Path.ChangeExtension(prefabPath, string.Empty);
 			// ChangeExtension with an empty extension leaves a trailing dot, e.g.
 			// "UI/Atlas.prefab" becomes "UI/Atlas.", so the last character is cut.
@@ -472,11 +474,10 @@ public class StageInformation
     {
 		XmlElement triggerSectorsNode = (XmlElement)stageInfoNode.SelectSingleNode(String.Format("{0}", TagTriggers));
 		
-		// A stage with no Triggers node yields null rather than an empty dictionary, so callers of
-		// StageTriggersPerSector must handle null.
+		// A stage with no Triggers node yields an empty dictionary, as a new stage holds.
 		if(triggerSectorsNode == null)
 		{
-			return null;
+			return new Dictionary<int, List<TriggerInformation>>();
 		}
 
         Dictionary<int, List<TriggerInformation>> stageTriggers = new Dictionary<int, List<TriggerInformation>>(triggerSectorsNode.ChildNodes.Count);

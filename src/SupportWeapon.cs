@@ -166,6 +166,9 @@ public class SupportWeapon : WeaponBase
 		{
 			if ((Target.Transform.position - ShotEffPoint.position).sqrMagnitude > Info.SqrMaxShootingDistance)
 			{
+				// The target out of reach is let go, so another can be found.
+				Target.OnDied -= Target_OnDied;
+				Target = null;
 				FindTarget();
 				return;
 			}
@@ -189,5 +192,8 @@ public class SupportWeapon : WeaponBase
 	void OnDestroy()
 	{
 		GameStateManager.OnGameStateChanged -= GameStateManager_OnGameStateChanged;
+		if (Target != null) {
+			Target.OnDied -= Target_OnDied;
+		}
 	}
 }

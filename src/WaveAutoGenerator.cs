@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Globalization;
 using System.Xml;
 using UnityEngine;
 
@@ -79,9 +80,9 @@ public class WaveGroup
         node.SetAttribute(HeliCountAtt, wg.HeliCount.ToString());
         node.SetAttribute(GepardCountAtt, wg.GepardCount.ToString());
         node.SetAttribute(GiantCountAtt, wg.GiantCount.ToString());
-        // Written with the current culture's float format, and read back with float.TryParse under
-        // the same culture.
-        node.SetAttribute(DelayFromPreviousAtt, wg.DelayFromPrevious.ToString());
+        // Written with the invariant float format, and read back with float.TryParse under the same
+        // culture, whatever the machine's locale.
+        node.SetAttribute(DelayFromPreviousAtt, wg.DelayFromPrevious.ToString(CultureInfo.InvariantCulture));
         node.SetAttribute(GroupRankAtt, ((int)wg.GroupRank).ToString());
     }
 
@@ -103,7 +104,7 @@ public class WaveGroup
         int.TryParse(node.GetAttribute(HeliCountAtt), out retGroup.HeliCount);
         int.TryParse(node.GetAttribute(GepardCountAtt), out retGroup.GepardCount);
         int.TryParse(node.GetAttribute(GiantCountAtt), out retGroup.GiantCount);
-        float.TryParse(node.GetAttribute(DelayFromPreviousAtt), out retGroup.DelayFromPrevious);
+        float.TryParse(node.GetAttribute(DelayFromPreviousAtt), NumberStyles.Float, CultureInfo.InvariantCulture, out retGroup.DelayFromPrevious);
         int outInt = -1;
         if (int.TryParse(node.GetAttribute(GroupRankAtt), out outInt))
         {

@@ -366,7 +366,7 @@ public class Weapon : WeaponBase {
             isReloading = false;
             shootingRateTimout = 0;
             BulletsCount = weaponStats.Ammo;
-            allowToShoot = true;
+            allowToShoot = !InstallAnimationStarted && !cancelInstall;
             ReloadingTimeoutPercent = 1;
 
             if (weaponAudio != null) {
@@ -505,8 +505,8 @@ public class Weapon : WeaponBase {
             weaponStats.Damage,
             ProjectileHelper.GetProjectileSpeed(this.ProjectileType));
 
-        // Assumes Profile.Current is set, whereas Init allows it to be null.
-        Profile.Current.Shoot(WeaponType);
+        if (Profile.Current != null)
+            Profile.Current.Shoot(WeaponType);
 
         if (ProjectileType == ProjectileType.Bullet) {
             Shader.SetGlobalVector("GunShotPoint", ShootEffectPoint.position);

@@ -17,8 +17,6 @@ namespace Navigation
         {
             this.center = c;
             this.normal = n;
-            // The two constructors cross in opposite orders, so their right vectors point opposite
-            // ways.
             this.right = Vector3.Cross(n.normalized, f.normalized);
             this.parent = ParentRelative;
             this.forward = f;
@@ -34,7 +32,7 @@ namespace Navigation
             this.normal = wsN;
             this.parent = null;
             this.forward = wsF;
-            this.right = Vector3.Cross(wsF.normalized, wsN.normalized);
+            this.right = Vector3.Cross(wsN.normalized, wsF.normalized);
             this.CornerAngle = angle;
             this.Id = ++idGenerator;
             this.IsOsDataValid = false;

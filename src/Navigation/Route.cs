@@ -1,4 +1,5 @@
 using System;
+using System.Globalization;
 using System.Xml;
 using UnityEngine;
 using System.Collections.Generic;
@@ -255,9 +256,9 @@ namespace Navigation
             {
                 try
                 {
-                    res.x = float.Parse(n[0]);
-                    res.y = float.Parse(n[1]);
-                    res.z = float.Parse(n[2]);
+                    res.x = float.Parse(n[0], CultureInfo.InvariantCulture);
+                    res.y = float.Parse(n[1], CultureInfo.InvariantCulture);
+                    res.z = float.Parse(n[2], CultureInfo.InvariantCulture);
                 }
                 catch (Exception e)
                 {

@@ -20,6 +20,12 @@ namespace UnityEngine
         }
 
         public Coroutine StartCoroutine(IEnumerator routine) { return Begin(routine, null); }
+        // Started by name, so StopCoroutine with that name stops it.
+        public Coroutine StartCoroutine(string methodName, object value)
+        {
+            var m = EngineHost.FindMethod(GetType(), methodName, value, true);
+            return Begin((IEnumerator)m.Invoke(this, new[] { value }), methodName);
+        }
 
         Coroutine Begin(IEnumerator routine, string methodName)
         {

@@ -17,6 +17,8 @@ public class RouteTests
         Assert.True(fast.path.Length > 1);
         Assert.Equal(fast.path[0].WsCenter, fast.StartPoint);
         Assert.Equal(fast.path[fast.path.Length - 1].WsCenter, fast.EndPoint);
+        // A loaded point's right is a quarter turn clockwise from its forward, seen from above.
+        Assert.All(fast.path, p => Assert.True(Vector3.Dot(p.WsRight, Quaternion.Euler(0, 90, 0) * p.WsForward) > 0.9f));
 
         PointInfo next = null;
         int index = 0;

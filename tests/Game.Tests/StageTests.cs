@@ -258,6 +258,26 @@ public class StageTests
         Assert.Equal(new Vector3(60, 0, 380), engineers.Objectives[0].CraftPostion);
         Assert.Equal(3, read.GlobalLevelTriggers.Count);
         Assert.Equal(new[] { AircraftSupportWeaponType.Artillery, AircraftSupportWeaponType.Mine }, read.CampaignStages[1].StageSupport);
+        // The stage's atlas is written back, and a stage with no triggers is written at all.
+        var stage = (XmlElement)written.FirstChild.FirstChild;
+        Assert.Equal("Atlases/icons/Icons_atlas_1", stage.GetAttribute(StageInformation.StageAtlasPrefabPathAtt));
+        stage.RemoveChild(stage.SelectSingleNode(StageInformation.TagTriggers));
+        Write(LevelMissionInformation.Deserialize(written));
+
+        // A group's delay written where the decimal mark is a comma reads back where it is a point.
+        var culture = System.Globalization.CultureInfo.CurrentCulture;
+        try
+        {
+            read.SurvivalStages[0].StageWaves[0][0].DelayFromPrevious = 2.5f;
+            System.Globalization.CultureInfo.CurrentCulture = new System.Globalization.CultureInfo("de-DE");
+            written = Write(read);
+            System.Globalization.CultureInfo.CurrentCulture = new System.Globalization.CultureInfo("en-US");
+            Assert.Equal(2.5f, LevelMissionInformation.Deserialize(written).SurvivalStages[0].StageWaves[0][0].DelayFromPrevious);
+        }
+        finally
+        {
+            System.Globalization.CultureInfo.CurrentCulture = culture;
+        }
     }
 
     [Fact]
@@ -351,6 +371,89 @@ public class StageTests
         Assert.True(RunUntil(() => Jammer.EngagedSectors.Contains(0)));
         // The objective done, the engineer drives on.
         Assert.Null(engineer.Objective);
+
+        // A second jammer for that sector, killed before it is built, leaves the sector engaged.
+        var second = ((GameObject)Object.Instantiate(Resources.Load("Prefabs/Jammer"))).GetComponent<Jammer>();
+        second.Init();
+        second.Craft(engineer, 0);
+        second.Hit(second.MaxHitPoints);
+        second.Hit(second.MaxHitPoints);
+        Assert.Contains(0, Jammer.EngagedSectors);
+    }
+
+    [Fact]
+    public void AnM109ShellArcsAFifthOfItsSpanHighAndARocketStrikesItsTargetOnce()
+    {
+        TestGame.Play(Stage(false, 0));
+        GroundUnitBase m109 = Spawn(UnitName.M109, new Vector3(20, 0, 430));
+        GroundUnitArtilleryProjectile shell = null;
+        Assert.True(RunUntil(() => (shell = Object.FindObjectOfType<GroundUnitArtilleryProjectile>()) != null, 1200));
+        Vector3 from = shell.Transform.position, last = from;
+        float top = from.y;
+        for (int i = 0; i < 40; i++, last = shell.Transform.position)
+        {
+            EngineHost.RunFrames(1);
+            top = Mathf.Max(top, shell.Transform.position.y);
+        }
+        Assert.InRange(top - (from.y + last.y) / 2, (last - from).magnitude / 5 - 3, (last - from).magnitude / 5 + 3);
+
+        // The destroyer's rocket takes one rocket's damage off the turret, not one a frame.
+        m109.Health = -1;
+        Spawn(UnitName.Destroyer, new Vector3(0, 0, 430));
+        GroundUnitRocket rocket = null;
+        Assert.True(RunUntil(() => (rocket = Object.FindObjectOfType<GroundUnitRocket>()) != null, 1900));
+        Assert.True(RunUntil(() => rocket.Transform.position.z < 40, 120));
+        ObjectiveForEnemy turret = TurretHelper.GetTurretOfSector(0).ThisObjectiveObject;
+        float health = turret.HitPoints01;
+        EngineHost.RunFrames(20);
+        Assert.InRange(health - turret.HitPoints01, 0.02f, 0.1f);
+    }
+
+    [Fact]
+    public void AHelicopterAttacksTheTurretOnItsWayInAndTurnsAwayOverIt()
+    {
+        TestGame.Play(Stage(false, 0));
+        var ai = MissionManager.AddHelicopter(UnitName.Apache, new Vector3(200, 80, 600)).GetComponent<HelicopterAI>();
+        Assert.True(RunUntil(() => ai.CurrentState == AttackState.toTarget));
+        Assert.True(RunUntil(() => ai.CurrentState != AttackState.toTarget));
+        Assert.Equal(AttackState.Attack, ai.CurrentState);
+        Assert.True(RunUntil(() => ai.CurrentState == AttackState.toSafe));
+    }
+
+    [Fact]
+    public void AnM109WithoutTowerOrBarrelTakesItsObjective()
+    {
+        TestGame.Play(Stage(false, 0));
+        GroundUnitBase m109 = Spawn(UnitName.M109, new Vector3(20, 0, 430));
+        var weapon = m109.GetComponent<GroundUnitWeapon>();
+        weapon.TowerOfWeaponLODTransforms = null;
+        weapon.MuzzleOfWeaponLODSTransforms = null;
+        Assert.True(RunUntil(() => m109.Objective != null));
+        Assert.Empty(EngineHost.Exceptions);
+    }
+
+    [Fact]
+    public void ASupportTurretLetsGoOfATargetOutOfReachForOneInReach()
+    {
+        TestGame.Play(Stage(false, 0), () => Profile.Current.AddSupport(AircraftSupportWeaponType.TurretSupport));
+        GameViewCamera.BeginFlyMode();
+        EngineHost.RunFrames(90);
+        Vector3 point = GameViewCamera.ViewVectorHitGround.point;
+        AircraftSelectContainer.Instance.Buttons[(int)AircraftSupportWeaponType.TurretSupport].SendMessage("OnClick");
+        SupportWeapon weapon = null;
+        Assert.True(RunUntil(() => (weapon = Object.FindObjectOfType<SupportWeapon>()) != null));
+        GroundUnitBase first = Spawn(UnitName.Abrams, point), second = Spawn(UnitName.Abrams, point);
+        first.Transform.position = point + new Vector3(20, 0, 0);
+        second.Transform.position = point + new Vector3(1000, 0, 0);
+        first.GetComponent<GroundUnitMovement>().SetNavigationAllowed(false);
+        second.GetComponent<GroundUnitMovement>().SetNavigationAllowed(false);
+        Assert.True(RunUntil(() => weapon.Target == first));
+
+        first.Transform.position = point + new Vector3(1000, 0, 0);
+        second.Transform.position = point + new Vector3(20, 0, 0);
+        float health = second.Health;
+        Assert.True(RunUntil(() => second.Health < health));
+        Assert.False(first.IsDead);
     }
 
     [Fact]

@@ -200,6 +200,20 @@ public class TurretTests
     }
 
     [Fact]
+    public void TheLaserMinigunsRayLiesAlongItsShotWhereverTheTurretTurns()
+    {
+        StartLevel(PlayersWeapons.LaserMinigun);
+        WeaponManager.SetWeapon(PlayersWeapons.LaserMinigun);
+        EngineHost.SetAxis("Horizontal", 1);
+        EngineHost.RunFrames(60);
+        EngineHost.SetAxis("Horizontal", 0);
+        Fire(30);
+        LaserRay ray = Object.FindObjectOfType<LaserRay>();
+        Assert.True(Vector3.Angle(Vector3.forward, ray.Direction) > 10);
+        Assert.True(Vector3.Angle(ray.transform.forward, ray.Direction) < 1);
+    }
+
+    [Fact]
     public void RightClickZoomsAndTheSniperRifleShowsItsScope()
     {
         StartLevel(PlayersWeapons.IWS2000);
