@@ -21,13 +21,13 @@ public class AvatarContainer : ContainerElementBase
 	public void FixScale()
 	{
 		var scale = Transform.localScale;
-		Transform.localScale = new Vector3(1, 1);
+		Transform.localScale = new Vector3(1, 1, 1);
 
 		var bg = GetComponentInChildren<UISlicedSprite>();
 		var collider = GetComponentInChildren<BoxCollider>();
 
-		bg.cachedTransform.localScale = new Vector3(bg.cachedTransform.localScale.x * scale.x, bg.cachedTransform.localScale.y * scale.y);
-		Avatar.transform.localScale = new Vector3(Avatar.transform.localScale.x * scale.x, Avatar.transform.localScale.y * scale.y);
+		bg.cachedTransform.localScale = new Vector3(bg.cachedTransform.localScale.x * scale.x, bg.cachedTransform.localScale.y * scale.y, bg.cachedTransform.localScale.z * scale.z);
+		Avatar.transform.localScale = new Vector3(Avatar.transform.localScale.x * scale.x, Avatar.transform.localScale.y * scale.y, Avatar.transform.localScale.z * scale.z);
 		
 		
 		Avatar.transform.localPosition = new Vector3(Avatar.transform.localPosition.x, Avatar.transform.localPosition.y * scale.y, Avatar.transform.localPosition.z);

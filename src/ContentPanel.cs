@@ -79,6 +79,7 @@ public class ContentPanel : UnityBehaviour
 			{
 			case ContainerElementType.ProfileCreate:
 				Instance.ContainerGrid.SetInfo(UIGrid.Arrangement.Horizontal, 110, 200, 1, 1, new Vector3(0, 0, 0));
+				Instance.Items = new List<ContainerElementBase>();
 				Instance.FillCreateProfiles();
 				Instance.HeaderLabelLocalize.Key = "Profiles";
 				break;

@@ -56,6 +56,23 @@ public class MenuTests
     }
 
     [Fact]
+    public void TheProfileViewsKeepTheAvatarsDepthAndCreateShowsOnlyTheNewProfile()
+    {
+        TestGame.Start();
+        TestGame.Ui("click Profile");
+        Transform avatar = Shown<ProfileEditContainer>().Single().avatarContainer.Transform;
+        Assert.Equal(Vector3.one, avatar.localScale);
+        Assert.Equal(Vector3.one, avatar.Find("Face").lossyScale);
+
+        TestGame.Ui("click Back");
+        TestGame.Ui("click Achievements");
+        GuiManager.ShowGUIScreen(GUIScreen.CreateProfileScreen);
+        EngineHost.RunFrames(1);
+        Assert.Empty(Shown<AchivementButton>());
+        Assert.Single(Shown<NewProfileContainerElement>());
+    }
+
+    [Fact]
     public void EachSettingsControlChangesItsSettingAndTheProfileKeepsIt()
     {
         TestGame.Start();
