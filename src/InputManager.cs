@@ -439,6 +439,12 @@ public class InputManager : UnityBehaviour
 
 	private void UpdateTouchesDelta()
 	{
+		// A tracked finger that has lifted is released, so a finger still on the screen is adopted
+		// below.
+		if (!System.Array.Exists(Input.touches, touch => touch.fingerId == anyTouchFingerId))
+		{
+			anyTouchFingerId = -1;
+		}
 		for (int i = 0; i < Input.touchCount; i++)
 		{
 			var t = Input.GetTouch(i);

@@ -235,6 +235,32 @@ public class StageTests
         Assert.Equal(GameState.AircraftTargetingMode, GameStateManager.CurrentState);
     }
 
+    [Fact]
+    public void OnAPhoneTheTargetingViewStopsWhenItsDraggingFingerLiftsAndAnotherStays()
+    {
+        TestGame.Play(Stage(false, 0));
+        EngineHost.SetPlatform(RuntimePlatform.IPhonePlayer);
+        UiCommands.Run(new[] { "click", "ButtonSupport" });
+        EngineHost.RunFrames(90);
+        Transform cam = GameViewCamera.MainCameraTransform;
+        var still = new Touch { fingerId = 2, position = new Vector2(900, 300), phase = TouchPhase.Stationary };
+        var drag = new Touch { fingerId = 1, position = new Vector2(600, 300), deltaPosition = new Vector2(0, 4), phase = TouchPhase.Moved };
+        Vector3 start = cam.position;
+        EngineHost.SetTouches(drag, still);
+        EngineHost.RunFrames(3);
+        Assert.NotEqual(start, cam.position);
+        drag.phase = TouchPhase.Ended;
+        EngineHost.SetTouches(drag, still);
+        EngineHost.RunFrames(1);
+
+        EngineHost.SetTouches(still);
+        EngineHost.RunFrames(1);
+        Vector3 lifted = cam.position;
+        EngineHost.RunFrames(5);
+        EngineHost.SetTouches();
+        Assert.Equal(lifted, cam.position);
+    }
+
     private static XmlElement Write(LevelMissionInformation level)
     {
         var doc = new XmlDocument();
