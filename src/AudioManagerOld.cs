@@ -69,11 +69,11 @@ public class AudioManagerOld : UnityBehaviour
     /// </summary>
     public static void FindSmallestLength(AudioEvent audioEvent, AudioClip clip)
     {
-        float min_clip_length = 0;
+        float min_clip_length = float.MaxValue;
         float swap = min_clip_length;
         AudioSource newClip = null;
 
-        if (AudioSrc.AudioClips[audioEvent].Value.length < swap)
+        if (staticClips.ContainsKey(audioEvent) && AudioSrc.AudioClips[audioEvent].Value.length < swap)
         {
             newClip = staticClips[audioEvent].Key;
         }

@@ -223,8 +223,7 @@ public class GameViewCamera : UnityBehaviour
             audioListener = Instance.GetComponent<AudioListener>();
             if (audioListener == null)
             {
-                // The newly added listener is not returned; callers get null on that first call.
-                GameViewCamera.Instance.gameObject.AddComponent<AudioListener>();
+                audioListener = GameViewCamera.Instance.gameObject.AddComponent<AudioListener>();
             }
         }
 

@@ -156,6 +156,21 @@ public class AudioTests
     }
 
     [Fact]
+    public void TheCameraReturnsTheListenerItAddsAndTheOldManagerPlaysAGivenClipOnAnEventsSource()
+    {
+        TestGame.Play();
+        Object.DestroyImmediate(GameViewCamera.Instance.GetComponent<AudioListener>());
+        AudioListener listener = GameViewCamera.GetAudioListener();
+        Assert.Same(GameViewCamera.Instance.GetComponent<AudioListener>(), listener);
+
+        new GameObject("AudioManagerOld").AddComponent<AudioManagerOld>();
+        AudioManagerOld.PlayAudioClip(AudioEvent.TimeSlow, true);
+        var clip = new AudioClip();
+        AudioManagerOld.FindSmallestLength(AudioEvent.TimeSlow, clip);
+        Assert.True(listener.GetComponents<AudioSource>().Single(s => s.clip == clip).isPlaying);
+    }
+
+    [Fact]
     public void TheFourNearestUnitsWithin300mPlayTheirEngines()
     {
         TestGame.Play();
