@@ -261,6 +261,22 @@ public class StageTests
         Assert.Equal(lifted, cam.position);
     }
 
+    [Fact]
+    public void AHighRankUnitsMarkIsFreedAtItsDeathAndShownOverTheNextOne()
+    {
+        TestGame.Play(Stage(false, 0));
+        GroundUnitBase first = MissionManager.AddGroundUnit(UnitName.Hummer, new Vector3(0, 0, 300), StageRank.Rank3).GetComponent<GroundUnitBase>();
+        HighRankUnitSpriteControl mark = Object.FindObjectOfType<HighRankUnitSpriteControl>();
+        Assert.Equal(StageRank.Rank3, mark.rank);
+        first.Health = -1;
+        EngineHost.RunFrames(2);
+        Assert.True(mark.free);
+
+        MissionManager.AddGroundUnit(UnitName.Hummer, new Vector3(0, 0, 300), StageRank.Rank2);
+        Assert.Same(mark, Object.FindObjectOfType<HighRankUnitSpriteControl>());
+        Assert.Equal(StageRank.Rank2, mark.rank);
+    }
+
     private static XmlElement Write(LevelMissionInformation level)
     {
         var doc = new XmlDocument();
