@@ -52,7 +52,7 @@ public class ShieldDetailedInfo : ContainerElementBase
         SellName.text = string.Format(Localization.instance.Get("Sell"), PriceManager.GetSellCost(shieldType, UpgrLevel), 1);
         Active(SellBtn, UpgrLevel >= 0);
 
-        if (UpgrLevel == ShieldHelper.GetMaxLvl(ShieldType.Energy))
+        if (UpgrLevel == ShieldHelper.GetMaxLvl(shieldType))
             UpgradeName.text = Localization.instance.Get("FullUpgrade");
         else if (UpgrLevel < 0)
             UpgradeName.text = string.Format(Localization.instance.Get("Buy"), PriceManager.GetNextUpgradeCost(shieldType, 0));
