@@ -27,7 +27,12 @@ public class DepthPass : UnityBehaviour
 	private void Init()
 	{
 		// At the default factor of 0.75 a 1024x768 screen gives a 768x576 texture; the size is
-		// fixed here and does not follow later screen changes.
+		// fixed here and does not follow later screen changes. A texture from an earlier Init is
+		// destroyed first.
+		if (DepthTexture != null)
+		{
+			Destroy(DepthTexture);
+		}
 		DepthTexture = new RenderTexture((int)(Screen.width * DepthTextureSizeFactor), (int)(Screen.height * DepthTextureSizeFactor), 32, RenderTextureFormat.Default);
 		DepthTexture.useMipMap = false;
 		DepthTexture.filterMode = FilterMode.Bilinear;

@@ -15,6 +15,10 @@ public class ScreenShot : UnityBehaviour
 	{
 		if (screen == null || reinitTexture || q != currentQuality)
 		{
+			if (screen != null)
+			{
+				Destroy(screen);
+			}
 			switch (q)
 			{
 				case Quality.Full:
