@@ -216,7 +216,7 @@ public class GuiTest: UnityBehaviour
             geom.Add(parent.gameObject, new GeomInfo(parent.renderer, meshF, offset));          
         }
 
-        if (parent.gameObject.renderer != null)
+        if (parent.gameObject.renderer != null && parent.gameObject.renderer.sharedMaterial != null)
         {
             // Grouping is by sharedMaterial, so only the first material of a multi-material
             // renderer is counted.
@@ -232,8 +232,8 @@ public class GuiTest: UnityBehaviour
         for (int i = 0; i < parent.GetChildCount(); i++)
         {
             var child = parent.GetChild(i);
-            // Children with their own children are recursed first at offset+1, then recorded here
-            // at the parent's offset; the ContainsKey checks stop double entries in Geometry.
+            // Children with their own children are recursed first at offset+1, where they record
+            // themselves; the ContainsKey checks stop double entries in Geometry.
             if (child.GetChildCount() > 0)
             {
                 RecursivelelyCollectObjects(child, offset + 1, ref geom);
@@ -242,12 +242,12 @@ public class GuiTest: UnityBehaviour
             if (!geom.ContainsKey(child.gameObject))
             {
                 MeshFilter meshF2 = child.GetComponent<MeshFilter>();
-                geom.Add(child.gameObject, new GeomInfo(child.renderer, meshF2, offset));
+                geom.Add(child.gameObject, new GeomInfo(child.renderer, meshF2, offset + 1));
             }
 
             // Unlike Geometry, this list has no duplicate check, so an object reached twice
             // appears twice in its material list.
-            if (child.gameObject.renderer != null)
+            if (child.gameObject.renderer != null && child.gameObject.renderer.sharedMaterial != null)
             {
                 if (MaterialsGeometry.ContainsKey(child.gameObject.renderer.sharedMaterial))
                 {
