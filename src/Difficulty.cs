@@ -46,8 +46,7 @@ class Difficulty
 			case DifficultyMode.Dumbass: return 0f;
 			case DifficultyMode.Schoolboy: return 0.5f;
 			case DifficultyMode.Realman: return 1f;
-			// Manwithnolife shares the slider position 0 with Dumbass.
-			case DifficultyMode.Manwithnolife: return 0f;
+			case DifficultyMode.Manwithnolife: return 1f;
 			default: return 1.0f;
 			}
 		}

@@ -584,13 +584,13 @@ public class GameViewCamera : UnityBehaviour
         {
             var animation = aimTextureMaterial.GetVector("_FrameAnimation");
             var speed = aimTextureMaterial.GetFloat("Speed");
-            // Steps through a sprite sheet of x*y frames at Speed frames per second, e.g. a 4x2
-            // sheet at frame 5 gives z = 1/2*(5%2) = 0.5 and w = 1/4*(5/4) = 0.25.
+            // Steps through a sprite sheet of x columns and y rows at Speed frames per second, e.g. a
+            // 4x2 sheet at frame 5 gives z = 1/4*(5%4) = 0.25 and w = 1/2*(5/4) = 0.5.
             var state = (int)(Time.time * speed) % (int)(animation.x * animation.y);
             var x = (int)animation.x;
             var y = (int)animation.y;
-            animation.z = 1.0f / y * (state % y);
-            animation.w = 1.0f / x * (state / x);
+            animation.z = 1.0f / x * (state % x);
+            animation.w = 1.0f / y * (state / x);
             aimTextureMaterial.SetVector("_FrameAnimation", animation);
         }
     }

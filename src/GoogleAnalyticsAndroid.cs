@@ -39,6 +39,7 @@ public class GoogleAnalyticsAndroid : GoogleAnalytics
         // trackEvent takes a boxed java.lang.Long, so the primitive is wrapped here.
         AndroidJavaObject Androidopt_value = new AndroidJavaObject("java.lang.Long", opt_value);
         easyTracker.Call("trackEvent", category, action, label, Androidopt_value);
+        Androidopt_value.Dispose();
         EasyTrackerInstance.Call("dispatch");
     }
 

@@ -588,7 +588,11 @@ public class GuiManager : UnityBehaviour
 		{
 			if (show)
 			{
-				// Every show call creates a new object; only the last one is kept for destroying.
+				// A screen from an earlier show call is destroyed before the new one replaces it.
+				if (FirstRunScreenObject != null)
+				{
+					Destroy(FirstRunScreenObject);
+				}
 				FirstRunScreenObject = InstantiateAttach(Instance.Transform, Instance.FirstRunScreenPrefab, Vector3.zero, Quaternion.identity, true);
 			}
 			else

@@ -32,7 +32,7 @@ public class LabelMissionInfo : UnityBehaviour
             label.text = forcetext;
         }
         else if (MissionManager.CurrentStageInfo!=null)
-            label.text = (MissionManager.IsCampaign ? "Campaign " : "Survival") + "stage: " + MissionManager.CurrentStageInfo.briefingInfo + ", Wave: " + MissionManager.CurrentWaveIndex + (wave == null ? ";" : " Units: " + MissionManager.CurrentWave.TotalUnitsInWave);
+            label.text = (MissionManager.IsCampaign ? "Campaign " : "Survival ") + "stage: " + MissionManager.CurrentStageInfo.briefingInfo + ", Wave: " + MissionManager.CurrentWaveIndex + (wave == null ? ";" : " Units: " + MissionManager.CurrentWave.TotalUnitsInWave);
     }
 
    public static void SetText(string text)

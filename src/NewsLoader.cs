@@ -51,7 +51,7 @@ public class NewsLoader : UnityBehaviour
                             XmlElement xmlNews = (XmlElement)checkRoot.SelectSingleNode("news");
                             if (xmlNews != null)
                             {
-                                foreach (XmlElement el in xmlNews.ChildNodes)
+                                foreach (XmlElement el in xmlNews.SelectNodes("*"))
                                 {
                                     int id;
                                     // Only ids above the stored one are shown. Because maxId also

@@ -22,6 +22,7 @@ namespace UnityEngine
         public T CallStatic<T>(string methodName, params object[] args) { throw NotAndroid(); }
         public T Get<T>(string fieldName) { throw NotAndroid(); }
         public T GetStatic<T>(string fieldName) { throw NotAndroid(); }
+        public void Dispose() { throw NotAndroid(); }
     }
 
     public class AndroidJavaClass : AndroidJavaObject
