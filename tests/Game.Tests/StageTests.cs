@@ -235,6 +235,48 @@ public class StageTests
         Assert.Equal(GameState.AircraftTargetingMode, GameStateManager.CurrentState);
     }
 
+    [Fact]
+    public void OnAPhoneTheTargetingViewStopsWhenItsDraggingFingerLiftsAndAnotherStays()
+    {
+        TestGame.Play(Stage(false, 0));
+        EngineHost.SetPlatform(RuntimePlatform.IPhonePlayer);
+        UiCommands.Run(new[] { "click", "ButtonSupport" });
+        EngineHost.RunFrames(90);
+        Transform cam = GameViewCamera.MainCameraTransform;
+        var still = new Touch { fingerId = 2, position = new Vector2(900, 300), phase = TouchPhase.Stationary };
+        var drag = new Touch { fingerId = 1, position = new Vector2(600, 300), deltaPosition = new Vector2(0, 4), phase = TouchPhase.Moved };
+        Vector3 start = cam.position;
+        EngineHost.SetTouches(drag, still);
+        EngineHost.RunFrames(3);
+        Assert.NotEqual(start, cam.position);
+        drag.phase = TouchPhase.Ended;
+        EngineHost.SetTouches(drag, still);
+        EngineHost.RunFrames(1);
+
+        EngineHost.SetTouches(still);
+        EngineHost.RunFrames(1);
+        Vector3 lifted = cam.position;
+        EngineHost.RunFrames(5);
+        EngineHost.SetTouches();
+        Assert.Equal(lifted, cam.position);
+    }
+
+    [Fact]
+    public void AHighRankUnitsMarkIsFreedAtItsDeathAndShownOverTheNextOne()
+    {
+        TestGame.Play(Stage(false, 0));
+        GroundUnitBase first = MissionManager.AddGroundUnit(UnitName.Hummer, new Vector3(0, 0, 300), StageRank.Rank3).GetComponent<GroundUnitBase>();
+        HighRankUnitSpriteControl mark = Object.FindObjectOfType<HighRankUnitSpriteControl>();
+        Assert.Equal(StageRank.Rank3, mark.rank);
+        first.Health = -1;
+        EngineHost.RunFrames(2);
+        Assert.True(mark.free);
+
+        MissionManager.AddGroundUnit(UnitName.Hummer, new Vector3(0, 0, 300), StageRank.Rank2);
+        Assert.Same(mark, Object.FindObjectOfType<HighRankUnitSpriteControl>());
+        Assert.Equal(StageRank.Rank2, mark.rank);
+    }
+
     private static XmlElement Write(LevelMissionInformation level)
     {
         var doc = new XmlDocument();
