@@ -11,10 +11,10 @@ public class StageExporterEditorGUIHelper
 	/// </summary>
 	private static void CleanUpTriggerObjects(Transform t)
 	{
-		TriggerObject component = t.GetComponent<TriggerObject>();
-		if (component != null)
+		TriggerObject triggerObject = t.GetComponent<TriggerObject>();
+		if (triggerObject != null)
 		{
-			component.CleanUp();
+			triggerObject.CleanUp();
 		}
 		for (int i = 0; i < t.childCount; i++)
 		{
@@ -24,21 +24,21 @@ public class StageExporterEditorGUIHelper
 	private static void AddSectorTriggers(ref Dictionary<int, List<TriggerInformation>> container)
 	{
 		// Uses the lowest unused key, e.g. keys {0,1,3} add 2.
-		int num = 0;
-		while (container.ContainsKey(num))
+		int key = 0;
+		while (container.ContainsKey(key))
 		{
-			num++;
+			key++;
 		}
-		container.Add(num, new List<TriggerInformation>());
+		container.Add(key, new List<TriggerInformation>());
 	}
 	private static void AddWaveToStage(ref Dictionary<int, List<WaveGroup>> WavesPerStage)
 	{
 		// Same lowest-free-key rule as AddSectorTriggers.
-		int num = 0;
-		while (WavesPerStage.ContainsKey(num))
+		int key = 0;
+		while (WavesPerStage.ContainsKey(key))
 		{
-			num++;
+			key++;
 		}
-		WavesPerStage.Add(num, new List<WaveGroup>());
+		WavesPerStage.Add(key, new List<WaveGroup>());
 	}
 }
