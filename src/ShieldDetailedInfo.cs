@@ -48,7 +48,7 @@ public class ShieldDetailedInfo : ContainerElementBase
         SetSliders();
         WeaponName.Key = ShieldHelper.GetLocalizeKey(shieldType);
         // Fills over five steps: not owned gives 0, level 0 gives 0.2, level 4 gives 1.
-        UpgadeSprite.fillAmount = (float)(UpgrLevel + 1) / 5f;
+        UpgadeSprite.fillAmount = (UpgrLevel + 1) / 5f;
         SellName.text = string.Format(Localization.instance.Get("Sell"), PriceManager.GetSellCost(shieldType, UpgrLevel), 1);
         Active(SellBtn, UpgrLevel >= 0);
 
