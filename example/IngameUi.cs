@@ -151,9 +151,8 @@ public static class IngameUi
             particles.loop = false;
             return flash;
         });
-        foreach (PlayersWeapons type in Enum.GetValues(typeof(PlayersWeapons)))
+        foreach (PlayersWeapons w in Enum.GetValues(typeof(PlayersWeapons)))
         {
-            PlayersWeapons w = type;
             Prefab("Weapons/" + w, () =>
             {
                 var root = Node(w.ToString(), null);
