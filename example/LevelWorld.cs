@@ -6,8 +6,6 @@ using static Parts;
 
 public static class LevelWorld
 {
-    const int HelicopterLayer = 9, UnitLayer = 11, JammerLayer = 13, ExplodableLayer = 19;
-
     public static void Register()
     {
         Unit<InfantryGroundUnit>("infantry", UnitName.Soldier, RouteType.Slow, 8, GroundUnitsWeapons.m16);
@@ -73,7 +71,7 @@ public static class LevelWorld
             Box(go, new Vector3(0, 0, 200), new Vector3(20, 20, 400), true);
         });
         Strike<AircraftWeaponEMP>(AircraftSupportWeaponType.EMP, 0, (s, go) => { });
-        Strike<AircraftWeaponMine>(AircraftSupportWeaponType.Mine, ExplodableLayer, (s, go) =>
+        Strike<AircraftWeaponMine>(AircraftSupportWeaponType.Mine, (int)Assets.Scripts.Utils.Layer.ExplodableHitBoxes, (s, go) =>
         {
             s.HitEffects = HitEffects(Blast<PlayerArtilleryHitEffect>(15));
             Sphere(go, Vector3.zero, 1.5f);
@@ -145,7 +143,7 @@ public static class LevelWorld
         EngineHost.RegisterPrefab("Prefabs/GroundUnits/" + name, () =>
         {
             var go = Node(name, null);
-            go.layer = UnitLayer;
+            go.layer = (int)Assets.Scripts.Utils.Layer.GroundUnitHitBoxes;
             Box(go, new Vector3(0, 1.5f, 0), new Vector3(4, 3, 6), false);
             // The body that lets a unit set off trigger zones, mines, beams and support turrets.
             go.AddComponent<Rigidbody>();
@@ -170,7 +168,7 @@ public static class LevelWorld
     static GameObject Apache()
     {
         var go = Node("Apache", null);
-        go.layer = HelicopterLayer;
+        go.layer = (int)Assets.Scripts.Utils.Layer.HelicopterHitBoxes;
         Box(go, Vector3.zero, new Vector3(4, 3, 12), false);
         var heli = go.AddComponent<Helicopter>();
         heli.UnitType = UnitName.Apache;
@@ -186,7 +184,7 @@ public static class LevelWorld
     static GameObject Jammer()
     {
         var go = Node("Jammer", null);
-        go.layer = JammerLayer;
+        go.layer = (int)Assets.Scripts.Utils.Layer.JammerHitBoxes;
         Box(go, new Vector3(0, 3, 0), new Vector3(6, 6, 6), false);
         var jammer = go.AddComponent<global::Jammer>();
         jammer.JammerObject = Node("Model", go);
