@@ -79,7 +79,7 @@ public class AudioTests
         AudioManager.PlayAudioClip(AudioEvent.TimeSlow, true);
         foreach (string line in new[] { "click Options", "click Game", "slider Music 0.25", "slider Sounds 0.5" })
         {
-            UiCommands.Run(line.Split(' '));
+            TestGame.Ui(line);
         }
         Assert.Equal(0.25f, Playing("Menu").Single().volume);
         Assert.Equal(0.5f, Playing("TimeSlow").Single().volume);

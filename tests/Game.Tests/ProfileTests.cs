@@ -23,7 +23,7 @@ public class ProfileTests
         Assert.True(TestGame.Start());
         Assert.Null(Object.FindObjectOfType<FirstRunScreen>());
         Assert.NotNull(GameObject.Find("MainMenuUI(Clone)"));
-        UiCommands.Run(new[] { "click", "Campaign" });
+        TestGame.Ui("click Campaign");
         Assert.Equal(GUIScreen.CampaignScreen, GuiManager.CurrentScreen);
         Assert.False(TestGame.Start(true));
     }

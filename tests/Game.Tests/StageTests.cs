@@ -221,7 +221,7 @@ public class StageTests
         CooldownControl rockets = AircraftSelectContainer.Instance.Buttons[(int)AircraftSupportWeaponType.Rockets];
         CooldownControl mine = AircraftSelectContainer.Instance.Buttons[(int)AircraftSupportWeaponType.Mine];
         Assert.False(rockets.EnabledForClick);
-        UiCommands.Run(new[] { "click", "ButtonSupport" });
+        TestGame.Ui("click ButtonSupport");
         Assert.Equal(GameState.AircraftTargetingMode, GameStateManager.CurrentState);
         rockets.SendMessage("OnClick");
         Assert.Equal(GameState.AircraftTargetingMode, GameStateManager.CurrentState);
@@ -230,7 +230,7 @@ public class StageTests
         Assert.Equal(GameState.InGame, GameStateManager.CurrentState);
         Assert.Equal(0, Profile.Current.GetSupportCount(AircraftSupportWeaponType.Mine));
         Assert.True(RunUntil(() => mine.EnabledForClick));
-        UiCommands.Run(new[] { "click", "ButtonSupport" });
+        TestGame.Ui("click ButtonSupport");
         mine.SendMessage("OnClick");
         Assert.Equal(GameState.AircraftTargetingMode, GameStateManager.CurrentState);
     }
@@ -240,7 +240,7 @@ public class StageTests
     {
         TestGame.Play(Stage(false, 0));
         EngineHost.SetPlatform(RuntimePlatform.IPhonePlayer);
-        UiCommands.Run(new[] { "click", "ButtonSupport" });
+        TestGame.Ui("click ButtonSupport");
         EngineHost.RunFrames(90);
         Transform cam = GameViewCamera.MainCameraTransform;
         var still = new Touch { fingerId = 2, position = new Vector2(900, 300), phase = TouchPhase.Stationary };

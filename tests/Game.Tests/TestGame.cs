@@ -30,7 +30,7 @@ public static class TestGame
         bool firstRun = UnityEngine.Object.FindObjectOfType<FirstRunScreen>() != null;
         if (firstRun)
         {
-            UiCommands.Run(new[] { "click", "FirstRunScreen(Clone)/Close" });
+            Ui("click FirstRunScreen(Clone)/Close");
         }
         return firstRun;
     }
