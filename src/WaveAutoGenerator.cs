@@ -20,7 +20,7 @@ public class WaveGroup
     /// The "mc" attribute stores EngineerCount, so it must stay paired with that field in both
     /// Serealize and Deserialize.
     /// </summary>
-    private static string MotocyclistsCountAtt = "mc";
+    private static string EngineerCountAtt = "mc";
     private static string HummerCountAtt = "hc";
     private static string LPTV7CountAtt = "apcc";
     private static string AbramsCountAtt = "tc";
@@ -71,7 +71,7 @@ public class WaveGroup
     public static void Serealize(ref XmlElement node, WaveGroup wg)
     {
         node.SetAttribute(InfantryCountAtt, wg.InfantryCount.ToString());
-        node.SetAttribute(MotocyclistsCountAtt, wg.EngineerCount.ToString());
+        node.SetAttribute(EngineerCountAtt, wg.EngineerCount.ToString());
         node.SetAttribute(HummerCountAtt, wg.HummerCount.ToString());
         node.SetAttribute(LPTV7CountAtt, wg.LPTV7Count.ToString());
         node.SetAttribute(AbramsCountAtt, wg.AbramsCount.ToString());
@@ -95,7 +95,7 @@ public class WaveGroup
         // Rank1 is the fallback when the rank attribute is absent or not an integer.
         WaveGroup retGroup = new WaveGroup(StageRank.Rank1);
         int.TryParse(node.GetAttribute(InfantryCountAtt), out retGroup.InfantryCount);
-        int.TryParse(node.GetAttribute(MotocyclistsCountAtt), out retGroup.EngineerCount);
+        int.TryParse(node.GetAttribute(EngineerCountAtt), out retGroup.EngineerCount);
         int.TryParse(node.GetAttribute(HummerCountAtt), out retGroup.HummerCount);
         int.TryParse(node.GetAttribute(LPTV7CountAtt), out retGroup.LPTV7Count);
         int.TryParse(node.GetAttribute(AbramsCountAtt), out retGroup.AbramsCount);
