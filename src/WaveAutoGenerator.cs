@@ -105,12 +105,12 @@ public class WaveGroup
         int.TryParse(node.GetAttribute(GepardCountAtt), out retGroup.GepardCount);
         int.TryParse(node.GetAttribute(GiantCountAtt), out retGroup.GiantCount);
         float.TryParse(node.GetAttribute(DelayFromPreviousAtt), NumberStyles.Float, CultureInfo.InvariantCulture, out retGroup.DelayFromPrevious);
-        int outInt = -1;
-        if (int.TryParse(node.GetAttribute(GroupRankAtt), out outInt))
+        int rankValue = -1;
+        if (int.TryParse(node.GetAttribute(GroupRankAtt), out rankValue))
         {
             // Any integer is cast without a range check, so the value may not match a named
             // StageRank.
-            retGroup.GroupRank = (StageRank) outInt;
+            retGroup.GroupRank = (StageRank) rankValue;
         }
         return retGroup;
     }
