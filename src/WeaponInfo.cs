@@ -51,7 +51,7 @@ public class WeaponInfo {
     public float SinScatterAngle {
         get {
             if (sinScatter == 10)
-                sinScatter = Mathf.Sin((float)(ScatterAngleDeg) * Mathf.Deg2Rad / 2);
+                sinScatter = Mathf.Sin(ScatterAngleDeg * Mathf.Deg2Rad / 2);
             return sinScatter; }
     }
 
