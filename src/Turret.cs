@@ -175,11 +175,9 @@ public class Turret : UnityBehaviour
         {
             return;
         }
-        Transform horizontal = horizontalRotation;
-        Transform vertical = verticalRotation;
-        RotateWithLimits(ref horizontal, Vector3.up, InputManager.GetCameraRotationUp() * RotationSpeed * Time.deltaTime,
+        RotateWithLimits(ref horizontalRotation, Vector3.up, InputManager.GetCameraRotationUp() * RotationSpeed * Time.deltaTime,
             ref horizontalDelta, HorizontalLimits.x, HorizontalLimits.y);
-        RotateWithLimits(ref vertical, Vector3.right, InputManager.GetCameraRotationRight() * RotationSpeed * Time.deltaTime,
+        RotateWithLimits(ref verticalRotation, Vector3.right, InputManager.GetCameraRotationRight() * RotationSpeed * Time.deltaTime,
             ref verticalDelta, VerticalLimits.x, VerticalLimits.y);
         // Near death below a fifth of its health; the effect hides itself when the turret recovers.
         if (ThisObjectiveObject.HitPoints01 <= 0.2f)
