@@ -74,7 +74,7 @@ public class WeaponRocketLauncher : Weapon
 		if (Physics.Raycast(ShootEffectPoint.position, Transform.forward, out hit, 1000.0f, 535056))
 		{
 		    var hitLayer = hit.collider.gameObject.layer;
-			if(hitLayer == 11 || hitLayer == 9)
+			if(hitLayer == (int)Assets.Scripts.Utils.Layer.GroundUnitHitBoxes || hitLayer == (int)Assets.Scripts.Utils.Layer.HelicopterHitBoxes)
 			{
                 if (aimColider == null)
                 {
