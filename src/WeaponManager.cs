@@ -59,15 +59,15 @@ public class WeaponManager : UnityBehaviour
             }
             if (list.Count < currentMaximum)
             {
-                ProjectileBase temp = ((GameObject)GameObject.Instantiate(projectilePrefab)).GetComponent<ProjectileBase>();
-                if (temp == null)
+                ProjectileBase newProjectile = ((GameObject)GameObject.Instantiate(projectilePrefab)).GetComponent<ProjectileBase>();
+                if (newProjectile == null)
                 {
                     Debug.LogError("Error: Incorrect projectile prefab, there is no ProjectileBaseComponent attached");
                     return null;
                 }
-                temp.Init(weapon, from, direction, projectileSpeed, projectileDamage);
-                list.Add(temp);
-                return temp;
+                newProjectile.Init(weapon, from, direction, projectileSpeed, projectileDamage);
+                list.Add(newProjectile);
+                return newProjectile;
             }
 
             // Pool full and all active: the oldest projectile is moved to the end of the list and
@@ -82,15 +82,15 @@ public class WeaponManager : UnityBehaviour
         // empty list stays registered.
         ProjectilesByWeapon.Add(weapon.WeaponType, new List<ProjectileBase>());
         {
-            ProjectileBase temp = ((GameObject)GameObject.Instantiate(projectilePrefab)).GetComponent<ProjectileBase>();
-            if (temp == null)
+            ProjectileBase newProjectile = ((GameObject)GameObject.Instantiate(projectilePrefab)).GetComponent<ProjectileBase>();
+            if (newProjectile == null)
             {
                 Debug.LogError("Error: Incorrect projectile prefab, there is no ProjectileBaseComponent attached");
                 return null;
             }
-            temp.Init(weapon, from, direction, projectileSpeed, projectileDamage);
-            ProjectilesByWeapon[weapon.WeaponType].Add(temp);
-            return temp;
+            newProjectile.Init(weapon, from, direction, projectileSpeed, projectileDamage);
+            ProjectilesByWeapon[weapon.WeaponType].Add(newProjectile);
+            return newProjectile;
         }
     }
 
@@ -107,14 +107,14 @@ public class WeaponManager : UnityBehaviour
 
                 foreach (var weapon in Instance.WeaponsPrefabs)
                 {
-                    GameObject temp = (GameObject)GameObject.Instantiate(weapon);
-                    temp.transform.parent = Instance.Transform;
-                    Weapon w = temp.GetComponent<Weapon>();
+                    GameObject weaponObject = (GameObject)GameObject.Instantiate(weapon);
+                    weaponObject.transform.parent = Instance.Transform;
+                    Weapon w = weaponObject.GetComponent<Weapon>();
 
 
                     // Preloaded weapons stay inactive under the manager until ShowWeapon hands one
                     // to the turret.
-                    Active(temp, false);
+                    Active(weaponObject, false);
 
                     PreLoadedWeapons.Add(w.WeaponType, w);
 
