@@ -75,8 +75,8 @@ public class SupportWeapon : WeaponBase
         ShowEffectShoot();
 		
 		if (InstalledWeapon != GroundUnitsWeapons.UUR) {
-			float distance = (ShotEffPoint.position - Target.Transform.position).sqrMagnitude;
-			bool isHit = GroundUnitWeaponHelper.GetAccuracyBySqrDistance(InstalledWeapon, distance) > UnityEngine.Random.Range(0.0f, 1.0f);
+			float sqrDistance = (ShotEffPoint.position - Target.Transform.position).sqrMagnitude;
+			bool isHit = GroundUnitWeaponHelper.GetAccuracyBySqrDistance(InstalledWeapon, sqrDistance) > UnityEngine.Random.Range(0.0f, 1.0f);
 			if (isHit)
 			{
 				Hit();
