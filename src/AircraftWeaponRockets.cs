@@ -147,7 +147,7 @@ public class AircraftWeaponRockets : AircraftSupportWeapon
         {
             AudioManager.StopAudioClip(AudioEvent.Bombfall);
             // Layer 4 is passed as the hit layer for every rocket, whatever it actually hit.
-            ProjectileHelper.ShowProjectileHitEffect(this, position, 4, Vector3.up);
+            ProjectileHelper.ShowProjectileHitEffect(this, position, (int)Assets.Scripts.Utils.Layer.Ground, Vector3.up);
             AudioManager.PlayAudioClipAtPosition(AudioEvent.ExplodeBIG, position, 1000f, false, 11);
         }
     }

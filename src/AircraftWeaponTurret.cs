@@ -11,7 +11,7 @@ public class AircraftWeaponTurret : AircraftSupportWeapon
     /// </summary>
     public void Explode()
     {
-        ProjectileHelper.ShowProjectileHitEffect(this, Transform.position, 11, Vector3.up);
+        ProjectileHelper.ShowProjectileHitEffect(this, Transform.position, (int)Assets.Scripts.Utils.Layer.GroundUnitHitBoxes, Vector3.up);
         Transform.Active(false, true);
 
         if (ammoTime != null)

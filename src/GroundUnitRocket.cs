@@ -126,7 +126,7 @@ public class GroundUnitRocket : ProjectileBase
     {
         if (RegisterEffects && !exploded)
         {
-            ProjectileHelper.ShowProjectileHitEffect(this, Transform.position, 4, Vector3.up);
+            ProjectileHelper.ShowProjectileHitEffect(this, Transform.position, (int)Assets.Scripts.Utils.Layer.Ground, Vector3.up);
 
             AudioManager.PlayAudioClipAtPosition(Assets.Scripts.Audio.AudioEvent.ExplodeBIG, Transform.position, 1000f);
         }
