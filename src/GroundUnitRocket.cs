@@ -24,11 +24,11 @@ public class GroundUnitRocket : ProjectileBase
         ProjectileType = ProjectileType.Rocket;
         base.Init(owner, from, direction, speed, damage);
 
-        var rndDirection = (direction - from).normalized;
+        var launchDirection = (direction - from).normalized;
         // Forcing y to 1 launches the rocket steeply upward; SmoothDamp then bends it toward the
         // target.
-        rndDirection.y = 1f;
-        Transform.forward = rndDirection;
+        launchDirection.y = 1f;
+        Transform.forward = launchDirection;
 
         targetPoint = direction;
         
@@ -69,12 +69,12 @@ public class GroundUnitRocket : ProjectileBase
 
 
         Vector3 pos = Transform.position;
-        Vector3 temp = Vector3.zero;
+        Vector3 currentVelocity = Vector3.zero;
         // SmoothDamp with a fresh zero velocity each frame turns the heading toward the target
         // within about `dampen` seconds, limited by speed.
         Vector3 target = (targetPoint - pos).normalized;
 
-        Transform.forward = Vector3.SmoothDamp(Transform.forward, target, ref temp, dampen, speed);
+        Transform.forward = Vector3.SmoothDamp(Transform.forward, target, ref currentVelocity, dampen, speed);
         Vector3 moveto = Transform.forward * speed * Time.deltaTime;
 
         Transform.Translate(moveto, Space.World);
