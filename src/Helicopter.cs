@@ -4,7 +4,7 @@ using UnityEngine;
 public class Helicopter : UnitBase
 {
 	public GameObject HelicopterExplosion;
-	private BoxCollider mineCollider;
+	private BoxCollider ownCollider;
 	private ParticleSystem DeathEffect;
 	private HelicopterAI heliAi;
 	private bool animateDeath = false;
@@ -30,7 +30,7 @@ public class Helicopter : UnitBase
 			UnityBehaviour.Active(deathEffectTransform, false, true);
 		}
 
-		mineCollider = gameObject.GetComponent<BoxCollider>();
+		ownCollider = gameObject.GetComponent<BoxCollider>();
 		weapons = gameObject.GetComponents<GroundUnitWeapon>();
 
 		TurretTarget = MissionManager.GetStaticObjective();
@@ -101,11 +101,11 @@ public class Helicopter : UnitBase
         {
             // Crashing helicopters fall at 50 units per second.
             Transform.position -= Vector3.up * Time.deltaTime * 50;
-            if (mineCollider != null)
+            if (ownCollider != null)
             {
                 // The collider is switched off during the overlap test so the helicopter does not
                 // detect itself, then switched back on.
-                mineCollider.enabled = false;
+                ownCollider.enabled = false;
             }
             // 131856 is a layer bitmask. The fall ends on contact with those layers or below y =
             // -50.
@@ -134,9 +134,9 @@ public class Helicopter : UnitBase
                 MissionManager.HelicopterExploded(this, 0f);
                 animateDeath = false;
             }
-            if (mineCollider != null)
+            if (ownCollider != null)
             {
-                mineCollider.enabled = true;
+                ownCollider.enabled = true;
             }
         }
 
