@@ -67,57 +67,57 @@ public class GroundUnitRankHelper
     /// </summary>
     public static float GetInitialHealthInfo(UnitName unit)
     {        
-        float healthIncrease = 1;
+        float health = 1;
 
         switch (unit)
         {
             case UnitName.Apache:
-                healthIncrease = 45;
+                health = 45;
                 break;
                
             case UnitName.Abrams:
-                healthIncrease = 80;
+                health = 80;
                 break;               
 
             case UnitName.Destroyer:
-                healthIncrease = 100;
+                health = 100;
                 break;
                 
             case UnitName.Engineer:
-                healthIncrease = 5;
+                health = 5;
                 break;
 
             case UnitName.Hummer:
-                healthIncrease = 20;
+                health = 20;
                 break;
 
             case UnitName.LPTV7:
-                healthIncrease = 35;                
+                health = 35;                
                 break;
 
             case UnitName.M109:
-                healthIncrease = 50;
+                health = 50;
                 break;
 
             case UnitName.NavySoldier:
-                healthIncrease = 3;
+                health = 3;
                 break;
 
             case UnitName.Soldier:
-                healthIncrease = 1;
+                health = 1;
                 break;
 
             case UnitName.Gepard:
-                healthIncrease = 110;
+                health = 110;
                 break;
 
 			case UnitName.Giant:
-				healthIncrease = 5000;
+				health = 5000;
 				break;
 
         }
 
-        return healthIncrease;
+        return health;
     }
 
     /// <summary>
