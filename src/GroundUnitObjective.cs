@@ -266,20 +266,20 @@ public class GroundUnitObjective
     /// </summary>
     public GroundUnitObjective Clone()
     {
-        GroundUnitObjective db = new GroundUnitObjective();
-        db.ObjectiveState = this.ObjectiveState;
-        db.UnitsForCreation = this.UnitsForCreation;
-        db.ObjectiveGameObjectName = this.ObjectiveGameObjectName;
-        db.ObjectiveGameObject = this.ObjectiveGameObject;
-        db.CrafingGameObjectPrefabPath = this.CrafingGameObjectPrefabPath;
-        db.CrafingGameObjectPrefab = this.CrafingGameObjectPrefab;
-        db.CraftPostion = this.CraftPostion;
-        db.UnitCreationCount = this.UnitCreationCount;
-        db.UnitCreationLimit = this.UnitCreationLimit;
-        db.ObjectiveIndex = this.ObjectiveIndex;
-        db.IsCritical = this.IsCritical;
-        db.ObjectiveSector = this.ObjectiveSector;
-        return db;
+        GroundUnitObjective clone = new GroundUnitObjective();
+        clone.ObjectiveState = this.ObjectiveState;
+        clone.UnitsForCreation = this.UnitsForCreation;
+        clone.ObjectiveGameObjectName = this.ObjectiveGameObjectName;
+        clone.ObjectiveGameObject = this.ObjectiveGameObject;
+        clone.CrafingGameObjectPrefabPath = this.CrafingGameObjectPrefabPath;
+        clone.CrafingGameObjectPrefab = this.CrafingGameObjectPrefab;
+        clone.CraftPostion = this.CraftPostion;
+        clone.UnitCreationCount = this.UnitCreationCount;
+        clone.UnitCreationLimit = this.UnitCreationLimit;
+        clone.ObjectiveIndex = this.ObjectiveIndex;
+        clone.IsCritical = this.IsCritical;
+        clone.ObjectiveSector = this.ObjectiveSector;
+        return clone;
     }
 
     private static IEnumerator InstantiateUnits(GroundUnitObjective guo, GroundUnitBase gu, float timeout)
