@@ -9,7 +9,7 @@ namespace UnityEngine
         private Dictionary<string, float> floats = new Dictionary<string, float>();
         private Dictionary<string, Vector4> vectors = new Dictionary<string, Vector4>();
 
-        private Material() : this((Shader)null) { }
+        private Material() : this(null) { }
 
         public Material(Shader shader)
         {

@@ -56,9 +56,9 @@ namespace UnityEngine
         public static Matrix4x4 TRS(Vector3 pos, Quaternion q, Vector3 s)
         {
             Matrix4x4 r = zero;
-            r.SetColumn(0, (Vector4)(q * Vector3.right * s.x));
-            r.SetColumn(1, (Vector4)(q * Vector3.up * s.y));
-            r.SetColumn(2, (Vector4)(q * Vector3.forward * s.z));
+            r.SetColumn(0, q * Vector3.right * s.x);
+            r.SetColumn(1, q * Vector3.up * s.y);
+            r.SetColumn(2, q * Vector3.forward * s.z);
             r.SetColumn(3, new Vector4(pos.x, pos.y, pos.z, 1f));
             return r;
         }
