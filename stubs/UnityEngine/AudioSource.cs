@@ -20,7 +20,7 @@ namespace UnityEngine
         public float maxDistance = 500;
         public AudioRolloffMode rolloffMode = AudioRolloffMode.Logarithmic;
         private bool started, paused;
-        private float startTime, pausedAt, seek, oneShotEnd = float.NegativeInfinity;
+        private float startTime, pausedAt, seek;
 
         private float Length
         {
@@ -40,7 +40,7 @@ namespace UnityEngine
 
         public bool isPlaying
         {
-            get { return (Running && !paused) || Time.time < oneShotEnd; }
+            get { return Running && !paused; }
         }
 
         public float time
@@ -77,7 +77,6 @@ namespace UnityEngine
         public void Stop()
         {
             started = paused = false;
-            oneShotEnd = float.NegativeInfinity;
         }
     }
 }
