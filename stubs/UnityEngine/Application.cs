@@ -21,7 +21,6 @@ namespace UnityEngine
 
         public static bool isPlaying { get { return true; } }
         public static int loadedLevel { get; internal set; }
-        public static string loadedLevelName { get; internal set; } = "";
 
         public static string persistentDataPath
         {

@@ -4,6 +4,5 @@ namespace UnityEngine
     public class AudioListener : Behaviour
     {
         public static float volume = 1;
-        public static bool pause;
     }
 }

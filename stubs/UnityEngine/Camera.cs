@@ -30,7 +30,6 @@ namespace UnityEngine
         public float depth;
         public int cullingMask = -1;
         public CameraClearFlags clearFlags = CameraClearFlags.Skybox;
-        public Color backgroundColor = new Color(0.19f, 0.3f, 0.47f, 0);
         public RenderTexture targetTexture;
         public bool useOcclusionCulling = true;
         public TransparencySortMode transparencySortMode;
@@ -112,7 +111,6 @@ namespace UnityEngine
             depth = other.depth;
             cullingMask = other.cullingMask;
             clearFlags = other.clearFlags;
-            backgroundColor = other.backgroundColor;
             targetTexture = other.targetTexture;
             useOcclusionCulling = other.useOcclusionCulling;
             transparencySortMode = other.transparencySortMode;

@@ -65,7 +65,6 @@ namespace UnityEngine
             foreach (var go in world.ToArray())
                 if (!go.destroyed && go.transform.parentT == null && !Kept(go)) DestroyNow(go);
             Application.loadedLevel = buildIndex;
-            Application.loadedLevelName = scene.name;
             building++;
             try { scene.build(); }
             finally { building--; }
@@ -159,7 +158,6 @@ namespace UnityEngine
             Application.platformSet = null;
             Application.pendingLevel = null;
             Application.loadedLevel = 0;
-            Application.loadedLevelName = "";
             quit = false;
             building = assetMode = 0;
             sceneLoaded = false;

@@ -12,7 +12,7 @@ namespace UnityEngine
 
     public class GUISkin
     {
-        public GUIStyle box = new GUIStyle(), button = new GUIStyle(), toggle = new GUIStyle(), label = new GUIStyle();
+        public GUIStyle button = new GUIStyle(), toggle = new GUIStyle();
     }
 
     public class GUIContent

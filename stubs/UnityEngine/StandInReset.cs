@@ -11,7 +11,6 @@ namespace UnityEngine
             QualitySettings.maximumLODLevel = QualitySettings.antiAliasing = 0;
             RenderSettings.fog = false;
             AudioListener.volume = 1;
-            AudioListener.pause = false;
             GUI.skin = new GUISkin();
             GUILayout.Drawn.Clear();
             GUILayout.Pressed = null;
