@@ -5,7 +5,6 @@ namespace UnityEngine
 {
     public class Material : Object
     {
-        public Shader shader;
         private Dictionary<string, float> floats = new Dictionary<string, float>();
         private Dictionary<string, Vector4> vectors = new Dictionary<string, Vector4>();
 
@@ -13,7 +12,6 @@ namespace UnityEngine
 
         public Material(Shader shader)
         {
-            this.shader = shader;
             name = "";
         }
 

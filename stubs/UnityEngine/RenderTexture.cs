@@ -11,8 +11,6 @@ namespace UnityEngine
 
     public class RenderTexture : Texture
     {
-        public int depth;
-        public RenderTextureFormat format;
         public bool useMipMap;
 
         public RenderTexture(int width, int height, int depth) : this(width, height, depth, RenderTextureFormat.Default) { }
@@ -21,8 +19,6 @@ namespace UnityEngine
         {
             this.width = width;
             this.height = height;
-            this.depth = depth;
-            this.format = format;
             name = "";
         }
 

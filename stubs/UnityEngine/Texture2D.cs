@@ -4,7 +4,6 @@ namespace UnityEngine
     public class Texture2D : Texture
     {
         private Color32[] pixels;
-        public TextureFormat format { get; private set; }
 
         private Texture2D() : this(1, 1) { }
 
@@ -16,7 +15,6 @@ namespace UnityEngine
         {
             this.width = width;
             this.height = height;
-            this.format = format;
             pixels = new Color32[width * height];
             name = "";
         }
