@@ -14,7 +14,7 @@ namespace UnityEngine
 
         public string url { get; private set; }
 
-        public bool isDone { get { return done; } protected set { done = value; } }
+        public bool isDone { get { return done; } }
 
         public string error { get { return done ? failure : null; } }
 
