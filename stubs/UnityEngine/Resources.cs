@@ -17,9 +17,9 @@ namespace UnityEngine
 
         public static Object Load(string path, Type type)
         {
-            bool component = type != null && typeof(Component).IsAssignableFrom(type);
-            if (EngineHost.prefabs.ContainsKey(path) && (type == null || type.IsAssignableFrom(typeof(GameObject)) || component))
-                return component ? EngineHost.Prefab(path).GetComponent(type) : EngineHost.Prefab(path);
+            bool isComponentType = type != null && typeof(Component).IsAssignableFrom(type);
+            if (EngineHost.prefabs.ContainsKey(path) && (type == null || type.IsAssignableFrom(typeof(GameObject)) || isComponentType))
+                return isComponentType ? EngineHost.Prefab(path).GetComponent(type) : EngineHost.Prefab(path);
             var file = Path.Combine(AppContext.BaseDirectory, "Resources", path);
             var name = Path.GetFileName(path);
             foreach (var ext in Text)
@@ -32,7 +32,7 @@ namespace UnityEngine
                 foreach (var ext in Art[i])
                     if (File.Exists(file + ext) && Wants(type, ArtTypes[i])) return Blank(ArtTypes[i], name);
             }
-            if (type != null && type != typeof(GameObject) && type != typeof(TextAsset) && typeof(Object).IsAssignableFrom(type) && !type.IsAbstract && !component)
+            if (type != null && type != typeof(GameObject) && type != typeof(TextAsset) && typeof(Object).IsAssignableFrom(type) && !type.IsAbstract && !isComponentType)
                 return Blank(type, name);
             return null;
         }
