@@ -5,15 +5,13 @@ namespace UnityEngine
 {
     public class Material : Object
     {
-        public Shader shader;
         private Dictionary<string, float> floats = new Dictionary<string, float>();
         private Dictionary<string, Vector4> vectors = new Dictionary<string, Vector4>();
 
-        private Material() : this((Shader)null) { }
+        private Material() : this(null) { }
 
         public Material(Shader shader)
         {
-            this.shader = shader;
             name = "";
         }
 
