@@ -138,10 +138,10 @@ public class Jammer :UnityBehaviour
 	
 	void unit_OnDied(object sender, System.EventArgs e)
 	{
-		GroundUnitBase sgb = (GroundUnitBase)sender;
-		sgb.OnDied -= unit_OnDied;
+		GroundUnitBase unit = (GroundUnitBase)sender;
+		unit.OnDied -= unit_OnDied;
 
-		UnitsInCraft.Remove(sgb);
+		UnitsInCraft.Remove(unit);
 	}
 
 	void Update()
