@@ -78,8 +78,8 @@ public class ObjectiveForEnemy : UnityBehaviour
 			// Sector is read from Turret once, on first use, and cached. It is -1 for non-turrets.
 			if (this.turretSector == -1)
 			{
-				Turret component = base.GetComponent<Turret>();
-				this.turretSector = component.Sector;
+				Turret turret = base.GetComponent<Turret>();
+				this.turretSector = turret.Sector;
 			}
 			return this.turretSector;
 		}
@@ -206,13 +206,13 @@ public class ObjectiveForEnemy : UnityBehaviour
 	{
 		if (this.DieEffect != null && this.Transform != null)
 		{
-			GameObject gameObject = UnityEngine.Object.Instantiate(this.DieEffect, this.Transform.position, Quaternion.identity) as GameObject;
-			ParticleSystem component = gameObject.GetComponent<ParticleSystem>();
-			if (component != null)
+			GameObject effectObject = UnityEngine.Object.Instantiate(this.DieEffect, this.Transform.position, Quaternion.identity) as GameObject;
+			ParticleSystem particles = effectObject.GetComponent<ParticleSystem>();
+			if (particles != null)
 			{
 				// The effect is removed after one particle duration. Effects without a
 				// ParticleSystem are never destroyed here.
-				UnityEngine.Object.Destroy(gameObject, component.duration);
+				UnityEngine.Object.Destroy(effectObject, particles.duration);
 			}
 		}
 	}
