@@ -774,8 +774,8 @@ public class MissionManager : UnityBehaviour
             if (AchievementHelper.HasStageBonuses(bonus) && !Profile.Current.HasBonus(StageIndex, bonus))
             {
                 delta.Add(bonus);
-                Achievement ea = AchievementHelper.GetBonus(bonus);
-                AddBonus(ea.xp, ea.sl);
+                Achievement achievement = AchievementHelper.GetBonus(bonus);
+                AddBonus(achievement.xp, achievement.sl);
                 Profile.Current.AddStageBonus(StageIndex, bonus);
             }
         }
@@ -897,23 +897,23 @@ public class MissionManager : UnityBehaviour
         waveGO.transform.parent = Instance.groundObjectsParent;//делаем дочерним для объекта с имунициального спавна объектов
         waveGO.transform.localPosition = Vector3.zero;
 
-        StandartWave iw = waveGO.GetComponent<StandartWave>();//Получим скрипт волны
+        StandartWave wave = waveGO.GetComponent<StandartWave>();//Получим скрипт волны
 
-        if (iw != null)
+        if (wave != null)
         {
             // The wave gets its own copy of the groups array, but the WaveGroup elements are
             // shared with the stage data.
-            iw.Groups = new WaveGroup[CurrentWaveInfo.Count];
+            wave.Groups = new WaveGroup[CurrentWaveInfo.Count];
             for (int i = 0; i < CurrentWaveInfo.Count; i++)
             {
-                iw.Groups[i] = CurrentWaveInfo[i];
+                wave.Groups[i] = CurrentWaveInfo[i];
             }
 
             // Only standard waves chain into NextWave when they end. Infinite waves have no end
             // hook.
-            iw.OnWaveEnded += CurrentWave_OnWaveEnded;
+            wave.OnWaveEnded += CurrentWave_OnWaveEnded;
 
-            CurrentWave = iw;
+            CurrentWave = wave;
 
             CurrentWave.Init();
         }
