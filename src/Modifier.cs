@@ -97,51 +97,51 @@ public class Modifier
     /// </summary>
     public static string GetModifierName(ModifierEffect effect)
     {
-        string spriteName;
+        string nameKey;
         switch (effect)
         {
             case ModifierEffect.BulletPlusOne:
-                spriteName = "modifier_armored_bullets";
+                nameKey = "modifier_armored_bullets";
                 break;
             case ModifierEffect.BulletPlusTwo:
-                spriteName = "modifier_uranium_bullets";
+                nameKey = "modifier_uranium_bullets";
                 break;
             case ModifierEffect.BulletSlowing:
-                spriteName = "modifier_EMP_bullets";
+                nameKey = "modifier_EMP_bullets";
                 break;
             case ModifierEffect.FShellEmp:
-                spriteName = "modifier_EMP_shell";
+                nameKey = "modifier_EMP_shell";
                 break;
             case ModifierEffect.FShellFiftyPercent:
-                spriteName = "modifier_additional_buckshot";
+                nameKey = "modifier_additional_buckshot";
                 break;
             case ModifierEffect.RayExpandFiftyPercent:
-                spriteName = "modifier_expansion_ray";
+                nameKey = "modifier_expansion_ray";
                 break;
             case ModifierEffect.RayPlusOne:
-                spriteName = "modifier_strengthening_ray";
+                nameKey = "modifier_strengthening_ray";
                 break;
             case ModifierEffect.RocketEmp:
-                spriteName = "modifier_electromagnetic_missile";
+                nameKey = "modifier_electromagnetic_missile";
                 break;
             case ModifierEffect.RocketFurious:
-                spriteName = "modifier_furious_missile";
+                nameKey = "modifier_furious_missile";
                 break;
             case ModifierEffect.ShellEMP:
-                spriteName = "modifier_EMP_projectile";
+                nameKey = "modifier_EMP_projectile";
                 break;
             case ModifierEffect.ShellTenPercent:
-                spriteName = "modifier_armor_piercer";
+                nameKey = "modifier_armor_piercer";
                 break;
             case ModifierEffect.ShellUranimThirtyPercent:
-                spriteName = "modifier_uranium_projectile";
+                nameKey = "modifier_uranium_projectile";
                 break;
 
             default:
-                spriteName = String.Empty;
+                nameKey = String.Empty;
                 break;
         }
-        return spriteName;
+        return nameKey;
     }
 
     /// <summary>
