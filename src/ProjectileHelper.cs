@@ -133,8 +133,7 @@ public class ProjectileHelper
                     Debug.LogError("Error: effect object: \"" + effObj.name + "\" doesn't have \"HitEffectBase\" script attached");
                     return;
                 }
-                var aux = new List<HitEffectBase>() { effect };
-                typeHitCache.Add(whatWeHit, aux);
+                typeHitCache.Add(whatWeHit, new List<HitEffectBase>() { effect });
             }
         }
         if (effect == null)
