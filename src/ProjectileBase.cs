@@ -149,8 +149,7 @@ public class ProjectileBase : UnityBehaviour
             switch (layer)
             {
                 case (int)Assets.Scripts.Utils.Layer.HelicopterHitBoxes:
-                    Helicopter enemy = null;
-                    enemy = lastHit.collider.gameObject.GetComponent<Helicopter>();
+                    Helicopter enemy = lastHit.collider.gameObject.GetComponent<Helicopter>();
                     if (enemy != null)
                     {
                         enemy.Hit(this);
@@ -159,8 +158,7 @@ public class ProjectileBase : UnityBehaviour
                         ProjectileHelper.ShowProjectileHitEffect(this, lastHit.point, layer, lastHit.normal);
                     break;
                 case (int)Assets.Scripts.Utils.Layer.GroundUnitHitBoxes:
-                    GroundUnitBase groundEnemy = null;
-                    groundEnemy = lastHit.collider.gameObject.GetComponent<GroundUnitBase>();
+                    GroundUnitBase groundEnemy = lastHit.collider.gameObject.GetComponent<GroundUnitBase>();
                     if (groundEnemy != null)
                     {
                         groundEnemy.Hit(this);
