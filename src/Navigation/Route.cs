@@ -25,9 +25,9 @@ namespace Navigation
         /// Duplicate centers are kept in the path but only the first is indexed; an empty list
         /// throws when the start point is read.
         /// </summary>
-        public Route(RouteType lType, List<PointInfo> routeWithNormals)
+        public Route(RouteType routeType, List<PointInfo> routeWithNormals)
         {
-            type = lType;
+            type = routeType;
 
             CornersNormals = new Dictionary<Vector3, PointInfo>(routeWithNormals.Count);
             path = routeWithNormals.ToArray();
@@ -251,14 +251,14 @@ namespace Navigation
             Vector3 res = Vector3.zero;
             // Expects Vector3.ToString text such as "(1.0, 2.0, 3.0)"; anything that does not give
             // three parts returns Vector3.zero without a log entry.
-            string[] n = str.Split(new char[] { ',', ')', '(' }, StringSplitOptions.RemoveEmptyEntries);
-            if (n.Length == 3)
+            string[] parts = str.Split(new char[] { ',', ')', '(' }, StringSplitOptions.RemoveEmptyEntries);
+            if (parts.Length == 3)
             {
                 try
                 {
-                    res.x = float.Parse(n[0], CultureInfo.InvariantCulture);
-                    res.y = float.Parse(n[1], CultureInfo.InvariantCulture);
-                    res.z = float.Parse(n[2], CultureInfo.InvariantCulture);
+                    res.x = float.Parse(parts[0], CultureInfo.InvariantCulture);
+                    res.y = float.Parse(parts[1], CultureInfo.InvariantCulture);
+                    res.z = float.Parse(parts[2], CultureInfo.InvariantCulture);
                 }
                 catch (Exception e)
                 {
