@@ -382,12 +382,12 @@ public class ContentPanel : UnityBehaviour
 		
 		foreach (var value in values)
 		{
-			var achievement = AchievementHelper.GetAchievement((AchievementName)(int)value);
+			var achievement = AchievementHelper.GetAchievement((AchievementName)value);
 	        if(achievement != null)
 			{
 				var achievementContainer = InstantiateAttach<AchivementButton>(Transform, AchievementPrefab, Vector3.zero, Quaternion.identity, false);
 				
-				achievementContainer.SetAchievement(achievement,Profile.Current.HasAchievement((AchievementName)(int)value) );
+				achievementContainer.SetAchievement(achievement,Profile.Current.HasAchievement((AchievementName)value) );
 				Items.Add(achievementContainer);
 				Active(achievementContainer.Transform, false);
 			}
