@@ -233,9 +233,9 @@ public class ContentPanel : UnityBehaviour
 
 		var go = (GameObject)Instantiate(DailyBonusPrefab);
 
-		var profileEdit = go.GetComponent<DailyBonusContainer>();
-	    profileEdit.Init();
-		Items.Add(profileEdit);
+		var dailyBonus = go.GetComponent<DailyBonusContainer>();
+	    dailyBonus.Init();
+		Items.Add(dailyBonus);
 		UnityBehaviour.Active(go, false);
 
 		
@@ -337,10 +337,10 @@ public class ContentPanel : UnityBehaviour
     {
         Items = new List<ContainerElementBase>();
 
-        var tabContainer = InstantiateAttach<WeaponDetailedInfo>(Transform, WeaponDetailedPanelPrefab, Vector3.zero, Quaternion.identity, false);
-        Items.Add(tabContainer);
-        tabContainer.SetInfo(TabGridContainer.DetailedInfoWeapon);
-        Active(tabContainer.Transform, false);
+        var weaponDetailed = InstantiateAttach<WeaponDetailedInfo>(Transform, WeaponDetailedPanelPrefab, Vector3.zero, Quaternion.identity, false);
+        Items.Add(weaponDetailed);
+        weaponDetailed.SetInfo(TabGridContainer.DetailedInfoWeapon);
+        Active(weaponDetailed.Transform, false);
 
         ContainerGrid.SetViewElements(Items, screenIndex);
     }
@@ -362,11 +362,11 @@ public class ContentPanel : UnityBehaviour
 		Items = new List<ContainerElementBase>();
 		for (int i = 0; i < AvatarHelper.AvatarsCount; i++) 
 		{
-			var profile = InstantiateAttach<AvatarContainer>(Transform, AvatarPrefab, Vector3.zero, Quaternion.identity, false);
+			var avatar = InstantiateAttach<AvatarContainer>(Transform, AvatarPrefab, Vector3.zero, Quaternion.identity, false);
 			
-			profile.SetAvatar(i);
-			Items.Add(profile);
-			Active(profile.Transform, false);
+			avatar.SetAvatar(i);
+			Items.Add(avatar);
+			Active(avatar.Transform, false);
 		}
 		
 		ContainerGrid.SetViewElements(Items, screenIndex);
