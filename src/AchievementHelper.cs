@@ -190,11 +190,11 @@ public class AchievementHelper
 	/// Reverse lookup by value, linear in the table size. Unknown values log an error and fall back
 	/// to Welcome, so callers never get an invalid name.
 	/// </summary>
-	public static AchievementName GetAchievementName(Achievement name)
+	public static AchievementName GetAchievementName(Achievement achievement)
 	{
 		foreach (var item in Achievements)
 		{
-			if (item.Value.Equals(name))
+			if (item.Value.Equals(achievement))
 				return item.Key;
 		}
 		
@@ -293,10 +293,10 @@ public class AchievementHelper
 	/// the window starts a new one at 1. Example: 10 Gaussian kills within 1s give Messenger, 20
 	/// Howitzer kills give Debris.
 	/// </summary>
-	public static void ProcessStrikeKillAchievemnts(PlayersWeapons w, UnitName g)
+	public static void ProcessStrikeKillAchievemnts(PlayersWeapons weapon, UnitName unit)
 	{
 		Profile profile = Profile.Current;
-		if (w == PlayersWeapons.GaussianGun && profile != null && !profile.HasAchievement(AchievementName.Messenger))
+		if (weapon == PlayersWeapons.GaussianGun && profile != null && !profile.HasAchievement(AchievementName.Messenger))
 		{
 			if (Time.time - GaussStrikeTime < 1.0f)
 			{
@@ -310,7 +310,7 @@ public class AchievementHelper
 				GaussStrikeTime = Time.time;
 			}
 		}
-		if (w == PlayersWeapons.Howitzer && profile != null && !profile.HasAchievement(AchievementName.Debris))
+		if (weapon == PlayersWeapons.Howitzer && profile != null && !profile.HasAchievement(AchievementName.Debris))
 		{
 			if (Time.time - HortStrikeTime < 1.0f)
 			{
