@@ -71,17 +71,17 @@ public class AudioManagerOld : UnityBehaviour
     {
         float min_clip_length = float.MaxValue;
         float swap = min_clip_length;
-        AudioSource newClip = null;
+        AudioSource source = null;
 
         if (staticClips.ContainsKey(audioEvent) && AudioSrc.AudioClips[audioEvent].Value.length < swap)
         {
-            newClip = staticClips[audioEvent].Key;
+            source = staticClips[audioEvent].Key;
         }
 
-        if (newClip != null)
+        if (source != null)
         {
-            newClip.clip = clip;
-            newClip.Play();
+            source.clip = clip;
+            source.Play();
         }
     }
 
@@ -95,19 +95,19 @@ public class AudioManagerOld : UnityBehaviour
         if (CanPlay && !IsAlreadyPlaying(audioEvent))
         {
             AudioClip clip = GetAudioClipByEvent(audioEvent);
-            AudioSource newClip = GetAudioSource(clip, volume, times, looped);
-            if (newClip != null)
+            AudioSource source = GetAudioSource(clip, volume, times, looped);
+            if (source != null)
             {
-                AddAudioClipToCache(audioEvent, newClip, needToFade);
+                AddAudioClipToCache(audioEvent, source, needToFade);
 
                 if (!looped)
                 {
                     // The component is removed after the full play time, e.g. a 2 s clip with
                     // times 1.5 goes after 3 s; looping clips stay until stopped.
-                    Destroy(newClip, clip.length * times);
+                    Destroy(source, clip.length * times);
                 }
 
-                newClip.Play();
+                source.Play();
             }
         }
     }
@@ -227,20 +227,20 @@ public class AudioManagerOld : UnityBehaviour
     private static AudioSource GetAudioSource(AudioClip clip, float volume, float times, bool looped)
     {
         GameObject AudioListenerObject = GameViewCamera.GetAudioListenerObject();
-        AudioSource newClip = null;
+        AudioSource source = null;
 
         if (AudioListenerObject != null && clip != null)
         {
-            newClip = AudioListenerObject.AddComponent<AudioSource>();
-            newClip.clip = clip;
-            newClip.volume = volume;
-            newClip.rolloffMode = AudioRolloffMode.Linear;
+            source = AudioListenerObject.AddComponent<AudioSource>();
+            source.clip = clip;
+            source.volume = volume;
+            source.rolloffMode = AudioRolloffMode.Linear;
             // Repeats above 1 are done by looping, and the timed Destroy in PlayAudioClip ends
             // them.
-            newClip.loop = looped || times > 1;
+            source.loop = looped || times > 1;
         }
 
-        return newClip;
+        return source;
     }
 
     private static AudioClip GetAudioClipByEvent(AudioEvent audioEvent)
