@@ -70,10 +70,9 @@ public class AudioManagerOld : UnityBehaviour
     public static void FindSmallestLength(AudioEvent audioEvent, AudioClip clip)
     {
         float min_clip_length = float.MaxValue;
-        float swap = min_clip_length;
         AudioSource source = null;
 
-        if (staticClips.ContainsKey(audioEvent) && AudioSrc.AudioClips[audioEvent].Value.length < swap)
+        if (staticClips.ContainsKey(audioEvent) && AudioSrc.AudioClips[audioEvent].Value.length < min_clip_length)
         {
             source = staticClips[audioEvent].Key;
         }
