@@ -8,10 +8,10 @@ namespace Assets.Scripts.Utils
     {
         private readonly Dictionary<string, LazyObject<T>> objects;
 
-        public LazyObjects(params string[] texturePaths)
+        public LazyObjects(params string[] paths)
 	    {   
-            objects = new Dictionary<string, LazyObject<T>>(texturePaths.Length);
-            foreach (var path in texturePaths)
+            objects = new Dictionary<string, LazyObject<T>>(paths.Length);
+            foreach (var path in paths)
             {
                 objects.Add(path, new LazyObject<T>(path));
             }
@@ -41,16 +41,16 @@ namespace Assets.Scripts.Utils
 
         private T GetValue(string key)
         {
-            T texture = null;
+            T value = null;
             lock (objects)
             {
-                LazyObject<T> experessObject;
-                if (objects.TryGetValue(key, out experessObject))
+                LazyObject<T> lazyObject;
+                if (objects.TryGetValue(key, out lazyObject))
                 {
-                    texture = experessObject.Value;
+                    value = lazyObject.Value;
                 }
             }
-            return texture;
+            return value;
         }
     }
 }
