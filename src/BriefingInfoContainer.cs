@@ -44,17 +44,17 @@ public class BriefingInfoContainer : ContainerElementBase
 		// ones the profile already has.
 		if(info.isCampaignStage)
 		{
-			var selObject = InstantiateAttach<CampaignModifiersInfo>(bonusesTransform, campaignModifiersInfoPrefab, Vector3.zero, Quaternion.identity, false);
+			var modifiersInfo = InstantiateAttach<CampaignModifiersInfo>(bonusesTransform, campaignModifiersInfoPrefab, Vector3.zero, Quaternion.identity, false);
 			
-			selObject.Init(info.StageModifiers);
+			modifiersInfo.Init(info.StageModifiers);
 		}
 		else
 		{
 			for (int i = 0; i < info.stageBonuses.Count; i++) 
 			{
-				var selObject = InstantiateAttach<StageBonusDetailedInfo>(bonusesTransform, bonusesInfoPrefab, Vector3.zero, Quaternion.identity, false);
+				var bonusInfo = InstantiateAttach<StageBonusDetailedInfo>(bonusesTransform, bonusesInfoPrefab, Vector3.zero, Quaternion.identity, false);
 				
-				selObject.SetInfo(Profile.Current.HasBonus(info.stageIndex, info.stageBonuses[i]), info.stageBonuses[i]);
+				bonusInfo.SetInfo(Profile.Current.HasBonus(info.stageIndex, info.stageBonuses[i]), info.stageBonuses[i]);
 			}
 
 			bonusesTransform.GetComponent<UIGrid>().Reposition();
