@@ -109,8 +109,7 @@ public class DailyBonus : UnityBehaviour
                 var rnd = new System.Random();
                 // Next has an exclusive upper bound: an effect from 1 to the last value, never 0
                 // (none).
-                int ef = rnd.Next(1, maxval);
-                Effect = (ModifierEffect)ef;
+                Effect = (ModifierEffect)rnd.Next(1, maxval);
                 profile.AddModifier(ModifiersHelper.GetTypeOfModifierEffect(Effect), Effect, ModifiersHelper.GetModifierNumInPack(Effect), false);
                 profile.AddSupport(AircraftSupportWeaponType.TurretSupport, 1, false);
             }
