@@ -42,11 +42,11 @@ public class LevelMissionInformation
 	public static LevelMissionInformation Deserialize(XmlElement levelElement)
 	{
 		LevelMissionInformation levelMissionInformation = new LevelMissionInformation();
-		int num = -1;
+		int levelIndex = -1;
 		// A missing or non-numeric LevelName attribute leaves LevelName at its default.
-		if (int.TryParse(levelElement.GetAttribute(LevelMissionInformation.LevelNameAtt), out num))
+		if (int.TryParse(levelElement.GetAttribute(LevelMissionInformation.LevelNameAtt), out levelIndex))
 		{
-			levelMissionInformation.LevelName = (Level)num;
+			levelMissionInformation.LevelName = (Level)levelIndex;
 		}
 		foreach (XmlElement xmlElement in levelElement.ChildNodes)
 		{
@@ -71,28 +71,28 @@ public class LevelMissionInformation
 			else if (xmlElement.Name == LevelMissionInformation.TagLevelTriggers)
 			{
 				levelMissionInformation.GlobalLevelTriggers = new Dictionary<int, List<TriggerInformation>>(xmlElement.ChildNodes.Count);
-				foreach (XmlElement xmlElement2 in xmlElement.ChildNodes)
+				foreach (XmlElement sectorElement in xmlElement.ChildNodes)
 				{
 					int key = -1;
 					// Sectors with an unparsable id are skipped. A repeated id throws from
 					// Dictionary.Add.
-					if (int.TryParse(xmlElement2.GetAttribute(TriggerInformation.SectorIdAttr), out key))
+					if (int.TryParse(sectorElement.GetAttribute(TriggerInformation.SectorIdAttr), out key))
 					{
-						levelMissionInformation.GlobalLevelTriggers.Add(key, LevelMissionInformation.DeserializeTriggersSector(xmlElement2));
+						levelMissionInformation.GlobalLevelTriggers.Add(key, LevelMissionInformation.DeserializeTriggersSector(sectorElement));
 					}
 				}
 			}
 			else if (xmlElement.Name == LevelMissionInformation.TagCampaign)
 			{
 				levelMissionInformation.CampaignStages = new List<StageInformation>(xmlElement.ChildNodes.Count);
-				foreach (XmlElement element2 in xmlElement.ChildNodes)
+				foreach (XmlElement element in xmlElement.ChildNodes)
 				{
 					// true marks campaign stages. Survival stages pass false.
-					StageInformation stageInformation2 = StageInformation.Deserialize(element2, true);
-					levelMissionInformation.CampaignStages.Add(stageInformation2);
-					if ((int)stageInformation2.StageLevel == 0)
+					StageInformation stageInformation = StageInformation.Deserialize(element, true);
+					levelMissionInformation.CampaignStages.Add(stageInformation);
+					if ((int)stageInformation.StageLevel == 0)
 					{
-						stageInformation2.StageLevel = levelMissionInformation.LevelName;
+						stageInformation.StageLevel = levelMissionInformation.LevelName;
 					}
 				}
 				levelMissionInformation.CampaignStages.Sort((StageInformation r1, StageInformation r2) => r1.stageIndex.CompareTo(r2.stageIndex));
@@ -134,11 +134,11 @@ public class LevelMissionInformation
 		XmlNodeList childNodes = rootNode.ChildNodes;
 		foreach (XmlNode xmlNode in childNodes)
 		{
-			int num = -1;
+			int levelIndex = -1;
 			// Children lacking a numeric LevelName are passed over. The first match wins.
-			if (xmlNode.Attributes[LevelMissionInformation.LevelNameAtt] != null && int.TryParse(xmlNode.Attributes[LevelMissionInformation.LevelNameAtt].Value, out num))
+			if (xmlNode.Attributes[LevelMissionInformation.LevelNameAtt] != null && int.TryParse(xmlNode.Attributes[LevelMissionInformation.LevelNameAtt].Value, out levelIndex))
 			{
-				Level level = (Level)num;
+				Level level = (Level)levelIndex;
 				if (desiredLevelName == level)
 				{
 					return (XmlElement)xmlNode;
