@@ -131,8 +131,7 @@ public class LevelMissionInformation
 	}
 	private static XmlElement FindOrCreateLevelNode(ref XmlDocument document, ref XmlElement rootNode, Level desiredLevelName)
 	{
-		XmlNodeList childNodes = rootNode.ChildNodes;
-		foreach (XmlNode xmlNode in childNodes)
+		foreach (XmlNode xmlNode in rootNode.ChildNodes)
 		{
 			int levelIndex = -1;
 			// Children lacking a numeric LevelName are passed over. The first match wins.
@@ -153,8 +152,7 @@ public class LevelMissionInformation
 	}
 	private static XmlElement FindOrCreateStageParentNode(ref XmlDocument document, ref XmlElement levelNode)
 	{
-		XmlNodeList childNodes = levelNode.ChildNodes;
-		foreach (XmlNode xmlNode in childNodes)
+		foreach (XmlNode xmlNode in levelNode.ChildNodes)
 		{
 			if (xmlNode.Name == LevelMissionInformation.TagStages)
 			{
@@ -167,8 +165,7 @@ public class LevelMissionInformation
 	}
 	private static XmlElement FindOrCreateCampaignParentNode(ref XmlDocument document, ref XmlElement levelNode)
 	{
-		XmlNodeList childNodes = levelNode.ChildNodes;
-		foreach (XmlNode xmlNode in childNodes)
+		foreach (XmlNode xmlNode in levelNode.ChildNodes)
 		{
 			if (xmlNode.Name == LevelMissionInformation.TagCampaign)
 			{
@@ -181,8 +178,7 @@ public class LevelMissionInformation
 	}
 	private static XmlElement FindOrCreateGlobalTriggersNode(ref XmlDocument document, ref XmlElement levelNode)
 	{
-		XmlNodeList childNodes = levelNode.ChildNodes;
-		foreach (XmlNode xmlNode in childNodes)
+		foreach (XmlNode xmlNode in levelNode.ChildNodes)
 		{
 			if (xmlNode.Name == LevelMissionInformation.TagLevelTriggers)
 			{
