@@ -31,9 +31,9 @@ public class ProfileEditContainer : ContainerElementBase
 		strBuilder.Append(loc.Get("Rank_" + ((int)profile.Rank))).Append("\n");
 		// Below Overlord, the last rank, XP is shown against the next rank's threshold. At Overlord
 		// there is no next rank, so only the total is shown.
-		if((int)pr.Rank < (int)Rank.Overlord)
+		if(pr.Rank < Rank.Overlord)
 		{
-			var rank = (Rank) (int)(pr.Rank + 1);
+			var rank = pr.Rank + 1;
 			strBuilder.AppendFormat("{0}/{1}", pr.Experience, RankHelper.GetRankXp(rank)).Append(loc.Get("XP")).Append("\n");
 		} 
 		else
