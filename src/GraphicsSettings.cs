@@ -39,10 +39,10 @@ public class GraphicsSettings
         GraphicsSettings settings = new GraphicsSettings();
         // Looks for a direct Graphics child of the given profile element; without it only the
         // defaults are returned.
-        XmlElement versionElement = (XmlElement)profile.SelectSingleNode(string.Format("{0}", GraphicsSettingsTag));
-        if (versionElement != null)
+        XmlElement graphicsElement = (XmlElement)profile.SelectSingleNode(string.Format("{0}", GraphicsSettingsTag));
+        if (graphicsElement != null)
         {
-            foreach (var node in versionElement.ChildNodes)
+            foreach (var node in graphicsElement.ChildNodes)
             {
                 // Assumes every child is an element; a comment or text node here fails the cast
                 // and throws.
