@@ -37,9 +37,9 @@ public class GoogleAnalyticsAndroid : GoogleAnalytics
     public void LogEvent(string category, string action, string label, long opt_value)
     {
         // trackEvent takes a boxed java.lang.Long, so the primitive is wrapped here.
-        AndroidJavaObject Androidopt_value = new AndroidJavaObject("java.lang.Long", opt_value);
-        easyTracker.Call("trackEvent", category, action, label, Androidopt_value);
-        Androidopt_value.Dispose();
+        AndroidJavaObject boxedValue = new AndroidJavaObject("java.lang.Long", opt_value);
+        easyTracker.Call("trackEvent", category, action, label, boxedValue);
+        boxedValue.Dispose();
         EasyTrackerInstance.Call("dispatch");
     }
 
