@@ -8,7 +8,7 @@ public class PerformanceTester : UnityBehaviour
 		// Runs at most once per game version, and only with a current profile.
 		if (Profile.Current != null && Profile.Current.SentFPSStatistics != Version.VersionCode)
 		{
-			GameObject ob = new GameObject("Performance tester", typeof(PerformanceTester));
+			new GameObject("Performance tester", typeof(PerformanceTester));
 		}
 	}
 
