@@ -197,12 +197,12 @@ public class InputManager : UnityBehaviour
 
 	public static void InitJoystick()
 	{
-		var ob = GameObject.Find("Joystick");
-		if (ob != null)
+		var joystickObject = GameObject.Find("Joystick");
+		if (joystickObject != null)
 		{
 			if (Version.IsMobileOs)
 			{
-				var joystick = ob.GetComponent<Joystick>();
+				var joystick = joystickObject.GetComponent<Joystick>();
 				if (joystick != null)
 				{
 					InputManager.joystick = joystick;
@@ -211,7 +211,7 @@ public class InputManager : UnityBehaviour
 			}
 			else
 			{
-				Destroy(ob);
+				Destroy(joystickObject);
 				return;
 			}
 		}
