@@ -131,9 +131,9 @@ public class GameViewCamera : UnityBehaviour
     {
         get
         {
-            // Layer mask 1 << 4 hits only layer 4 within 1000 units; on a miss the cached value
+            // The mask hits only the Ground layer within 1000 units; on a miss the cached value
             // from the previous hit is returned unchanged.
-            Physics.Raycast(MainCameraTransform.position, MainCameraTransform.forward, out viewVectorHitGround, 1000f, 1 << 4);
+            Physics.Raycast(MainCameraTransform.position, MainCameraTransform.forward, out viewVectorHitGround, 1000f, 1 << (int)Assets.Scripts.Utils.Layer.Ground);
             return viewVectorHitGround;
         }
     }
