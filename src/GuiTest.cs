@@ -199,7 +199,7 @@ public class GuiTest: UnityBehaviour
 		GUILayout.Box(vertscount.ToString());
 		
 		// With no collected objects allobjects is zero and the result is NaN, not an error.
-		utilization=(float)activeobj/(float)allobjects*100f;
+		utilization=(float)activeobj/allobjects*100f;
 		
 		GUILayout.Box("Utilization:"+utilization.ToString()+" %");
  	}
