@@ -212,8 +212,7 @@ public class GuiTest: UnityBehaviour
 	{
         if (!geom.ContainsKey(parent.gameObject))
         {
-            MeshFilter meshF = parent.GetComponent<MeshFilter>();
-            geom.Add(parent.gameObject, new GeomInfo(parent.renderer, meshF, offset));          
+            geom.Add(parent.gameObject, new GeomInfo(parent.renderer, parent.GetComponent<MeshFilter>(), offset));          
         }
 
         if (parent.gameObject.renderer != null && parent.gameObject.renderer.sharedMaterial != null)
@@ -241,8 +240,7 @@ public class GuiTest: UnityBehaviour
 
             if (!geom.ContainsKey(child.gameObject))
             {
-                MeshFilter meshF2 = child.GetComponent<MeshFilter>();
-                geom.Add(child.gameObject, new GeomInfo(child.renderer, meshF2, offset + 1));
+                geom.Add(child.gameObject, new GeomInfo(child.renderer, child.GetComponent<MeshFilter>(), offset + 1));
             }
 
             // Unlike Geometry, this list has no duplicate check, so an object reached twice
