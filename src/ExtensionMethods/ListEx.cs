@@ -15,21 +15,21 @@ namespace ExtensionMethods
         /// <returns>Максимальный индекс пройденной миссии.</returns>
         public static GameProgressStatistics.OpenedStageInfo Max(this List<GameProgressStatistics.OpenedStageInfo> list, bool isCampaign)
         {
-            GameProgressStatistics.OpenedStageInfo success = null;
+            GameProgressStatistics.OpenedStageInfo maxStage = null;
             foreach (var openedStageInfo in list)
             {
                 if (openedStageInfo.isCampaign == isCampaign)
                 {
-                    if (success == null)
-                        success = openedStageInfo;
+                    if (maxStage == null)
+                        maxStage = openedStageInfo;
 
-                    if (success.stageIndex < openedStageInfo.stageIndex)
-                        success = openedStageInfo;
+                    if (maxStage.stageIndex < openedStageInfo.stageIndex)
+                        maxStage = openedStageInfo;
                 }
             }
-            if (success == null)
-                success = new GameProgressStatistics.OpenedStageInfo();
-            return success;
+            if (maxStage == null)
+                maxStage = new GameProgressStatistics.OpenedStageInfo();
+            return maxStage;
         } 
 
         /// <summary>
