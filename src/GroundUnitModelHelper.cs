@@ -12,47 +12,47 @@ public class GroundUnitModelHelper {
 		switch (name) 
 		{ 
 			case UnitName.Soldier:
-				GameObject res = (GameObject)Resources.Load("Prefabs/GroundUnits/infantry");
-				LoadedModels.Add(name, res);
-				return res;
+				GameObject infantry = (GameObject)Resources.Load("Prefabs/GroundUnits/infantry");
+				LoadedModels.Add(name, infantry);
+				return infantry;
 			case UnitName.Engineer:
-				GameObject res1 = (GameObject)Resources.Load("Prefabs/GroundUnits/Engineer");
-				LoadedModels.Add(name, res1);
-				return res1;				
+				GameObject engineer = (GameObject)Resources.Load("Prefabs/GroundUnits/Engineer");
+				LoadedModels.Add(name, engineer);
+				return engineer;				
 			case UnitName.Hummer:
-				GameObject res2 = (GameObject)Resources.Load("Prefabs/GroundUnits/hummer");
-				LoadedModels.Add(name, res2);
-				return res2;
+				GameObject hummer = (GameObject)Resources.Load("Prefabs/GroundUnits/hummer");
+				LoadedModels.Add(name, hummer);
+				return hummer;
 			case UnitName.LPTV7:
-				GameObject res3 = (GameObject)Resources.Load("Prefabs/GroundUnits/LPTV7");
-				LoadedModels.Add(name, res3);
-				return res3;
+				GameObject lptv7 = (GameObject)Resources.Load("Prefabs/GroundUnits/LPTV7");
+				LoadedModels.Add(name, lptv7);
+				return lptv7;
 			case UnitName.Abrams:
-				GameObject res5 = (GameObject)Resources.Load("Prefabs/GroundUnits/Abrams");
-				LoadedModels.Add(name, res5);
-				return res5;
+				GameObject abrams = (GameObject)Resources.Load("Prefabs/GroundUnits/Abrams");
+				LoadedModels.Add(name, abrams);
+				return abrams;
 			case UnitName.M109:
-				GameObject res6 = (GameObject)Resources.Load("Prefabs/GroundUnits/M109");
-				LoadedModels.Add(name, res6);
-				return res6;
+				GameObject m109 = (GameObject)Resources.Load("Prefabs/GroundUnits/M109");
+				LoadedModels.Add(name, m109);
+				return m109;
 			case UnitName.Destroyer:
-				GameObject res7 = (GameObject)Resources.Load("Prefabs/GroundUnits/destroyer");
-				LoadedModels.Add(name, res7);
-				return res7;
+				GameObject destroyer = (GameObject)Resources.Load("Prefabs/GroundUnits/destroyer");
+				LoadedModels.Add(name, destroyer);
+				return destroyer;
 			case UnitName.Gepard:
-				GameObject res9 = (GameObject)Resources.Load("Prefabs/GroundUnits/Gepard");
-				LoadedModels.Add(name, res9);
-				return res9;
+				GameObject gepard = (GameObject)Resources.Load("Prefabs/GroundUnits/Gepard");
+				LoadedModels.Add(name, gepard);
+				return gepard;
 			case UnitName.Giant:
-				GameObject res11 = (GameObject)Resources.Load("Prefabs/GroundUnits/GIANT");
-				LoadedModels.Add(name, res11);
-				return res11;
+				GameObject giant = (GameObject)Resources.Load("Prefabs/GroundUnits/GIANT");
+				LoadedModels.Add(name, giant);
+				return giant;
 			case UnitName.Apache:
 				// Apache is the only unit loaded from the Helicopters folder rather than
 				// GroundUnits.
-				GameObject res13 = (GameObject)Resources.Load("Prefabs/Helicopters/Apache");
-				LoadedModels.Add(name, res13);
-				return res13;
+				GameObject apache = (GameObject)Resources.Load("Prefabs/Helicopters/Apache");
+				LoadedModels.Add(name, apache);
+				return apache;
             default:
 				// Unknown names are logged and return null without being cached, so they are
 				// retried and logged again on every call.
