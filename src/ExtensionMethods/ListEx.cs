@@ -212,12 +212,12 @@ namespace ExtensionMethods
             if (products == null)
                 return null;
 
-            string[] array = new string[products.Count];
+            string[] bundleIds = new string[products.Count];
             for (int i = 0; i < products.Count; i++)
             {
-                array[i] = products[i].BundleId;
+                bundleIds[i] = products[i].BundleId;
             }
-            return array;
+            return bundleIds;
         }
 
         public static string ToIOSinAppString(this List<Product> products)
